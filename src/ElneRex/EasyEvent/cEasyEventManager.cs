@@ -1,0 +1,9 @@
+using UnityEngine;
+using ElneRex;
+
+namespace ElneRex.EasyEvent
+{
+    public class cEasyEventManager : cBaseManager
+    {
+    }
+}

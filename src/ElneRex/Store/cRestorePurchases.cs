@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace ElneRex.Store
+{
+  public class cRestorePurchases : MonoBehaviour
+  {
+    public void StartResorePurchases()
+    {
+      if (cFatStoreManager.GetInstance() != null)
+      {
+        cFatStoreManager.GetInstance().RestorePurchases();
+      }
+    }
+  }
+}

@@ -1,0 +1,106 @@
+using UnityEngine;
+using TMPro;
+
+namespace ElneRex.ZendeNor
+{
+	//GameCenter LoginStatusDisplay
+	public class cGameCenterLoginStatusDisplay : MonoBehaviour
+	{
+		void Start()
+		{
+			if (cGameCenterManager.GetInstance() == null)
+			{
+				Debug.LogError("No GameCenterManager game object found");
+				return;
+			}
+			
+			if ((m_UnityLoginTextComponent==null) && (m_TMProLoginTextComponent == null))
+			{
+				Debug.LogError("No Text connected to GameCenter Login Component");
+			}
+			else
+			{
+				SetupDefault();
+				
+				ForceImmediateRefresh();
+			}
+		}
+
+		void Update()
+		{
+			DoUpdate();
+		}
+
+		void DoUpdate()
+		{
+			m_Timer+=Time.deltaTime;
+			
+			if (m_Timer>=m_CheckFrequency)
+			{
+				cGameCenterManager cGCManager=cGameCenterManager.GetInstance();
+				if (cGCManager!=null)
+				{
+					m_Timer=0;
+					
+					if (cGCManager.IsLoggedIn())
+					{
+						if (!m_IsLoggedIn)
+						{
+							SetText(m_LoggedInText);
+							m_IsLoggedIn=true;
+						}
+					}
+					else
+					{
+						if (m_IsLoggedIn)
+						{
+							SetText(m_NotLoggedInText);
+							m_IsLoggedIn=false;
+						}
+					}
+				}
+			}
+		}
+
+		public void ForceImmediateRefresh()
+		{
+			// Make sure timer check will happen having just been called
+			m_Timer = m_CheckFrequency;
+			
+			DoUpdate();
+		}
+
+		void SetupDefault()
+		{
+			SetText(m_NotLoggedInText);
+			m_IsLoggedIn = false;
+		}
+
+		void SetText(string text)
+		{
+			if (m_TMProLoginTextComponent != null)
+			{
+				m_TMProLoginTextComponent.text=text;
+			}
+			
+			if (m_UnityLoginTextComponent != null)
+			{
+				m_UnityLoginTextComponent.text=text;
+			}
+		}
+		
+		float m_Timer;
+		
+		public UnityEngine.UI.Text m_UnityLoginTextComponent;
+		public TextMeshProUGUI m_TMProLoginTextComponent;
+		
+		bool m_IsLoggedIn;
+
+		public float m_CheckFrequency = 0.5f; // How often we should check for login status change
+		
+		// Pick your own status labels (e.g. translate them)
+		public string m_NotLoggedInText = "Log In";
+		public string m_LoggedInText = "Open";
+		public string m_LoggingInText = "Logging In";
+	}
+}

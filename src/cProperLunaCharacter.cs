@@ -1,0 +1,14 @@
+using UnityEngine;
+using ElneRex;
+
+public class cProperLunaCharacter : MonoBehaviour
+{
+    void Start () 
+    {
+    
+    }
+    void Update () 
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class cSpecials
+{
+    public cGem.eGemTypes m_Special;
+    public cTile m_Tile;
+}
