@@ -211,7 +211,7 @@ public class cBoss : MonoBehaviour
                     temptile.IsBossBlocker(preferredTiles) && 
                     !temptile.IsNeverSpawnBossBlocker() && 
                     temptile.GetGem() &&
-                    temptile.GetGem().m_Type == cGem.eGemTypes.Normal &&
+                    temptile.GetGem().m_Type == cGem.eGemTypes.Standard &&
                     !temptile.GetGem().IsFrozen())
                 {
                     tiles.Add(temptile);

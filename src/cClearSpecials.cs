@@ -134,7 +134,7 @@ public class cClearSpecials : cPuzzleBehaviour
 			return false;
 		}
 
-		if (gem.m_Type == cGem.eGemTypes.None)
+		if (gem.m_Type == cGem.eGemTypes.Standard)
 		{
 			return false;
 		}

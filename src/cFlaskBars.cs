@@ -48,7 +48,7 @@ public class cFlaskBars : InvokableListenerBehaviour, IInvokableTimed, IForkable
         // This is a shit hack to be fair
         // If it's a sticker reward group and there's no sticker left to give
         // Then calculate something new to appear
-        if (m_CurrentFlaskGroup != cRewardManager.eRewardGroup.Treasure &&
+        if (m_CurrentFlaskGroup != cRewardManager.eRewardGroup.StickerSingle &&
             m_CurrentFlaskGroup != cRewardManager.eRewardGroup.StickerPack &&
             m_CurrentFlaskGroup != cRewardManager.eRewardGroup.StickerDouble)
         {
@@ -105,7 +105,7 @@ public class cFlaskBars : InvokableListenerBehaviour, IInvokableTimed, IForkable
 
     int GetThumbnailVisualIndex()
     {
-        return (int)(m_CurrentFlaskGroupIndex == -1 ? m_CurrentFlaskGroup : cRewardManager.eRewardGroup.StickerSpecificCrystal + m_CurrentFlaskGroupIndex);
+        return (int)(m_CurrentFlaskGroupIndex == -1 ? m_CurrentFlaskGroup : cRewardManager.eRewardGroup.Currency + m_CurrentFlaskGroupIndex);
     }
 
 

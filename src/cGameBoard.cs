@@ -241,7 +241,7 @@ public class cGameBoard: cBaseManager
 		//
 		// Spawn Initial Ingredients.
 		//
-		for(int e = (int)cGem.eGemTypes.Ingredient_1; e < (int)cGem.eGemTypes.Ingredient_10; ++e)
+		for(int e = (int)cGem.eGemTypes.Ingredient1; e < (int)cGem.eGemTypes.Ingredient10; ++e)
 		{
 			int numIngredientsOfType = levelObjective.GetComponent<cGemSpawnSettings>().GetInitialIngredientsOfType((cGem.eGemTypes)e);
 			numIngredientsOfType -= GetPuzzleManager().GemManager.GetActiveGemsOfType((cGem.eGemTypes)e);
@@ -694,7 +694,7 @@ public class cGameBoard: cBaseManager
 		case cTile.eStartingGem.INGREDIENT_9:
 		case cTile.eStartingGem.INGREDIENT_10:
         	{
-	            cGem.eGemTypes type = cGem.eGemTypes.Ingredient_1 + (startingGem - cTile.eStartingGem.INGREDIENT_1);
+	            cGem.eGemTypes type = cGem.eGemTypes.Ingredient1 + (startingGem - cTile.eStartingGem.INGREDIENT_1);
 				GameObject newGemObj = GetPuzzleManager().GemManager.GetGem(cGem.eGemColour.None, type, true);
 				cGem newGem = newGemObj.GetComponent<cGem>();
 				SpawnSpecificGemOnTile(spawnTile, newGem);
@@ -762,7 +762,7 @@ public class cGameBoard: cBaseManager
 			}while(colours.Count > 0);
 		}
 
-		if(gemType >= cGem.eGemColour.Blue && gemType <= cGem.eGemColour.Azure)
+		if(gemType >= cGem.eGemColour.Blue && gemType <= cGem.eGemColour.Yellow)
 		{
 			return m_GemColours[(int)gemType];
 		}

@@ -83,7 +83,7 @@ public class cGemMachineState_Swapping : cGemMachineStateBase
 	{
 		if( GetPuzzleManager().MatchManager.IsGemInAnyMatch( gem ) )
 		{
-			gem.SetStateMatched( 1 );
+			gem.SetStateMatched( 1, null );
 		}
 		else
 		{

@@ -178,7 +178,7 @@ public class cGemManager : cPuzzleBehaviour
         }
 
         // add gem type count entry for each enum type
-        for (int i = 0; i < (int)cGem.eGemTypes.COUNT; ++i)
+        for (int i = 0; i < (int)cGem.eGemTypes.Count; ++i)
         {
             m_ActiveTypeGemCount.Add(0);
         }
@@ -251,7 +251,7 @@ public class cGemManager : cPuzzleBehaviour
         if (gemSpawn != null)
         {
             int colourIndex = (int)gemSpawn.m_Colour;
-            if (colourIndex == -1 || (int)gemSpawn.m_Colour == (int)cGem.eGemColour.Ingredient_Mushroom)
+            if (colourIndex == -1 || (int)gemSpawn.m_Colour == (int)cGem.eGemColour.Any)
             {
                 colourIndex = 0;
             }
@@ -367,7 +367,7 @@ public class cGemManager : cPuzzleBehaviour
         if (gemSpawn != null)
         {
             int colourIndex = (int)gemSpawn.m_Colour;
-            if (colourIndex == -1 || (int)gemSpawn.m_Colour == (int)cGem.eGemColour.Ingredient_Mushroom)
+            if (colourIndex == -1 || (int)gemSpawn.m_Colour == (int)cGem.eGemColour.Any)
             {
                 colourIndex = 0;
             }
@@ -1489,7 +1489,7 @@ public class cGemManager : cPuzzleBehaviour
 
     public void ZeroActiveGemsOfTypeCount()
     {
-        for (int i = 0; i < (int)cGem.eGemTypes.COUNT; ++i)
+        for (int i = 0; i < (int)cGem.eGemTypes.Count; ++i)
         {
             m_ActiveTypeGemCount[i] = 0;
         }
@@ -1498,7 +1498,7 @@ public class cGemManager : cPuzzleBehaviour
     public void CheckActiveGemTypeCount()
     {
         int count = 0;
-        for (int i = 0; i < (int)cGem.eGemTypes.COUNT; ++i)
+        for (int i = 0; i < (int)cGem.eGemTypes.Count; ++i)
         {
             if (m_ActiveTypeGemCount[i] >= 0)
             {

@@ -209,7 +209,7 @@ public class cGemSpawnSettings : MonoBehaviour
     public cSpawnSetting GetSpecificIngredientToSpawn(cGem.eGemTypes ingredient)
     {
         // Scan throgh the settings to find the ingredient required
-        if (m_IngredientSpawnSettings == null || ingredient < cGem.eGemTypes.Ingredient1 || ingredient > cGem.eGemTypes.IngredientQueenOfFlowers)
+        if (m_IngredientSpawnSettings == null || ingredient < cGem.eGemTypes.Ingredient1 || ingredient > cGem.eGemTypes.Ingredient10)
         {
             Debug.Log("No Ingredient Spawn settings add them to the Level Specific settings node");
             return null;

@@ -10,7 +10,7 @@ public class cGiftDisplay_Energy : cGiftDisplay
 
 		if (actualPlayers == 1)
 		{
-			if (m_GiftType == eGiftType.Give)
+			if (m_GiftType == cGiftManager.eGiftType.SEND)
 			{
 				tReturnString = I2.Loc.LocalizationManager.GetTermTranslation("MENU_MESSAGES_03");
 				tReturnString = tReturnString.Replace("[player]", playerName);
@@ -23,7 +23,7 @@ public class cGiftDisplay_Energy : cGiftDisplay
 		}
 		else if (actualPlayers == 2)
 		{
-			if (m_GiftType == eGiftType.Give)
+			if (m_GiftType == cGiftManager.eGiftType.SEND)
 			{
 				tReturnString = I2.Loc.LocalizationManager.GetTermTranslation("MENU_MESSAGES_09");
 				tReturnString = tReturnString.Replace("[player]", playerName);
@@ -36,7 +36,7 @@ public class cGiftDisplay_Energy : cGiftDisplay
 		}
 		else if (actualPlayers > 2)
 		{
-			if (m_GiftType == eGiftType.Give)
+			if (m_GiftType == cGiftManager.eGiftType.SEND)
 			{
 				tReturnString = I2.Loc.LocalizationManager.GetTermTranslation("MENU_MESSAGES_05");
 				tReturnString = tReturnString.Replace("[player]", playerName);

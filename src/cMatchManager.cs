@@ -1967,7 +1967,7 @@ public class cMatchManager : cPuzzleBehaviour
 			int highlighted = 0;
 			for (int j = 0; j < this.m_PossibleMatches[i].m_Gems.Count; j++)
 			{
-				if (this.m_PossibleMatches[i].m_Gems[j].m_TutorialHighlight == eTutorialHighlight.None)
+				if (this.m_PossibleMatches[i].m_Gems[j].m_TutorialHighlight == ElneRex.cBaseManager.VisibilityState.Hide)
 				{
 					highlighted = 0;
 					break;

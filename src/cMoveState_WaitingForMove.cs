@@ -11,7 +11,7 @@ public class cMoveState_WaitingForMove : cMoveState
 		if( puzzleManager != null ) {
 			cMoveManager moveManager = puzzleManager.MoveManager;
 			if( moveManager != null && moveManager.m_WaitingForInputEvents != null ) {
-				moveManager.m_WaitingForInputEvents.Invoke( eMoveState.WaitingForMove );
+				moveManager.m_WaitingForInputEvents.Invoke( (int)eMoveState.WaitingForMove );
 			}
 
 			if( puzzleManager.GemManager != null ) {

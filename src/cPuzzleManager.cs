@@ -55,7 +55,7 @@ public class cPuzzleManager : cBaseListenerManager {
     }
 
     private void OnContextChanged() {
-        if (Main.Get<cContextManager>().m_State != cContextManager.eState.TRANSITIONED) {
+        if (Main.Get<cContextManager>().m_State != cContextManager.eState.ContextChanged) {
             return; //Not the transition state
         }
         if (!m_FirstReset) {
@@ -84,7 +84,7 @@ public class cPuzzleManager : cBaseListenerManager {
         AIManager.ResetProgress();
 
         if (AIActive == false) {
-            Main.Get<EasyUI.cScreenOrientationHandler>().ForceNotifyListeners();
+            Main.Get<ElneRex.EasyUI.cScreenOrientationHandler>().ForceNotifyListeners();
         }
         
         

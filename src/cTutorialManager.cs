@@ -40,7 +40,7 @@ public class cTutorialManager : cBaseListenerManager
 
     private void OnContextChanged()
     {
-        if (Main.Get<cContextManager>().m_State == cContextManager.eState.Map)
+        if (Main.Get<cContextManager>().m_State == cContextManager.eState.ContextChanged && Main.Get<cContextManager>().GetContext() == 0)
         {
             if (Main.Get<cTutorialManager>().m_ActiveTutorial != null)
             {
@@ -142,14 +142,14 @@ public class cTutorialManager : cBaseListenerManager
         if (withLuna)
         {
             __visualRoot.m_Luna.gameObject.SetActive(true);
-            __visualRoot.m_DescriptionLabel.SetText(string.Empty);
-            __visualRoot.m_LunaDescriptionLabel.SetText(text);
+            __visualRoot.m_DescriptionLabel.SetText(string.Empty, true);
+            __visualRoot.m_LunaDescriptionLabel.SetText(text, true);
         }
         else
         {
             __visualRoot.m_Luna.gameObject.SetActive(false);
-            __visualRoot.m_DescriptionLabel.SetText(text);
-            __visualRoot.m_LunaDescriptionLabel.SetText(string.Empty);
+            __visualRoot.m_DescriptionLabel.SetText(text, true);
+            __visualRoot.m_LunaDescriptionLabel.SetText(string.Empty, true);
         }
         __visualRoot.m_DescriptionButton.gameObject.SetActive(withButton);
     }

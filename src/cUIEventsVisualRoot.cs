@@ -45,7 +45,7 @@ public class cUIEventsVisualRoot : ElneRex.EasyUI.cBaseVisualRoot
 
     private void OnContextChanged()
     {
-        if (Main.Get<cContextManager>().m_State != cContextManager.eState.READY)
+        if (Main.Get<cContextManager>().m_State != cContextManager.eState.ContextChanged)
             return;
 
         int nextContext_ = Main.Get<cContextManager>().GetContext();

@@ -45,7 +45,7 @@ namespace ElneRex
 
 		public void OnContextChanged()
 		{
-			if ( Main.Get<cContextManager>().m_State == cBaseManager.State.ACTIVE && m_HideWhenInactive )
+			if ( Main.Get<cContextManager>().m_State == cContextManager.eState.ContextChanged && m_HideWhenInactive )
 			{
 				gameObject.SetActive( IsMyContext() );
 			}

@@ -88,7 +88,7 @@ namespace ElneRex
 		void OnContextChanged()
 		{
 			
-			if ( Main.Get<cContextManager>().m_State != cBaseManager.State.ACTIVE ) return;
+			if ( Main.Get<cContextManager>().m_State != cContextManager.eState.ContextChanged ) return;
 
 			if ( m_ContextMaterials == null )return;
 

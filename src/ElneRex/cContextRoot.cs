@@ -42,7 +42,7 @@ namespace ElneRex
 		
 		void OnContextChanged()
 		{
-			if ( Main.Get<cContextManager>().m_State != cBaseManager.State.ACTIVE ) return;
+			if ( Main.Get<cContextManager>().m_State != cContextManager.eState.ContextChanged ) return;
 
 			for ( int i = 0; i < transform.childCount; ++i )
 			{

@@ -55,7 +55,7 @@ namespace ElneRex.EasyEvent
 
 		public void OnContextChanged()
 		{
-			if (Main.Get<cContextManager>().m_State == eContextState.Open)
+			if (Main.Get<cContextManager>().m_State == cContextManager.eState.ContextChanged)
 			{
 				m_EventFinished = true;
 			}

@@ -114,7 +114,7 @@ namespace ElneRex.EasyUI
             
             if (valid11 && m_ContentInstance == null)
             {
-                if (state1 == cContextManager.eState.Idle)
+                if (state1 == cContextManager.eState.ContextChanged)
                 {
                     for (int i = 0; i < transform.childCount; ++i)
                     {
@@ -146,7 +146,7 @@ namespace ElneRex.EasyUI
                 }
                 else
                 {
-                    if (Main.Get<cContextManager>().m_State == cContextManager.eState.Idle)
+                    if (Main.Get<cContextManager>().m_State == cContextManager.eState.ContextChanged)
                     {
                         bool complete = Main.Get<cContextManager>().IsLoadingScreenInvolved() || m_DisableEventFinished;
                         if (complete)
@@ -187,7 +187,7 @@ namespace ElneRex.EasyUI
 
         public void OnDisableFinished()
         {
-            if (Main.Get<cContextManager>().m_State == cContextManager.eState.Idle)
+            if (Main.Get<cContextManager>().m_State == cContextManager.eState.ContextChanged)
             {
                 m_ContentInstance.gameObject.SetActive(false);
                 m_Visible = false;

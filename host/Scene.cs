@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using ElneRex;
+using ElneRex.EasyEvent;
+using ElneRex.EasyUI;
+using ElneRex.Store;
+using UnityEngine;
+
+namespace Host
+{
+	// Builds what the game's MainScene would hold: the fewest objects each job needs, blank art.
+	public static class Scene
+	{
+		public const int MAP = 0;
+		public const int PUZZLE = 1;
+		public static readonly string[] ContextNames = { "Map", "Puzzle" };
+
+		public static GameObject Build()
+		{
+			Frame.Reset();
+			GameObject root = new GameObject("MainScene");
+			root.SetActive(false);
+
+			GameObject camera = Add("Main Camera", root);
+			camera.tag = "MainCamera";
+			Camera cam = camera.AddComponent<Camera>();
+			cam.orthographic = true;
+			camera.transform.position = new Vector3(0f, 0f, -10f);
+
+			Add("FatStoreManager", root).AddComponent<cFatStoreManager>();
+			Add("ScenePrefs", root).AddComponent<cScenePrefs>().m_Context = MAP;
+
+			GameObject controller = Add("GameController", root);
+			controller.tag = "GameController";
+			controller.AddComponent<cTouchController>();
+
+			// Screens: one cElementContainer per context, showing its template while its context is on.
+			GameObject map = Template("Map");
+			Button(map, "PlayButton", SetContext(PUZZLE));
+			AddScreen(root, "MapScreen", MAP, map);
+
+			GameObject puzzle = Template("Puzzle");
+			Button(puzzle, "MapButton", SetContext(MAP));
+			AddScreen(root, "PuzzleScreen", PUZZLE, puzzle);
+
+			// A button outside the screens, always shown, that goes home.
+			Button(root, "HomeButton", SetContext(MAP));
+
+			root.SetActive(true);
+			return root;
+		}
+
+		public static GameObject Add(string name, GameObject parent)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null)
+			{
+				go.transform.SetParent(parent.transform, false);
+			}
+			return go;
+		}
+
+		// A prefab: kept inactive outside the scene, instantiated by the game.
+		public static GameObject Template(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			return go;
+		}
+
+		public static cElementContainer AddScreen(GameObject root, string name, int context, GameObject template)
+		{
+			cElementContainer container = Add(name, root).AddComponent<cElementContainer>();
+			container.m_ContextMask = 1 << context;
+			container.m_ElementIndex = context;
+			container.m_VisibleOnStart = true;
+			container.m_ContentTemplate = template;
+			return container;
+		}
+
+		public static cEventContainer Button(GameObject parent, string name, params cEvent[] events)
+		{
+			GameObject button = Add(name, parent);
+			cEventContainer container = button.AddComponent<cEventContainer>();
+			cEventField field = new cEventField();
+			field.m_Name = "On Press";
+			field.m_Events.AddRange(events);
+			container.m_EventField.Add(field);
+			return container;
+		}
+
+		public static cEvent Event(eEventType type, int index)
+		{
+			cEvent e = new cEvent();
+			e.m_Type = type;
+			e.m_Index = index;
+			e.m_Target = new GameObject[0];
+			e.m_TargetComponent = new Component[0];
+			e.m_TargetFieldIndex = new int[0];
+			e.m_TargetComponentPath = new string[0];
+			return e;
+		}
+
+		public static cEvent SetContext(int context)
+		{
+			return Event(eEventType.General_SetContext, context);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AnimatorDisablerEntry
+{
+	public Animator m_Animator;
+	public float m_Timer;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ComboSetting
+{
+	public int m_Limit;
+	public cGameTextManager.eTextTypes m_Text;
+}

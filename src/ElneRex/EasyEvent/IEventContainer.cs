@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ElneRex.EasyEvent
+{
+	public interface IEventContainer
+	{
+		string GetContainerDescription(int containerIndex);
+
+		Transform GetObject();
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElneRex.EasyEvent
+{
+	public interface IForkable
+	{
+		bool SolveCondition();
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace ElneRex.EasyEvent
+{
+	public interface IInvokable
+	{
+		void Invoke(int index);
+
+		void GetInvokeDescriptions(List<string> reference);
+	}
+}

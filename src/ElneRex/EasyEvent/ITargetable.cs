@@ -1,0 +1,7 @@
+namespace ElneRex.EasyEvent
+{
+	public interface ITargetable
+	{
+		IInvokable[] GetTarget();
+	}
+}

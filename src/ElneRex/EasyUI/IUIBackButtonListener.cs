@@ -1,0 +1,7 @@
+namespace ElneRex.EasyUI
+{
+	public interface IUIBackButtonListener
+	{
+		bool BackButtonPressed();
+	}
+}

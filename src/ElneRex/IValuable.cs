@@ -1,0 +1,7 @@
+namespace ElneRex
+{
+	public interface IValuable
+	{
+		float GetValue();
+	}
+}

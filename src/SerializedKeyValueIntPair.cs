@@ -1,0 +1,6 @@
+[System.Serializable]
+public class SerializedKeyValueIntPair
+{
+	public int Key;
+	public int Value;
+}

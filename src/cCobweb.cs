@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class cCobweb : cSpecialTileBase
+{
+	public override bool IsCobweb()
+	{
+		return true;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class cCollectedCrackedGem : cCollectedGem
+{
+	public override void Finished()
+	{
+		base.Finished();
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class cDynamicObject : MonoBehaviour
+{
+	public Transform _TargetObject;
+}

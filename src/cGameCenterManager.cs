@@ -1,0 +1,26 @@
+// Stand-in: Game Center is not in this build; this wrapper answers "not logged in".
+using UnityEngine;
+
+public class cGameCenterManager : MonoBehaviour
+{
+	static cGameCenterManager m_Instance = null;
+
+	void Awake()
+	{
+		m_Instance = this;
+	}
+
+	public static cGameCenterManager GetInstance()
+	{
+		if (m_Instance == null)
+		{
+			m_Instance = new GameObject("cGameCenterManager").AddComponent<cGameCenterManager>();
+		}
+		return m_Instance;
+	}
+
+	public bool IsLoggedIn()
+	{
+		return false;
+	}
+}

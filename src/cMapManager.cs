@@ -1,0 +1,92 @@
+using UnityEngine;
+using ElneRex;
+
+public class cMapManager : cBaseManager
+{
+	private bool m_UnlockAll = false;
+	private bool m_LockDirty = false;
+	private bool m_DirtyUnlockAll = false;
+	private bool m_DirtySnapAvatar = false;
+	private GameObject m_FacebookLikeButton;
+	private GameObject m_LimitedTimePetButton;
+
+	protected override void OnVisualRootRegistered()
+	{
+		RefreshLevelLockDirty(false, false);
+	}
+
+	void Update()
+	{
+		if (m_LockDirty)
+		{
+			m_LockDirty = false;
+			RefreshLevelLock(m_DirtyUnlockAll, m_DirtySnapAvatar);
+		}
+	}
+
+	public void RefreshLevelLockDirty(bool unlockAll, bool snapAvatar)
+	{
+		m_LockDirty = true;
+		m_DirtyUnlockAll = unlockAll;
+		m_DirtySnapAvatar = snapAvatar;
+	}
+
+	public void RefreshLevelLock(bool unlockAll, bool snapAvatar)
+	{
+		cMapVisualRoot root = m_VisualRoot as cMapVisualRoot;
+		if (root == null)
+		{
+			return;
+		}
+
+		int nextLevel = Main.Get<cBackupManager>().RestoreHighLevel() + 1;
+		cMapNode nextNode = null;
+		cMapNode[] nodes = root.m_LevelsRoot.GetComponentsInChildren<cMapNode>(true);
+		for (int i = 0; i < nodes.Length; ++i)
+		{
+			bool unlocked = nodes[i].m_LevelNum <= nextLevel;
+			nodes[i].m_EasyButtonContainer.SetInteractable(unlocked || unlockAll || m_UnlockAll);
+			if (unlocked && (nextNode == null || nodes[i].m_LevelNum > nextNode.m_LevelNum))
+			{
+				nextNode = nodes[i];
+			}
+		}
+
+		if (snapAvatar)
+		{
+			root.m_PlayerPosition.Reset();
+		}
+
+		if (nextNode != null)
+		{
+			root.m_PlayerPosition.NextPlayerPosition(nextNode.m_EasyButtonContainer);
+		}
+	}
+
+	public void UnlockAllLevels(bool unlock)
+	{
+		m_UnlockAll = unlock;
+		RefreshLevelLock(false, false);
+	}
+
+	public void ResetProgress()
+	{
+		m_UnlockAll = false;
+		RefreshLevelLock(false, true);
+	}
+
+	public void SetBookButtonAnimated(bool animated)
+	{
+		(m_VisualRoot as cMapVisualRoot).m_StickerBookButton.SetAnimated(animated);
+	}
+
+	public void SetFacebookLikeButton(GameObject button)
+	{
+		m_FacebookLikeButton = button;
+	}
+
+	public void SetLimitedTimePetButton(GameObject button)
+	{
+		m_LimitedTimePetButton = button;
+	}
+}

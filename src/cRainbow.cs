@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class cRainbow : MonoBehaviour
+{
+	public SkinnedMeshRenderer m_MeshRenderer;
+}

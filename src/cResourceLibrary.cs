@@ -1,0 +1,5 @@
+using ElneRex;
+
+public class cResourceLibrary : cBaseListenerManager
+{
+}

@@ -1,0 +1,4 @@
+public class cRewardBooster : cRewardBase
+{
+	public eBoosterType m_Type;
+}

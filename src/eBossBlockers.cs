@@ -1,0 +1,7 @@
+public enum eBossBlockers
+{
+	Ice,
+	Orb,
+	RuneStone,
+	DoubleRuneStone,
+}

@@ -1,0 +1,4 @@
+public enum eIngredientCollectedSFX
+{
+	None = -1
+}

@@ -1,0 +1,11 @@
+public enum eMatchType
+{
+	ThreeOfAKind = 0,
+	Square,
+	FourOfAKind,
+	LShape,
+	TShape,
+	FiveOfAKind,
+	None,
+	Combine,
+}

@@ -1,0 +1,6 @@
+public enum eNameType
+{
+	FIRST_NAME,
+	LAST_NAME,
+	FULL_NAME,
+}

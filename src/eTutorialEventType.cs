@@ -1,0 +1,5 @@
+public enum eTutorialEventType
+{
+	None = 0,
+	Event,
+}

@@ -1,0 +1,5 @@
+public enum eTutorialHighlight
+{
+	None = 0,
+	Highlighted,
+}

@@ -1,0 +1,39 @@
+// Stand-in for Soomla's JSONObject (the Soomla SDK is not in this build); see README.
+using System.Collections.Generic;
+
+public class JSONObject
+{
+	Dictionary<string, JSONObject> m_Fields = new Dictionary<string, JSONObject>();
+	public float n;
+	public bool IsNumber { get; private set; }
+
+	public JSONObject()
+	{
+	}
+
+	public JSONObject(float f)
+	{
+		n = f;
+		IsNumber = true;
+	}
+
+	public JSONObject this[string name]
+	{
+		get
+		{
+			JSONObject field;
+			m_Fields.TryGetValue(name, out field);
+			return field;
+		}
+	}
+
+	public bool HasField(string name)
+	{
+		return m_Fields.ContainsKey(name);
+	}
+
+	public void AddField(string name, JSONObject obj)
+	{
+		m_Fields[name] = obj;
+	}
+}

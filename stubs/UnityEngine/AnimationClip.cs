@@ -1,0 +1,9 @@
+// Stand-in for Unity's AnimationClip (the engine is not in this build); see README.
+namespace UnityEngine
+{
+	public class AnimationClip : Object
+	{
+		public float frameRate = 60f;
+		public float length = 1f;
+	}
+}

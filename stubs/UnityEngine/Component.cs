@@ -1,0 +1,147 @@
+// Stand-in for Unity's Component (UnityEngine is not in this build); see README.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject m_GameObject;
+
+		public GameObject gameObject
+		{
+			get { return m_GameObject; }
+		}
+
+		public Transform transform
+		{
+			get { return m_GameObject.m_Transform; }
+		}
+
+		public string tag
+		{
+			get { return m_GameObject.tag; }
+			set { m_GameObject.tag = value; }
+		}
+
+		internal override string GetName()
+		{
+			return m_GameObject.m_Name;
+		}
+
+		internal override void SetName(string value)
+		{
+			m_GameObject.m_Name = value;
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return m_GameObject.CompareTag(tag);
+		}
+
+		public Component GetComponent(Type type)
+		{
+			return m_GameObject.GetComponent(type);
+		}
+
+		public T GetComponent<T>()
+		{
+			return m_GameObject.GetComponent<T>();
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return m_GameObject.GetComponents(type);
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return m_GameObject.GetComponents<T>();
+		}
+
+		public void GetComponents<T>(List<T> results)
+		{
+			m_GameObject.GetComponents<T>(results);
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return m_GameObject.GetComponentInChildren(type);
+		}
+
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			return m_GameObject.GetComponentInChildren(type, includeInactive);
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return m_GameObject.GetComponentInChildren<T>();
+		}
+
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			return m_GameObject.GetComponentInChildren<T>(includeInactive);
+		}
+
+		public Component[] GetComponentsInChildren(Type type)
+		{
+			return m_GameObject.GetComponentsInChildren(type);
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			return m_GameObject.GetComponentsInChildren(type, includeInactive);
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			return m_GameObject.GetComponentsInChildren<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return m_GameObject.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public void GetComponentsInChildren<T>(List<T> results)
+		{
+			m_GameObject.GetComponentsInChildren<T>(false, results);
+		}
+
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+		{
+			m_GameObject.GetComponentsInChildren<T>(includeInactive, results);
+		}
+
+		public Component GetComponentInParent(Type type)
+		{
+			return m_GameObject.GetComponentInParent(type);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return m_GameObject.GetComponentInParent<T>();
+		}
+
+		public Component[] GetComponentsInParent(Type type)
+		{
+			return m_GameObject.GetComponentsInParent(type);
+		}
+
+		public Component[] GetComponentsInParent(Type type, bool includeInactive)
+		{
+			return m_GameObject.GetComponentsInParent(type, includeInactive);
+		}
+
+		public T[] GetComponentsInParent<T>()
+		{
+			return m_GameObject.GetComponentsInParent<T>();
+		}
+
+		public T[] GetComponentsInParent<T>(bool includeInactive)
+		{
+			return m_GameObject.GetComponentsInParent<T>(includeInactive);
+		}
+	}
+}

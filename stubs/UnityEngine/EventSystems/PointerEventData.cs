@@ -1,0 +1,8 @@
+// Stand-in for Unity's PointerEventData (the engine is not in this build); see README.
+namespace UnityEngine.EventSystems
+{
+	public class PointerEventData : BaseEventData
+	{
+		public Vector2 position;
+	}
+}

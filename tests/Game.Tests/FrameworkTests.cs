@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.IO;
+using ElneRex;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("Scene")]
+	public class FrameworkTests
+	{
+		[Fact]
+		public void ScreenNavigationSwitchesContextThroughTheButtonsEvents()
+		{
+			StringWriter output = new StringWriter();
+			Shell shell = TestScene.Start(output);
+			int notified = 0;
+			Main.Get<cContextManager>().RegisterListener(delegate { notified++; });
+			shell.Execute("press PlayButton");
+			shell.Execute("show");
+			Assert.Equal(2, notified);
+			shell.Execute("press MapButton");
+			shell.Execute("show");
+			shell.Execute("press HomeButton");
+			shell.Execute("show");
+			Assert.Equal(4, notified);
+			Assert.Equal("context: Puzzle|screens: Puzzle|context: Map|screens: Map|context: Map|screens: Map", TestScene.Lines(output));
+		}
+
+		[Fact]
+		public void ListenersAreCalledHighThenNormalThenLowOnce()
+		{
+			TestScene.Start(new StringWriter());
+			cBaseListenerManager manager = Main.Get<cLevelManager>();
+			List<string> calls = new List<string>();
+			cBaseListenerManager.CallbackListenerDelegate low = delegate { calls.Add("low"); };
+			cBaseListenerManager.CallbackListenerDelegate high = null;
+			high = delegate { calls.Add("high"); manager.UnregisterListener(high, cBaseListenerManager.ePriority.HIGH); };
+			manager.RegisterListener(low, cBaseListenerManager.ePriority.LOW);
+			manager.RegisterListener(high, cBaseListenerManager.ePriority.HIGH);
+			manager.RegisterListener(delegate { calls.Add("normal"); });
+			manager.RegisterListener(low, cBaseListenerManager.ePriority.LOW);
+			manager.NotifyListeners();
+			manager.NotifyListeners();
+			Assert.Equal(new[] { "high", "normal", "low", "normal", "low" }, calls.ToArray());
+		}
+
+		[Fact]
+		public void MainCreatesAMissingManagerOnceAndFindsOneInTheScene()
+		{
+			TestScene.Start(new StringWriter());
+			Assert.Null(Main.GetIfExists<cMapManager>());
+			cMapManager created = Main.Get<cMapManager>();
+			Assert.Same(created, Main.Get<cMapManager>());
+			Frame.Run(0.1f);
+			Assert.True(created != null);
+			Assert.Same(created, Main.GetIfExists(typeof(cMapManager)));
+			Assert.Single(Object.FindObjectsOfType<cMapManager>());
+			Object.Destroy(created.gameObject);
+			Frame.Run(0.1f);
+			Assert.Null(Main.GetIfExists<cMapManager>());
+			cUIEventsManager placed = new GameObject("UIEvents").AddComponent<cUIEventsManager>();
+			Assert.Same(placed, Main.Get<cUIEventsManager>());
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[CollectionDefinition("Scene", DisableParallelization = true)]
+	public class SceneCollection
+	{
+	}
+
+	// Starts the game as the host does, with empty saved data.
+	public static class TestScene
+	{
+		public static Shell Start(TextWriter output)
+		{
+			string prefs = Path.Combine(Path.GetTempPath(), "match3-tests-" + Environment.ProcessId);
+			Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefs);
+			PlayerPrefs.Reload();
+			PlayerPrefs.DeleteAll();
+			Shell shell = new Shell(output);
+			return shell;
+		}
+
+		// The lines a shell printed, joined with '|'.
+		public static string Lines(StringWriter output)
+		{
+			return string.Join("|", output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0));
+		}
+	}
+}
