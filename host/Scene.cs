@@ -14,9 +14,13 @@ namespace Host
 		public const int PUZZLE = 1;
 		public static readonly string[] ContextNames = { "Map", "Puzzle" };
 
+		private static GameObject s_Prefabs;
+
 		public static GameObject Build()
 		{
 			Frame.Reset();
+			s_Prefabs = new GameObject("Prefabs");
+			s_Prefabs.SetActive(false);
 			GameObject root = new GameObject("MainScene");
 			root.SetActive(false);
 
@@ -42,10 +46,14 @@ namespace Host
 			Button(puzzle, "MapButton", SetContext(MAP));
 			AddScreen(root, "PuzzleScreen", PUZZLE, puzzle);
 
+			PuzzleScene.Build(root, puzzle, map);
+
 			// A button outside the screens, always shown, that goes home.
 			Button(root, "HomeButton", SetContext(MAP));
 
 			root.SetActive(true);
+			// The board's grid as the level editor left it in the scene.
+			Main.Get<cGameBoard>().EditorUpdateGrid();
 			return root;
 		}
 
@@ -59,10 +67,16 @@ namespace Host
 			return go;
 		}
 
-		// A prefab: kept inactive outside the scene, instantiated by the game.
+		// A prefab: kept under an inactive holder, so it gets no messages, and its clones start active.
 		public static GameObject Template(string name)
 		{
-			GameObject go = new GameObject(name);
+			return Add(name, s_Prefabs);
+		}
+
+		// A scene object that the game itself switches on.
+		public static GameObject Inactive(string name, GameObject parent)
+		{
+			GameObject go = Add(name, parent);
 			go.SetActive(false);
 			return go;
 		}

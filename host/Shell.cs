@@ -51,6 +51,19 @@ namespace Host
 			case "show":
 				Show();
 				break;
+			case "level":
+				Press("Level" + words[1]);
+				Settle();
+				break;
+			case "tap":
+				Tap(int.Parse(words[1]), int.Parse(words[2]));
+				break;
+			case "swipe":
+				Swipe(int.Parse(words[1]), int.Parse(words[2]), words[3]);
+				break;
+			case "settle":
+				Settle();
+				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
 				break;
@@ -94,6 +107,58 @@ namespace Host
 			Frames(10);
 		}
 
+		// Runs frames until the board waits for a move and every gem is idle (at most 60 s of game time).
+		public void Settle()
+		{
+			cPuzzleManager pm = Main.GetIfExists<cPuzzleManager>();
+			for (int i = 0; i < 1800; ++i)
+			{
+				Frames(1);
+				if (i >= 10 && pm.MoveManager.IsInState(eMoveState.WaitingForMove) && pm.GemMachine.AreAllGemsIdle() && pm.MatchManager.AreAnyClearsActive() == false)
+				{
+					Frames(10);
+					return;
+				}
+			}
+		}
+
+		private Vector2 GemOnScreen(int row, int column)
+		{
+			cTile tile = Main.Get<cGameBoard>().GetTile(row, column);
+			Vector3 position = tile != null ? tile.transform.position : Vector3.zero;
+			return Camera.main.WorldToScreenPoint(position);
+		}
+
+		private void Touch(TouchPhase phase, Vector2 position)
+		{
+			Touch touch = new Touch();
+			touch.phase = phase;
+			touch.position = position;
+			Input.SetMousePosition(position);
+			Input.SetTouches(touch);
+			Frames(1);
+			Input.SetTouches();
+		}
+
+		public void Tap(int row, int column)
+		{
+			Vector2 position = GemOnScreen(row, column);
+			Touch(TouchPhase.Began, position);
+			Touch(TouchPhase.Ended, position);
+			Frames(10);
+		}
+
+		public void Swipe(int row, int column, string direction)
+		{
+			Vector2 step = direction == "up" ? Vector2.up : direction == "down" ? -Vector2.up : direction == "left" ? -Vector2.right : Vector2.right;
+			Vector2 position = GemOnScreen(row, column);
+			Touch(TouchPhase.Began, position);
+			Touch(TouchPhase.Moved, position + step * 15f);
+			Touch(TouchPhase.Moved, position + step * 60f);
+			Touch(TouchPhase.Ended, position + step * 60f);
+			Frames(10);
+		}
+
 		public void Show()
 		{
 			cContextManager contexts = Main.GetIfExists<cContextManager>();
@@ -109,6 +174,83 @@ namespace Host
 				}
 			}
 			m_Out.WriteLine("screens:" + screens);
+			if (context == Scene.PUZZLE)
+			{
+				ShowBoard();
+			}
+			TMPro.TextMeshProUGUI[] labels = UnityEngine.Object.FindObjectsOfType<TMPro.TextMeshProUGUI>();
+			for (int i = 0; i < labels.Length; ++i)
+			{
+				cObjectiveText objective = labels[i].GetComponent<cObjectiveText>();
+				if (objective != null)
+				{
+					m_Out.WriteLine("objective " + objective.m_objective + ": " + labels[i].text);
+				}
+				else if (!string.IsNullOrEmpty(labels[i].text) && labels[i].GetComponentInParent<cPopupScore>() == null)
+				{
+					m_Out.WriteLine(Path(labels[i].transform) + ": " + labels[i].text);
+				}
+			}
+			cStarContainer[] stars = UnityEngine.Object.FindObjectsOfType<cStarContainer>();
+			for (int i = 0; i < stars.Length; ++i)
+			{
+				m_Out.WriteLine(Path(stars[i].transform) + ": " + new string('*', stars[i].m_CurrentStarsCount));
+			}
+		}
+
+		// A label's name with its parent's, e.g. "Objective(Clone)/Count".
+		private static string Path(Transform t)
+		{
+			return t.parent != null ? t.parent.name + "/" + t.name : t.name;
+		}
+
+		// One cell a tile: gem colour letter and a special mark; "  " no tile, ". " empty tile.
+		public const string COLOURS = "BGOPRY";
+
+		public void ShowBoard()
+		{
+			cGameBoard board = Main.Get<cGameBoard>();
+			StringBuilder text = new StringBuilder("   ");
+			for (int column = 0; column < board.m_Columns; ++column)
+			{
+				text.Append(column).Append(' ');
+			}
+			m_Out.WriteLine(text);
+			for (int row = 0; row < board.m_Rows; ++row)
+			{
+				text.Length = 0;
+				text.Append(row).Append("  ");
+				for (int column = 0; column < board.m_Columns; ++column)
+				{
+					text.Append(Cell(board.GetTile(row, column)));
+				}
+				m_Out.WriteLine(text.ToString().TrimEnd());
+			}
+		}
+
+		public static string Cell(cTile tile)
+		{
+			if (tile == null || tile.IsABlankTile())
+			{
+				return "  ";
+			}
+			cGem gem = tile.GetGem();
+			if (gem == null)
+			{
+				return ". ";
+			}
+			int colour = (int)gem.m_GemColour;
+			char letter = colour >= 0 && colour < COLOURS.Length ? COLOURS[colour] : '?';
+			switch (gem.m_Type)
+			{
+			case cGem.eGemTypes.Standard: return letter + " ";
+			case cGem.eGemTypes.RowClear: return letter + "-";
+			case cGem.eGemTypes.ColumnClear: return letter + "|";
+			case cGem.eGemTypes.DiagonalClear: return letter + "/";
+			case cGem.eGemTypes.Bomb: return letter + "*";
+			case cGem.eGemTypes.ClearAllOfColour: return "@ ";
+			default: return letter + "+";
+			}
 		}
 	}
 }

@@ -27,6 +27,7 @@ public class cClearAll : cPuzzleBehaviour
 
 		Vector3 startPosition = startTransform.position;
 		transform.position = startPosition;
+		gameObject.SetActive(true);
 
 		List<cGem> pool = GetPuzzleManager().GemManager.m_MainGemPool;
 		for (int i = 0; i < pool.Count; ++i)

@@ -40,6 +40,10 @@ public class cClearColour : cPuzzleBehaviour
 		{
 			return (a.transform.position - m_StartPosition).sqrMagnitude.CompareTo((b.transform.position - m_StartPosition).sqrMagnitude);
 		});
+		if (combineGem != null && combineGem.gameObject.activeSelf)
+		{
+			m_Gems.Insert(0, combineGem);
+		}
 
 		GetPuzzleManager().GemManager.ChangeAllGemsOfColour(colour, type);
 	}
@@ -73,7 +77,11 @@ public class cClearColour : cPuzzleBehaviour
 				Instantiate(nodeTemplate).Init(m_StartPosition, gem.transform);
 			}
 
-			if (gem.IsFrozen())
+			if (gem.IsInState(eGemStates.Matched))
+			{
+				gem.SetState(eGemStates.Inactive);
+			}
+			else if (gem.IsFrozen())
 			{
 				gem.ClearIceBlock(true);
 			}

@@ -45,17 +45,21 @@ namespace ElneRex.Store
 
 				StoreEvents.OnItemPurchased += onItemPurchased;
 				HighwayEvents.OnStateSyncFinished += onStateSyncFinished;
-				StoreEventHandler_ConflictResolver resolver = GetComponent<StoreEventHandler_ConflictResolver>();
-				if (resolver != null)
-				{
-					resolver.RegisterConflictStrategy();
-				}
 				SoomlaStore.Initialize(new FatStore());
 				GiveStartingCoins();
 			}
 			else
 			{
 				DestroyImmediate(this.gameObject);
+			}
+		}
+
+		void Start()
+		{
+			StoreEventHandler_ConflictResolver resolver = GetComponent<StoreEventHandler_ConflictResolver>();
+			if (resolver != null)
+			{
+				resolver.RegisterConflictStrategy();
 			}
 		}
 
