@@ -25,7 +25,7 @@ namespace Game.Tests
 			shell.Execute("press HomeButton");
 			shell.Execute("show");
 			Assert.Equal(4, notified);
-			Assert.Equal("context: Puzzle|screens: Puzzle|context: Map|screens: Map|context: Map|screens: Map", TestScene.Lines(output));
+			Assert.Equal("context: Puzzle|screens: Puzzle|context: Map|screens: Map|context: Map|screens: Map", TestScene.Lines(output, "context", "screens"));
 		}
 
 		[Fact]

@@ -25,10 +25,10 @@ namespace Game.Tests
 			return shell;
 		}
 
-		// The lines a shell printed, joined with '|'.
-		public static string Lines(StringWriter output)
+		// The lines a shell printed that start with one of the prefixes, joined with '|'.
+		public static string Lines(StringWriter output, params string[] prefixes)
 		{
-			return string.Join("|", output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0));
+			return string.Join("|", output.ToString().Split('\n').Select(l => l.Trim()).Where(l => prefixes.Any(p => l.StartsWith(p))));
 		}
 	}
 }
