@@ -94,6 +94,9 @@ namespace Host
 			Scene.Button(lose, "MapButton", Scene.Event(eEventType.General_SetElementVisibility, LOSE_POPUP), Scene.SetContext(Scene.MAP));
 			Popup(root, "LosePopup", LOSE_POPUP, lose);
 
+			BoardPieces.Build(root, puzzleScreen, pm, board);
+			BoosterScene.Build(root, puzzleScreen, map, pm);
+
 			// Map nodes: each prepares its level, switches to the puzzle and starts it.
 			for (int level = 1; Main.Get<cLevelManager>().IsLevelValid(level); ++level)
 			{

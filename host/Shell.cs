@@ -204,7 +204,7 @@ namespace Host
 			return t.parent != null ? t.parent.name + "/" + t.name : t.name;
 		}
 
-		// One cell a tile: gem colour letter and a special mark; "  " no tile, ". " empty tile.
+		// One cell a tile: gem colour letter (lower case while hinted), a special mark, then the obstacle mark; "  " no tile, ". " empty tile.
 		public const string COLOURS = "BGOPRY";
 
 		public void ShowBoard()
@@ -213,16 +213,17 @@ namespace Host
 			StringBuilder text = new StringBuilder("   ");
 			for (int column = 0; column < board.m_Columns; ++column)
 			{
-				text.Append(column).Append(' ');
+				text.Append(column).Append("  ");
 			}
-			m_Out.WriteLine(text);
+			m_Out.WriteLine(text.ToString().TrimEnd());
 			for (int row = 0; row < board.m_Rows; ++row)
 			{
 				text.Length = 0;
 				text.Append(row).Append("  ");
 				for (int column = 0; column < board.m_Columns; ++column)
 				{
-					text.Append(Cell(board.GetTile(row, column)));
+					cTile tile = board.GetTile(row, column);
+					text.Append(Cell(tile)).Append(tile != null ? BoardPieces.Mark(tile) : ' ');
 				}
 				m_Out.WriteLine(text.ToString().TrimEnd());
 			}
@@ -241,6 +242,10 @@ namespace Host
 			}
 			int colour = (int)gem.m_GemColour;
 			char letter = colour >= 0 && colour < COLOURS.Length ? COLOURS[colour] : '?';
+			if (gem.m_State == eGemStates.Hint)
+			{
+				letter = char.ToLower(letter);
+			}
 			switch (gem.m_Type)
 			{
 			case cGem.eGemTypes.Standard: return letter + " ";
