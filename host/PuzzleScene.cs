@@ -76,6 +76,29 @@ namespace Host
 				popup.AddComponent<cPopupScore>();
 			}
 			visual.m_PopupScorePool = popups.AddComponent<cPopupScorePool>();
+			visual.m_PopupTextVisualRoot = Scene.Add("PopupTexts", puzzleScreen).transform;
+			string[] texts = { null, "Magical!", "Shuffle!", "Level Complete!", "Enchanting!", "Spellbinding!" };
+			for (int i = 0; i < texts.Length; ++i)
+			{
+				RectTransform text = null;
+				if (texts[i] != null)
+				{
+					GameObject popup = Scene.Template(((cGameTextManager.eTextTypes)i).ToString());
+					text = popup.AddComponent<RectTransform>();
+					popup.AddComponent<TextMeshProUGUI>().text = texts[i];
+					popup.AddComponent<PopupAnimation>();
+				}
+				pm.GameTextManager.m_PopupTextTemplates.Add(text);
+			}
+			int[] combos = { 3, 5, 7 };
+			cGameTextManager.eTextTypes[] comboTexts = { cGameTextManager.eTextTypes.Magical, cGameTextManager.eTextTypes.Enchanting, cGameTextManager.eTextTypes.Spellbinding };
+			for (int i = 0; i < combos.Length; ++i)
+			{
+				ComboSetting combo = new ComboSetting();
+				combo.m_Limit = combos[i];
+				combo.m_Text = comboTexts[i];
+				pm.GameTextManager.m_ComboLimits.Add(combo);
+			}
 			Label(puzzleScreen, "Level", cDynamicLabel.eDynamicVariable.PreparedLevelTitleAndID);
 			Label(puzzleScreen, "Score", cDynamicLabel.eDynamicVariable.Score);
 			Label(puzzleScreen, "Moves", cDynamicLabel.eDynamicVariable.Moves);
@@ -98,9 +121,12 @@ namespace Host
 			BoosterScene.Build(root, puzzleScreen, map, pm);
 
 			// Map nodes: each prepares its level, switches to the puzzle and starts it.
-			for (int level = 1; Main.Get<cLevelManager>().IsLevelValid(level); ++level)
+			for (int level = 1; level < 100; ++level)
 			{
-				Scene.Button(map, "Level" + level, Scene.Event(eEventType.General_PrepareLevel, level), Scene.SetContext(Scene.PUZZLE), Scene.Event(eEventType.General_ResetLevelProgress, 0));
+				if (Main.Get<cLevelManager>().IsLevelValid(level))
+				{
+					Scene.Button(map, "Level" + level, Scene.Event(eEventType.General_PrepareLevel, level), Scene.SetContext(Scene.PUZZLE), Scene.Event(eEventType.General_ResetLevelProgress, 0));
+				}
 			}
 		}
 
@@ -222,6 +248,27 @@ namespace Host
 			boosters.m_RowClearBoost = Scene.Inactive("RowClearBoost", root).AddComponent<cRowClearBoost>();
 			boosters.m_ColumnClearBoost = Scene.Inactive("ColumnClearBoost", root).AddComponent<cColumnClearBoost>();
 			boosters.m_UnlockLevels = new List<int>(new int[] { 0, 0, 0, 0, 0, 0, 0, 0 });
+		}
+	}
+
+	// The popup's animation clip: shown for a moment, then switched off.
+	public class PopupAnimation : MonoBehaviour
+	{
+		public float m_Length = 1.5f;
+		private float m_Shown;
+
+		void OnEnable()
+		{
+			m_Shown = 0f;
+		}
+
+		void Update()
+		{
+			m_Shown += Time.deltaTime;
+			if (m_Shown > m_Length)
+			{
+				gameObject.SetActive(false);
+			}
 		}
 	}
 }

@@ -104,14 +104,29 @@ public class cBoosterManager : cBaseListenerManager
 		return null;
 	}
 
+	// the pack of 3 bought with coins
+	public string GetPackItemID(eBoosterType type)
+	{
+		switch (type)
+		{
+			case eBoosterType.ToggleInGameClearPiece: return FatStore.BOOST_PURCHASE_PACK_REMOVE_SINGLE_01_ITEM_ID;
+			case eBoosterType.ToggleInGameClearColour: return FatStore.BOOST_PURCHASE_PACK_REMOVE_COLOUR_01_ITEM_ID;
+			case eBoosterType.ToggleInGameClearRow: return FatStore.BOOST_PURCHASE_PACK_REMOVE_ROW_01_ITEM_ID;
+			case eBoosterType.ToggleInGameClearColumn: return FatStore.BOOST_PURCHASE_PACK_REMOVE_COLUMN_01_ITEM_ID;
+		}
+		return null;
+	}
+
+	public int GetBoosterCount(eBoosterType type)
+	{
+		int count = type == eBoosterType.ToggleInGameClearPiece ? m_FreePieceClears : 0;
+		string itemID = GetItemID(type);
+		return itemID != null ? count + cFatStoreManager.GetInstance().GetItemBalance(itemID) : count;
+	}
+
 	private bool HasBooster(eBoosterType type)
 	{
-		if (type == eBoosterType.ToggleInGameClearPiece && m_FreePieceClears > 0)
-		{
-			return true;
-		}
-		string itemID = GetItemID(type);
-		return itemID != null && cFatStoreManager.GetInstance().GetItemBalance(itemID) > 0;
+		return GetBoosterCount(type) > 0;
 	}
 
 	private void UseBooster(eBoosterType type)
