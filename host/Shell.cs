@@ -254,7 +254,23 @@ namespace Host
 			case cGem.eGemTypes.DiagonalClear: return letter + "/";
 			case cGem.eGemTypes.Bomb: return letter + "*";
 			case cGem.eGemTypes.ClearAllOfColour: return "@ ";
-			default: return letter + "+";
+			// Pieces: I+digit ingredient (0 = 10), Q orb, Z+hits left rune stone, colour+i imp, L lava imp (+turns stunned), colour+u empty bottle.
+			case cGem.eGemTypes.Orb: return "Q ";
+			case cGem.eGemTypes.NaughtyImp: return letter + "i";
+			case cGem.eGemTypes.EmptyBottle: return letter + "u";
+			case cGem.eGemTypes.LavaImp:
+				int stunned = gem.GetComponentInChildren<cLavaImp>().GetTurnsStunned();
+				return "L" + (stunned > 0 ? stunned.ToString() : " ");
+			case cGem.eGemTypes.RuneStone_Cracked: case cGem.eGemTypes.RuneStone_Two_Light_2: case cGem.eGemTypes.RuneStone_Three_Light_3: return "Z1";
+			case cGem.eGemTypes.RuneStone: case cGem.eGemTypes.RuneStone_Two_Light_1: case cGem.eGemTypes.RuneStone_Three_Light_2: return "Z2";
+			case cGem.eGemTypes.RuneStone_Two: case cGem.eGemTypes.RuneStone_Three_Light_1: return "Z3";
+			case cGem.eGemTypes.RuneStone_Three: return "Z4";
+			default:
+				if (gem.IsAnIngredient())
+				{
+					return "I" + ((int)(gem.m_Type - cGem.eGemTypes.Ingredient1 + 1) % 10);
+				}
+				return letter + "+";
 			}
 		}
 	}

@@ -31,7 +31,7 @@ public class cMagicMirror : cSpecialTileBase
 	public float m_CurrentTime = 0;
 
 	private int m_MatchesLeft;
-	public System.DateTime m_LastMatchTime = System.DateTime.Now;
+	public float m_LastMatchTime = -1.0f;
 
 	public override bool IsAMirror()
 	{
@@ -83,7 +83,7 @@ public class cMagicMirror : cSpecialTileBase
 
 	private void ReduceMatchesLeft()
 	{
-		if( (System.DateTime.Now - m_LastMatchTime).TotalMilliseconds < 350.0 ) {
+		if( UnityEngine.Time.time - m_LastMatchTime < 0.35f ) {
 			return;
 		}
 
@@ -94,7 +94,7 @@ public class cMagicMirror : cSpecialTileBase
 		}
 
 		UpdateVisual();
-		m_LastMatchTime = System.DateTime.Now;
+		m_LastMatchTime = UnityEngine.Time.time;
 	}
 
 	public override void TileReset()
