@@ -87,12 +87,12 @@ namespace Host
 			boss.AddComponent<Animator>();
 			cBaseStateMachine machine = boss.AddComponent<cBaseStateMachine>();
 			machine.m_TriggerGroups = new List<cBaseStateMachine.TriggerGroup>();
+			machine.m_AnimatorIdleBlendValueName = "Idle";
 			boss.AddComponent<cBoss>().m_BossStateMachine = machine;
 			foreach (string name in new string[] { "Town", "Forest", "Swamp", "Ice", "Crystal", "China", "Beach", "Lava" })
 			{
 				Resources.Register("BossCharacters/Boss_Dragon_" + name, boss);
 			}
-			PuzzleScene.Label(puzzleScreen, "BossHealth", cDynamicLabel.eDynamicVariable.BossHealth);
 		}
 
 		static cGemMaterial Material()
@@ -109,9 +109,10 @@ namespace Host
 			return material;
 		}
 
-		// Marks: '#' ice, '1' '2' '3' cobweb layers, 'V' green vine / 'v' brown vine on a side of the tile,
-		// 'S' sand covered / 's' uncovered, 'c' chest part uncovered but not yet opened, 'M' magic mirror,
-		// 'T' teleporter entrance / 't' exit, '~' spell slide, 'f' bottle filler, '_' ingredient collector, 'X' blocker.
+		// Marks, first that applies: '#' ice on the gem, '1' '2' '3' cobweb layers, 'M' magic mirror, 'X' blocker tile,
+		// sand 'S' covered / 's' uncovered ('C' / 'c' when part of a chest lies under it; nothing once cleared),
+		// 'V' green / 'v' brown vine on a side of the tile, 'T' teleporter entrance / 't' exit, '~' spell slide,
+		// 'f' bottle filler, '_' ingredient collector.
 		public static char Mark(cTile tile)
 		{
 			cGem gem = tile.GetGem();

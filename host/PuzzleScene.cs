@@ -169,6 +169,10 @@ namespace Host
 			text.m_Text = text.gameObject.AddComponent<TextMeshProUGUI>();
 			text.m_FinishedTick = Scene.Add("Tick", template).AddComponent<RectTransform>();
 			container.m_ObjectiveTemplate = template.AddComponent<cObjectiveVisual>();
+			GameObject boss = Scene.Template("BossObjective");
+			boss.AddComponent<RectTransform>();
+			Label(boss, "BossHealth", cDynamicLabel.eDynamicVariable.BossHealth);
+			container.m_ObjectiveBossTemplate = boss.AddComponent<cObjectiveVisual>();
 			for (int i = 0; i < (int)eLevelObjective.Count; ++i)
 			{
 				container.m_Sprites.Add(null);

@@ -19,6 +19,7 @@ namespace Host
 		public static GameObject Build()
 		{
 			Frame.Reset();
+			UnityEngine.Random.InitState(1);
 			s_Prefabs = new GameObject("Prefabs");
 			s_Prefabs.SetActive(false);
 			GameObject root = new GameObject("MainScene");

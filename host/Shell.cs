@@ -114,7 +114,7 @@ namespace Host
 			for (int i = 0; i < 1800; ++i)
 			{
 				Frames(1);
-				if (i >= 10 && pm.MoveManager.IsInState(eMoveState.WaitingForMove) && pm.GemMachine.AreAllGemsIdle() && pm.MatchManager.AreAnyClearsActive() == false)
+				if (i >= 10 && pm.MoveManager.IsInState(eMoveState.WaitingForMove) && pm.GemMachine.AreAllGemsIdle() && pm.MatchManager.AreAnyClearsActive() == false && UnityEngine.Object.FindObjectOfType<cCollectedBase>() == null)
 				{
 					Frames(10);
 					return;

@@ -79,6 +79,7 @@ public class cLavaImp : MonoBehaviour
 		m_Gem.gameObject.SetActive(false);
 		m_Gem.Tile = null;
 		puzzleManager.GemManager.SetInactiveGem(m_Gem);
+		Main.Get<cGameBoard>().RefreshTileInfo();
 		Main.Get<cGameBoard>().SetAreAllGemsIdle();
 		puzzleManager.MoveManager.SetState(eMoveState.GemsFallingAndClearing);
 	}

@@ -109,6 +109,7 @@ public class cThrownBlocker : cCollectedBase
 			//no current Material
 		}break;
 		}
+		Main.Get<cGameBoard>().RefreshTileInfo();
 		base.Finished();
 	}
 	

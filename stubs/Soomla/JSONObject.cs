@@ -11,12 +11,6 @@ public class JSONObject
 	{
 	}
 
-	public JSONObject(float f)
-	{
-		n = f;
-		IsNumber = true;
-	}
-
 	public JSONObject this[string name]
 	{
 		get
@@ -30,10 +24,5 @@ public class JSONObject
 	public bool HasField(string name)
 	{
 		return m_Fields.ContainsKey(name);
-	}
-
-	public void AddField(string name, JSONObject obj)
-	{
-		m_Fields[name] = obj;
 	}
 }
