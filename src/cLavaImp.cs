@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 using ElneRex;
 
-// Lava imp on a LavaImp gem: it blocks its tile; a match on or next to it stuns it, and once the
-// stunned turns have run out it disappears. Its move runs (enabled) during eMoveState.LavaImpMoving.
+// Lava imp on a LavaImp gem: each turn it moves to a neighbouring tile; a match on or next to it stuns it,
+// and once the stunned turns have run out it disappears. Its move runs (enabled) during eMoveState.LavaImpMoving.
 public class cLavaImp : MonoBehaviour
 {
 	[HideInInspector]
@@ -65,9 +66,35 @@ public class cLavaImp : MonoBehaviour
 		m_bMoveMade = true;
 		enabled = false;
 
-		if (IsImpStunned() && --m_TurnsStunned == 0)
+		if (IsImpStunned())
 		{
-			Disappear();
+			if (--m_TurnsStunned == 0)
+			{
+				Disappear();
+			}
+			return;
+		}
+
+		// Awake, it moves onto a neighbouring tile; the gem there takes its place.
+		cTile from = m_Gem.Tile;
+		List<cTile> around = new List<cTile>();
+		foreach (cTile tile in new cTile[] { from.GetTileUp(), from.GetTileDown(), from.GetTileLeft(), from.GetTileRight() })
+		{
+			if (tile != null && tile.GetGem() != null && tile.GetGem().CanBeMoved() && !tile.GetGem().IsANaughtyImp())
+			{
+				around.Add(tile);
+			}
+		}
+		if (around.Count > 0)
+		{
+			cTile to = around[Random.Range(0, around.Count)];
+			cGem other = to.GetGem();
+			other.Tile = from;
+			m_Gem.Tile = to;
+			other.transform.position = other.GetTilePosition();
+			m_Gem.transform.position = m_Gem.GetTilePosition();
+			Main.Get<cGameBoard>().RefreshTileInfo();
+			Main.Get<cPuzzleManager>().MoveManager.SetState(eMoveState.GemsFallingAndClearing);
 		}
 	}
 

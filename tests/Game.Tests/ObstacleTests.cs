@@ -180,6 +180,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnAwakeLavaImpMovesToANeighbouringTileAfterAMove()
+		{
+			Level(9);
+			Move("1 3 left");
+			Assert.NotEqual("L  ", Cell(5, 2));
+			Assert.Equal(1, Count(g => g.IsALavaImp()));
+			Assert.True(Cell(4, 2) == "L  " || Cell(5, 1) == "L  " || Cell(5, 3) == "L  ");
+		}
+
+		[Fact]
 		public void BossAppearsThrowsARuneStoneLosesHealthToMatchesAndTheLevelIsWon()
 		{
 			Level(10);
