@@ -63,22 +63,22 @@ namespace Host
 			for (int i = 0; i < gems.m_GemSettings.Count; ++i)
 			{
 				gems.m_GemSettings[i].m_Imp = Alternate(imp);
-				gems.m_GemSettings[i].m_EmptyBottle = Material();
+				gems.m_GemSettings[i].m_EmptyBottle = Scene.Material();
 			}
 			gems.m_LavaImp = Alternate(lavaImp);
-			gems.m_Orb = Material();
-			gems.m_RuneStoneCracked = Material();
-			gems.m_RuneStone = Material();
-			gems.m_RuneStoneTwo = Material();
-			gems.m_RuneStoneTwo_Light_1 = Material();
-			gems.m_RuneStoneTwo_Light_2 = Material();
-			gems.m_RuneStoneThree = Material();
-			gems.m_RuneStoneThree_Light_1 = Material();
-			gems.m_RuneStoneThree_Light_2 = Material();
-			gems.m_RuneStoneThree_Light_3 = Material();
+			gems.m_Orb = Scene.Material();
+			gems.m_RuneStoneCracked = Scene.Material();
+			gems.m_RuneStone = Scene.Material();
+			gems.m_RuneStoneTwo = Scene.Material();
+			gems.m_RuneStoneTwo_Light_1 = Scene.Material();
+			gems.m_RuneStoneTwo_Light_2 = Scene.Material();
+			gems.m_RuneStoneThree = Scene.Material();
+			gems.m_RuneStoneThree_Light_1 = Scene.Material();
+			gems.m_RuneStoneThree_Light_2 = Scene.Material();
+			gems.m_RuneStoneThree_Light_3 = Scene.Material();
 			for (int i = 0; i < 10; ++i)
 			{
-				gems.m_Ingredients.Add(Material());
+				gems.m_Ingredients.Add(Scene.Material());
 			}
 
 			// The boss: a spawner in the puzzle scene, and the dragon prefab loaded from Resources.
@@ -95,16 +95,9 @@ namespace Host
 			}
 		}
 
-		static cGemMaterial Material()
-		{
-			cGemMaterial material = new cGemMaterial();
-			material.m_Material = new Material((Shader)null);
-			return material;
-		}
-
 		static cGemMaterial Alternate(GameObject mesh)
 		{
-			cGemMaterial material = Material();
+			cGemMaterial material = Scene.Material();
 			material.m_AlternateMesh = mesh;
 			return material;
 		}

@@ -22,7 +22,6 @@ namespace Host
 		public static void Build(GameObject root, GameObject puzzleScreen, GameObject map, cPuzzleManager pm)
 		{
 			Currency(root);
-			BoostObjects(root.transform.Find("BoosterManager").GetComponent<cBoosterManager>());
 
 			// Coins: the label on both screens, a reward button on the map that awards them.
 			PuzzleScene.Label(map, "Coins", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = COINS;
@@ -60,13 +59,13 @@ namespace Host
 				sprite.name = ((eBoosterType)i).ToString();
 				iconSetter.m_Sprites.Add(sprite);
 			}
-			StoreItem(shop, "BuyButton", eBoosterType.None, null, Scene.Button(shop, "OnBought", Show(BUY_POPUP, false)));
-			Scene.Button(shop, "CloseButton", Show(BUY_POPUP, false));
-			Popup(root, "BuyBoosterPopup", BUY_POPUP, shop);
+			StoreItem(shop, "BuyButton", eBoosterType.None, null, Scene.Button(shop, "OnBought", Scene.Show(BUY_POPUP, false)));
+			Scene.Button(shop, "CloseButton", Scene.Show(BUY_POPUP, false));
+			Scene.Popup(root, "BuyBoosterPopup", BUY_POPUP, shop, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
 
 			GameObject notEnough = Scene.Template("NotEnoughCoins");
-			Scene.Button(notEnough, "OkButton", Scene.Event(eEventType.General_LogNotEnoughCurrency, 0), Show(NOT_ENOUGH_POPUP, false));
-			Popup(root, "NotEnoughCoinsPopup", NOT_ENOUGH_POPUP, notEnough);
+			Scene.Button(notEnough, "OkButton", Scene.Event(eEventType.General_LogNotEnoughCurrency, 0), Scene.Show(NOT_ENOUGH_POPUP, false));
+			Scene.Popup(root, "NotEnoughCoinsPopup", NOT_ENOUGH_POPUP, notEnough, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
 
 			Lifeline(root.transform.Find("LosePopup").GetComponent<cElementContainer>().m_ContentTemplate);
 		}
@@ -88,22 +87,6 @@ namespace Host
 			currencies.m_CurrencyData[COINS].m_SoomlaItemId = FatStore.COINS_CURRENCY_ITEM_ID;
 		}
 
-		// The broom, firework and wand paths: one second across the board.
-		static void BoostObjects(cBoosterManager boosters)
-		{
-			boosters.m_RowClearBoost.m_MoveCurve = AnimationCurve.Linear(0f, 0f, 1f, 12f);
-			boosters.m_ColumnClearBoost.m_MoveCurve = AnimationCurve.Linear(0f, 0f, 1f, 12f);
-			boosters.m_ColumnClearBoost.m_ScaleCurveX = AnimationCurve.Linear(0f, 1f, 1f, 1f);
-			boosters.m_ColumnClearBoost.m_ScaleCurveY = AnimationCurve.Linear(0f, 1f, 1f, 1f);
-			cPieceClearBoost[] wands = { boosters.m_PieceClearBoost, boosters.m_ColourClearBoost };
-			for (int i = 0; i < wands.Length; ++i)
-			{
-				wands[i].m_PositionCurve = AnimationCurve.Linear(0f, 0f, 0.5f, 1f);
-				wands[i].m_OffsetCurve = AnimationCurve.Linear(0f, 0f, 0.5f, 0f);
-				wands[i].m_FadeCurve = AnimationCurve.Linear(0f, 0f, 0.5f, 1f);
-			}
-		}
-
 		static void Booster(GameObject screen, string name, eBoosterType type, eEventType select)
 		{
 			GameObject visual = Scene.Add(name, screen);
@@ -115,7 +98,7 @@ namespace Host
 
 		static void Choose(GameObject screen, string name, eBoosterType type)
 		{
-			Scene.Button(screen, "Choose" + name, Scene.Event(eEventType.Boost_SetBoostToBuy, (int)type), Show(BUY_POPUP, true));
+			Scene.Button(screen, "Choose" + name, Scene.Event(eEventType.Boost_SetBoostToBuy, (int)type), Scene.Show(BUY_POPUP, true));
 		}
 
 		// A store button buying a Soomla good with coins; too few coins: the game's not-enough-currency path.
@@ -126,7 +109,7 @@ namespace Host
 			item.m_Type = type;
 			item.m_SoomlaItemID = itemID;
 			item.m_OnPurchaseSuccessEvent = onBought;
-			item.m_OnPurchaseFailedEvent = Scene.Button(button, "OnNotEnoughCoins", Scene.Event(eEventType.General_NotEnoughCurrency, 0), Show(NOT_ENOUGH_POPUP, true));
+			item.m_OnPurchaseFailedEvent = Scene.Button(button, "OnNotEnoughCoins", Scene.Event(eEventType.General_NotEnoughCurrency, 0), Scene.Show(NOT_ENOUGH_POPUP, true));
 			return item;
 		}
 
@@ -143,7 +126,7 @@ namespace Host
 			moves.m_Type = eBoosterType.LifelineExtraMoves;
 			moves.m_Index = LIFELINE_MOVES;
 			extraMoves.m_Events.Add(moves);
-			cEventContainer bought = Scene.Button(lifeline, "OnLifelineBought", Invoke(extraMoves, 0), Invoke(handler, 0), Show(PuzzleScene.LOSE_POPUP, false));
+			cEventContainer bought = Scene.Button(lifeline, "OnLifelineBought", Invoke(extraMoves, 0), Invoke(handler, 0), Scene.Show(PuzzleScene.LOSE_POPUP, false));
 
 			string[] offers = { FatStore.LIFELINE_01_ITEM_ID, FatStore.LIFELINE_02_ITEM_ID, FatStore.LIFELINE_03_ITEM_ID, FatStore.LIFELINE_04_ITEM_ID };
 			handler.m_LifelineOffers = new List<Transform>();
@@ -158,7 +141,7 @@ namespace Host
 			handler.m_LifelineDiscount = discount.transform;
 
 			// Declining quits the level: it ends lost.
-			Scene.Button(outOfMoves, "DeclineButton", Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.QuitLevel), Show(PuzzleScene.LOSE_POPUP, false), Scene.SetContext(Scene.MAP));
+			Scene.Button(outOfMoves, "DeclineButton", Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.QuitLevel), Scene.Show(PuzzleScene.LOSE_POPUP, false), Scene.SetContext(Scene.MAP));
 		}
 
 		static cEvent Invoke(Component target, int index)
@@ -167,22 +150,6 @@ namespace Host
 			e.m_TargetComponent = new Component[] { target };
 			e.m_TargetFieldIndex = new int[] { index };
 			return e;
-		}
-
-		static cEvent Show(int element, bool show)
-		{
-			cEvent e = Scene.Event(eEventType.General_SetElementVisibility, element);
-			e.m_Switch = (int)(show ? cBaseManager.VisibilityState.Show : cBaseManager.VisibilityState.Hide);
-			return e;
-		}
-
-		// A popup seen on the map and in the puzzle.
-		static void Popup(GameObject root, string name, int element, GameObject template)
-		{
-			cElementContainer popup = Scene.AddScreen(root, name, Scene.MAP, template);
-			popup.m_ContextMask = (1 << Scene.MAP) | (1 << Scene.PUZZLE);
-			popup.m_ElementIndex = element;
-			popup.m_VisibleOnStart = false;
 		}
 	}
 

@@ -59,8 +59,8 @@ namespace Host
 			levelObjective.m_EndLevelBonuses = objectives.AddComponent<cEndLevelBonuses>();
 			levelObjective.m_OnFirstMove = Scene.Button(root, "OnFirstMove");
 			levelObjective.m_OnObjectiveCompleted = Scene.Button(root, "OnObjectiveCompleted");
-			levelObjective.m_OnLevelSuccess = Scene.Button(root, "OnLevelSuccess", ShowElement(WIN_POPUP));
-			levelObjective.m_OnNoMoves = Scene.Button(root, "OnNoMoves", ShowElement(LOSE_POPUP));
+			levelObjective.m_OnLevelSuccess = Scene.Button(root, "OnLevelSuccess", Scene.Show(WIN_POPUP, true));
+			levelObjective.m_OnNoMoves = Scene.Button(root, "OnNoMoves", Scene.Show(LOSE_POPUP, true));
 
 			Boosters(Scene.Add("BoosterManager", root).AddComponent<cBoosterManager>());
 
@@ -109,13 +109,13 @@ namespace Host
 			Label(win, "FinalScore", cDynamicLabel.eDynamicVariable.Score);
 			cStarContainer stars = Scene.Add("Stars", win).AddComponent<cStarContainer>();
 			stars.m_StarTemplate = Scene.Template("Star");
-			Scene.Button(win, "RetryButton", Scene.Event(eEventType.General_SetElementVisibility, WIN_POPUP), Scene.Event(eEventType.General_ResetLevelProgress, 0));
-			Scene.Button(win, "MapButton", Scene.Event(eEventType.General_SetElementVisibility, WIN_POPUP), Scene.SetContext(Scene.MAP));
-			Popup(root, "WinPopup", WIN_POPUP, win);
+			Scene.Button(win, "RetryButton", Scene.Show(WIN_POPUP, false), Scene.Event(eEventType.General_ResetLevelProgress, 0));
+			Scene.Button(win, "MapButton", Scene.Show(WIN_POPUP, false), Scene.SetContext(Scene.MAP));
+			Scene.Popup(root, "WinPopup", WIN_POPUP, win, 1 << Scene.PUZZLE);
 			GameObject lose = Scene.Template("OutOfMoves");
-			Scene.Button(lose, "RetryButton", Scene.Event(eEventType.General_SetElementVisibility, LOSE_POPUP), Scene.Event(eEventType.General_ResetLevelProgress, 0));
-			Scene.Button(lose, "MapButton", Scene.Event(eEventType.General_SetElementVisibility, LOSE_POPUP), Scene.SetContext(Scene.MAP));
-			Popup(root, "LosePopup", LOSE_POPUP, lose);
+			Scene.Button(lose, "RetryButton", Scene.Show(LOSE_POPUP, false), Scene.Event(eEventType.General_ResetLevelProgress, 0));
+			Scene.Button(lose, "MapButton", Scene.Show(LOSE_POPUP, false), Scene.SetContext(Scene.MAP));
+			Scene.Popup(root, "LosePopup", LOSE_POPUP, lose, 1 << Scene.PUZZLE);
 
 			BoardPieces.Build(root, puzzleScreen, pm, board);
 			BoosterScene.Build(root, puzzleScreen, map, pm);
@@ -133,20 +133,6 @@ namespace Host
 		static void InContext(GameObject go)
 		{
 			go.AddComponent<cContextMap>().m_Context = 1 << Scene.PUZZLE;
-		}
-
-		static cEvent ShowElement(int element)
-		{
-			cEvent e = Scene.Event(eEventType.General_SetElementVisibility, element);
-			e.m_Switch = (int)cBaseManager.VisibilityState.Show;
-			return e;
-		}
-
-		static void Popup(GameObject root, string name, int element, GameObject template)
-		{
-			cElementContainer popup = Scene.AddScreen(root, name, Scene.PUZZLE, template);
-			popup.m_ElementIndex = element;
-			popup.m_VisibleOnStart = false;
 		}
 
 		public static cDynamicLabel Label(GameObject parent, string name, cDynamicLabel.eDynamicVariable variable)
@@ -178,13 +164,6 @@ namespace Host
 				container.m_Sprites.Add(null);
 				container.m_SpriteScales.Add(1f);
 			}
-		}
-
-		static cGemMaterial Material()
-		{
-			cGemMaterial material = new cGemMaterial();
-			material.m_Material = new Material((Shader)null);
-			return material;
 		}
 
 		static void Gems(cGemManager gems, GameObject root)
@@ -227,14 +206,14 @@ namespace Host
 				cGemSettings settings = new cGemSettings();
 				settings.m_Colour = (cGem.eGemColour)i;
 				settings.m_Name = settings.m_Colour.ToString();
-				settings.m_Standard = Material();
-				settings.m_RowClear = Material();
-				settings.m_ColumnClear = Material();
-				settings.m_DiagonalClear = Material();
-				settings.m_Bomb = Material();
+				settings.m_Standard = Scene.Material();
+				settings.m_RowClear = Scene.Material();
+				settings.m_ColumnClear = Scene.Material();
+				settings.m_DiagonalClear = Scene.Material();
+				settings.m_Bomb = Scene.Material();
 				gems.m_GemSettings.Add(settings);
 			}
-			gems.m_ClearAllOfColour = Material();
+			gems.m_ClearAllOfColour = Scene.Material();
 			gems.m_FourInARowHorizontalSpecial = cGem.eGemTypes.RowClear;
 			gems.m_FourInARowVerticalSpecial = cGem.eGemTypes.ColumnClear;
 			gems.m_FiveInARowSpecial = cGem.eGemTypes.ClearAllOfColour;
@@ -252,6 +231,19 @@ namespace Host
 			boosters.m_RowClearBoost = Scene.Inactive("RowClearBoost", root).AddComponent<cRowClearBoost>();
 			boosters.m_ColumnClearBoost = Scene.Inactive("ColumnClearBoost", root).AddComponent<cColumnClearBoost>();
 			boosters.m_UnlockLevels = new List<int>(new int[] { 0, 0, 0, 0, 0, 0, 0, 0 });
+
+			// The broom, firework and wand paths: one second across the board.
+			boosters.m_RowClearBoost.m_MoveCurve = AnimationCurve.Linear(0f, 0f, 1f, 12f);
+			boosters.m_ColumnClearBoost.m_MoveCurve = AnimationCurve.Linear(0f, 0f, 1f, 12f);
+			boosters.m_ColumnClearBoost.m_ScaleCurveX = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+			boosters.m_ColumnClearBoost.m_ScaleCurveY = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+			cPieceClearBoost[] wands = { boosters.m_PieceClearBoost, boosters.m_ColourClearBoost };
+			for (int i = 0; i < wands.Length; ++i)
+			{
+				wands[i].m_PositionCurve = AnimationCurve.Linear(0f, 0f, 0.5f, 1f);
+				wands[i].m_OffsetCurve = AnimationCurve.Linear(0f, 0f, 0.5f, 0f);
+				wands[i].m_FadeCurve = AnimationCurve.Linear(0f, 0f, 0.5f, 1f);
+			}
 		}
 	}
 

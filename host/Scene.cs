@@ -115,6 +115,31 @@ namespace Host
 			return e;
 		}
 
+		// A General_SetElementVisibility event that shows or hides an element.
+		public static cEvent Show(int element, bool show)
+		{
+			cEvent e = Event(eEventType.General_SetElementVisibility, element);
+			e.m_Switch = (int)(show ? cBaseManager.VisibilityState.Show : cBaseManager.VisibilityState.Hide);
+			return e;
+		}
+
+		// A popup element, hidden until an event shows it, in the contexts of the mask.
+		public static void Popup(GameObject root, string name, int element, GameObject template, int contextMask)
+		{
+			cElementContainer popup = AddScreen(root, name, MAP, template);
+			popup.m_ContextMask = contextMask;
+			popup.m_ElementIndex = element;
+			popup.m_VisibleOnStart = false;
+		}
+
+		// A gem material with blank art.
+		public static cGemMaterial Material()
+		{
+			cGemMaterial material = new cGemMaterial();
+			material.m_Material = new Material((Shader)null);
+			return material;
+		}
+
 		public static cEvent SetContext(int context)
 		{
 			return Event(eEventType.General_SetContext, context);

@@ -21,7 +21,9 @@ public class cBackupManager : cBaseManager
 	public bool BackupHighScore(int level, int score)
 	{
 		if (score <= RestoreHighScore(level))
+		{
 			return false;
+		}
 
 		PlayerPrefs.SetInt("HighScore_" + level, score);
 		return true;
@@ -67,7 +69,9 @@ public class cBackupManager : cBaseManager
 	{
 		int level = PlayerPrefs.GetInt("AttemptedLevel", 0);
 		if (!RestoreLevelPlayed(level))
+		{
 			PlayerPrefs.DeleteKey("Attempts_" + level);
+		}
 	}
 
 	public void SetLevelPlayed(int level)

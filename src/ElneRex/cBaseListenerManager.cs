@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ElneRex.EasyEvent;
 
 namespace ElneRex
 {
@@ -11,16 +12,14 @@ namespace ElneRex
 			LOW
 		}
 
-		public delegate void CallbackListenerDelegate();
-
-		private List<CallbackListenerDelegate>[] m_Listeners = new List<CallbackListenerDelegate>[]
+		private List<cBaseListener.CallbackListenerDelegate>[] m_Listeners = new List<cBaseListener.CallbackListenerDelegate>[]
 		{
-			new List<CallbackListenerDelegate>(),
-			new List<CallbackListenerDelegate>(),
-			new List<CallbackListenerDelegate>()
+			new List<cBaseListener.CallbackListenerDelegate>(),
+			new List<cBaseListener.CallbackListenerDelegate>(),
+			new List<cBaseListener.CallbackListenerDelegate>()
 		};
 
-		public void RegisterListener(CallbackListenerDelegate callback, ePriority priority = ePriority.NORMAL)
+		public void RegisterListener(cBaseListener.CallbackListenerDelegate callback, ePriority priority = ePriority.NORMAL)
 		{
 			if (!m_Listeners[(int)priority].Contains(callback))
 			{
@@ -28,7 +27,7 @@ namespace ElneRex
 			}
 		}
 
-		public void UnregisterListener(CallbackListenerDelegate callback, ePriority priority = ePriority.NORMAL)
+		public void UnregisterListener(cBaseListener.CallbackListenerDelegate callback, ePriority priority = ePriority.NORMAL)
 		{
 			m_Listeners[(int)priority].Remove(callback);
 		}
@@ -37,7 +36,7 @@ namespace ElneRex
 		{
 			for (int p = 0; p < m_Listeners.Length; ++p)
 			{
-				CallbackListenerDelegate[] listeners = m_Listeners[p].ToArray();
+				cBaseListener.CallbackListenerDelegate[] listeners = m_Listeners[p].ToArray();
 				for (int i = 0; i < listeners.Length; ++i)
 				{
 					listeners[i]();

@@ -34,8 +34,8 @@ namespace Game.Tests
 			TestScene.Start(new StringWriter());
 			cBaseListenerManager manager = Main.Get<cLevelManager>();
 			List<string> calls = new List<string>();
-			cBaseListenerManager.CallbackListenerDelegate low = delegate { calls.Add("low"); };
-			cBaseListenerManager.CallbackListenerDelegate high = null;
+			ElneRex.EasyEvent.cBaseListener.CallbackListenerDelegate low = delegate { calls.Add("low"); };
+			ElneRex.EasyEvent.cBaseListener.CallbackListenerDelegate high = null;
 			high = delegate { calls.Add("high"); manager.UnregisterListener(high, cBaseListenerManager.ePriority.HIGH); };
 			manager.RegisterListener(low, cBaseListenerManager.ePriority.LOW);
 			manager.RegisterListener(high, cBaseListenerManager.ePriority.HIGH);
