@@ -64,6 +64,9 @@ namespace Host
 			case "settle":
 				Settle();
 				break;
+			case "sync":
+				Sync(words[1]);
+				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
 				break;
@@ -97,6 +100,13 @@ namespace Host
 			for (int i = 0; target == null && i < components.Length; ++i)
 			{
 				target = components[i] as IInvokable;
+			}
+			// a uGUI button: its OnClick
+			if (target == null && button.GetComponent<UnityEngine.UI.Button>() != null)
+			{
+				button.GetComponent<UnityEngine.UI.Button>().OnPointerClick(null);
+				Frames(10);
+				return;
 			}
 			if (target == null)
 			{
@@ -272,6 +282,13 @@ namespace Host
 				}
 				return letter + "+";
 			}
+		}
+
+		// Soomla's state sync, the server's state read from the file (see stubs/Soomla/SoomlaSync.cs).
+		public void Sync(string remoteStateFile)
+		{
+			Soomla.Sync.SoomlaSync.SyncWithRemoteState(remoteStateFile);
+			Frames(10);
 		}
 	}
 }

@@ -6,6 +6,7 @@ namespace Soomla.Highway
 {
 	public class HighwayEvents
 	{
+		public static Action OnStateSyncStarted = delegate { };
 		public static Action<IList<string>, IList<string>> OnStateSyncFinished = delegate { };
 	}
 }

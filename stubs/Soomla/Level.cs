@@ -43,6 +43,11 @@ namespace Soomla.Levelup
 			}
 		}
 
+		internal static Dictionary<string, Level> GetAll()
+		{
+			return s_Levels;
+		}
+
 		internal static void ResetAll()
 		{
 			s_Levels.Clear();

@@ -1,4 +1,6 @@
 // Stand-in for Soomla's SoomlaStore (the Soomla SDK is not in this build); see README.
+using UnityEngine;
+
 namespace Soomla.Store
 {
 	public class SoomlaStore
@@ -14,9 +16,11 @@ namespace Soomla.Store
 			Initialized = true;
 		}
 
+		// The market is not rebuilt and no purchase was ever paid to it: the restore finishes with nothing to give back.
 		public static void RestoreTransactions()
 		{
-			StoreEvents.OnRestoreTransactionsFinished(false);
+			Debug.Log("Soomla stand-in: restore transactions finished, the market holds no paid purchase, nothing restored");
+			StoreEvents.OnRestoreTransactionsFinished(true);
 		}
 	}
 }

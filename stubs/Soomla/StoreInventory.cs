@@ -68,6 +68,11 @@ namespace Soomla.Store
 			}
 		}
 
+		internal static void SetBalance(VirtualItem item, int balance)
+		{
+			ChangeBalance(item, balance - GetItemBalance(item.ItemId));
+		}
+
 		static void ChangeBalance(VirtualItem item, int amount)
 		{
 			SingleUsePackVG pack = item as SingleUsePackVG;

@@ -1,5 +1,9 @@
 // Stand-in: Facebook is not in this build; this wrapper answers "not logged in" and records what the game sends.
 using System;
+using System.Collections.Generic;
+using ElneRex.EasyEvent;
+using Soomla.Highway;
+using Soomla.Profile;
 using UnityEngine;
 
 namespace ElneRex.ZendeNor
@@ -30,9 +34,17 @@ namespace ElneRex.ZendeNor
 
 		static cFacebookManager m_Instance = null;
 
+		// the conflict popup, shown when a signed-in sync replaced the local progress
+		public InvokableListenerBehaviour m_OnPlayerConflict;
+		bool m_WaitingForConflictResolution = false;
+		bool m_ConflictWasCancelled = false;
+		bool m_ConflictAcceptRemoteData = false;
+
 		void Awake()
 		{
 			m_Instance = this;
+			HighwayEvents.OnStateSyncStarted += onStateSyncStarted;
+			HighwayEvents.OnStateSyncFinished += onStateSyncFinished;
 		}
 
 		public static cFacebookManager GetInstance()
@@ -78,29 +90,68 @@ namespace ElneRex.ZendeNor
 			Debug.Log("Facebook stand-in: invite friends via the native dialog; not logged in, not sent");
 		}
 
+		void OnDestroy()
+		{
+			HighwayEvents.OnStateSyncStarted -= onStateSyncStarted;
+			HighwayEvents.OnStateSyncFinished -= onStateSyncFinished;
+		}
+
+		// a sync of a signed-in player may bring another device's progress: the player is asked if it replaced the local one
+		void onStateSyncStarted()
+		{
+			if (SoomlaProfile.IsLoggedIn(Provider.FACEBOOK))
+			{
+				m_WaitingForConflictResolution = true;
+			}
+		}
+
+		void onStateSyncFinished(IList<string> changed, IList<string> failed)
+		{
+			if (!SoomlaProfile.IsLoggedIn(Provider.FACEBOOK))
+			{
+				// a cancelled conflict's local state was given back by this sync
+				m_ConflictWasCancelled = false;
+			}
+			else if (m_WaitingForConflictResolution && changed.Count == 0)
+			{
+				m_WaitingForConflictResolution = false;
+			}
+			else if (m_WaitingForConflictResolution && m_OnPlayerConflict != null)
+			{
+				m_OnPlayerConflict.Invoke(0);
+			}
+		}
+
 		public bool IsWaitingForConflictResolution()
 		{
-			return false;
+			return m_WaitingForConflictResolution;
 		}
 
 		public bool ConflictWasCancelled()
 		{
-			return false;
+			return m_ConflictWasCancelled;
 		}
 
 		public bool ShouldConflictAcceptRemoteData()
 		{
-			return false;
+			return m_ConflictAcceptRemoteData;
 		}
 
 		public void PlayerConflict_Continue()
 		{
-			Debug.Log("Facebook stand-in: player chose to continue with the remote progress");
+			m_WaitingForConflictResolution = false;
+			m_ConflictAcceptRemoteData = true;
+			Debug.Log("Facebook: the player continues with the remote progress");
 		}
 
+		// declined: the player leaves Facebook, and the next sync (signed out) gives back the local state from before the conflict
 		public void PlayerConflict_Cancel()
 		{
-			Debug.Log("Facebook stand-in: player cancelled the progress conflict");
+			m_WaitingForConflictResolution = false;
+			m_ConflictAcceptRemoteData = false;
+			m_ConflictWasCancelled = true;
+			Social.SocialData.SignedIn = false;
+			Debug.Log("Facebook: the player kept the local progress and signed out");
 		}
 	}
 }

@@ -1,0 +1,68 @@
+using ElneRex.EasyEvent;
+using ElneRex.Store;
+using ElneRex.ZendeNor;
+using Soomla.Store;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	// The store screen (a popup on the map): a button per coin pack of the game's catalogue, restore purchases, the
+	// RalsaTro store. The cloud-sync conflict resolver on the store manager, and the Facebook progress conflict popup.
+	public static class StoreScene
+	{
+		public const int STORE_POPUP = 50;
+		public const int CONFLICT_POPUP = 51;
+
+		public static void Build(GameObject root, GameObject map)
+		{
+			StoreEventHandler_ConflictResolver resolver = root.GetComponentInChildren<cFatStoreManager>(true).gameObject.AddComponent<StoreEventHandler_ConflictResolver>();
+			resolver.m_ConflictStrategy = StoreEventHandler_ConflictResolver.eConflictStrategy.SYNC_ONLY_WHEN_CONNECTED_TO_FB;
+
+			Scene.Button(map, "StoreButton", Scene.Show(STORE_POPUP, true));
+			GameObject store = Scene.Template("Store");
+			foreach (VirtualCurrencyPack pack in new FatStore().GetCurrencyPacks())
+			{
+				GameObject button = Scene.Add(pack.ItemId, store);
+				cStoreItem item = button.AddComponent<cStoreItem>();
+				item.m_SoomlaItemID = pack.ItemId;
+				item.m_NameText = Scene.Add("Name", button).AddComponent<TextMeshProUGUI>();
+				item.m_PriceText = Scene.Add("Price", button).AddComponent<TextMeshProUGUI>();
+			}
+			GameObject restore = Scene.Add("RestoreButton", store);
+			restore.AddComponent<Button>();
+			restore.AddComponent<cRestorePurchases>();
+			restore.AddComponent<RestoreOnClick>();
+			Scene.Button(store, "RalsaTroStoreButton", Scene.Event(eEventType.General_OpenRalsaTroStore, 0));
+			Scene.Button(store, "CloseStoreButton", Scene.Show(STORE_POPUP, false));
+			Scene.Popup(root, "StorePopup", STORE_POPUP, store, 1 << Scene.MAP);
+
+			// The conflict popup, shown by the Facebook manager when a signed-in sync replaced the local progress.
+			GameObject conflict = Scene.Template("FacebookConflict");
+			cFacebookConflictResponse_Continue accept = Scene.Add("ContinueButton", conflict).AddComponent<cFacebookConflictResponse_Continue>();
+			accept.GetComponent<cEasyButtonContainer>().m_EventContainer = accept;
+			accept.m_EventContainer_Continue = Scene.Button(conflict, "OnContinue", Scene.Show(CONFLICT_POPUP, false));
+			cFacebookConflictResponse_Cancel decline = Scene.Add("CancelButton", conflict).AddComponent<cFacebookConflictResponse_Cancel>();
+			decline.GetComponent<cEasyButtonContainer>().m_EventContainer = decline;
+			decline.m_EventContainer_Cancelled = Scene.Button(conflict, "OnCancel", Scene.Show(CONFLICT_POPUP, false));
+			Scene.Popup(root, "FacebookConflictPopup", CONFLICT_POPUP, conflict, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
+			cFacebookManager facebook = root.GetComponentInChildren<cFacebookManager>(true);
+			(facebook != null ? facebook : cFacebookManager.GetInstance()).m_OnPlayerConflict = Scene.Button(root, "OnPlayerConflict", Scene.Show(CONFLICT_POPUP, true));
+			// the sticker book that Continue resets, when the scene has none yet
+			if (root.GetComponentInChildren<cStickerManager>(true) == null)
+			{
+				Scene.Add("StickerManager", root).AddComponent<cStickerManager>().m_StickerList = new cRewardStickerBundle[0];
+			}
+		}
+	}
+
+	// The restore button's OnClick as the scene saves it: a persistent listener, so every copy of the button has it.
+	public class RestoreOnClick : MonoBehaviour
+	{
+		void Awake()
+		{
+			GetComponent<Button>().onClick.AddListener(GetComponent<cRestorePurchases>().StartResorePurchases);
+		}
+	}
+}
