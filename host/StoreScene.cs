@@ -1,5 +1,6 @@
 using ElneRex.EasyEvent;
 using ElneRex.Store;
+using ElneRex.Sync;
 using ElneRex.ZendeNor;
 using Soomla.Store;
 using TMPro;
@@ -30,10 +31,7 @@ namespace Host
 				item.m_NameText = Scene.Add("Name", button).AddComponent<TextMeshProUGUI>();
 				item.m_PriceText = Scene.Add("Price", button).AddComponent<TextMeshProUGUI>();
 			}
-			GameObject restore = Scene.Add("RestoreButton", store);
-			restore.AddComponent<Button>();
-			restore.AddComponent<cRestorePurchases>();
-			restore.AddComponent<RestoreOnClick>();
+			UiButton<cRestorePurchases>(store, "RestoreButton", "StartResorePurchases");
 			Scene.Button(store, "RalsaTroStoreButton", Scene.Event(eEventType.General_OpenRalsaTroStore, 0));
 			Scene.Button(store, "CloseStoreButton", Scene.Show(STORE_POPUP, false));
 			Scene.Popup(root, "StorePopup", STORE_POPUP, store, 1 << Scene.MAP);
@@ -49,20 +47,34 @@ namespace Host
 			Scene.Popup(root, "FacebookConflictPopup", CONFLICT_POPUP, conflict, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
 			cFacebookManager facebook = root.GetComponentInChildren<cFacebookManager>(true);
 			(facebook != null ? facebook : cFacebookManager.GetInstance()).m_OnPlayerConflict = Scene.Button(root, "OnPlayerConflict", Scene.Show(CONFLICT_POPUP, true));
+			UiButton<cDatabaseUpload>(map, "UploadButton", "TriggerDatabaseUpload");
 			// the sticker book that Continue resets, when the scene has none yet
 			if (root.GetComponentInChildren<cStickerManager>(true) == null)
 			{
 				Scene.Add("StickerManager", root).AddComponent<cStickerManager>().m_StickerList = new cRewardStickerBundle[0];
 			}
 		}
+
+		// a uGUI button whose OnClick calls the method of the component T on it
+		static void UiButton<T>(GameObject parent, string name, string method) where T : Component
+		{
+			GameObject button = Scene.Add(name, parent);
+			button.AddComponent<Button>();
+			PersistentOnClick onClick = button.AddComponent<PersistentOnClick>();
+			onClick.m_Target = button.AddComponent<T>();
+			onClick.m_Method = method;
+		}
 	}
 
-	// The restore button's OnClick as the scene saves it: a persistent listener, so every copy of the button has it.
-	public class RestoreOnClick : MonoBehaviour
+	// A uGUI button's OnClick as the scene saves it (a persistent call: target and method name), so every copy of the button has it.
+	public class PersistentOnClick : MonoBehaviour
 	{
+		public Component m_Target;
+		public string m_Method;
+
 		void Awake()
 		{
-			GetComponent<Button>().onClick.AddListener(GetComponent<cRestorePurchases>().StartResorePurchases);
+			GetComponent<Button>().onClick.AddListener(delegate { m_Target.GetType().GetMethod(m_Method).Invoke(m_Target, null); });
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace Soomla.Sync
 				changed.Add("store");
 			}
 			JSONObject progression = state["progression"];
-			if (progression != null && ApplyLevels(progression["levels"]))
+			if (ApplyLevels(progression != null ? progression["levels"] : null))
 			{
 				changed.Add("levelup");
 			}
@@ -62,11 +62,11 @@ namespace Soomla.Sync
 				}
 			}
 			JSONObject levels = new JSONObject();
-			foreach (KeyValuePair<string, Level> level in Level.GetAll())
+			foreach (string levelId in Level.GetIds())
 			{
 				JSONObject played = new JSONObject();
-				played.AddField("played", level.Value.TimesPlayed);
-				levels.AddField(level.Key, played);
+				played.AddField("played", Level.Get(levelId).TimesPlayed);
+				levels.AddField(levelId, played);
 			}
 			JSONObject progression = new JSONObject();
 			progression.AddField("levels", levels);
@@ -76,19 +76,18 @@ namespace Soomla.Sync
 			return state;
 		}
 
+		// The state picked replaces the local one: a balance or level it does not hold is zero.
 		static bool ApplyBalances(JSONObject balances)
 		{
 			bool changed = false;
-			for (int i = 0; balances != null && i < balances.keys.Count; i++)
+			foreach (VirtualItem item in new List<VirtualItem>(StoreInfo.GetAllItems()))
 			{
-				string itemId = balances.keys[i];
-				JSONObject balance = balances[itemId]["balance"];
-				VirtualItem item = StoreInfo.GetItemByItemId(itemId);
-				int oldBalance = StoreInventory.GetItemBalance(itemId);
-				if (item != null && balance != null && balance.IsNumber && (int)balance.n != oldBalance)
+				int oldBalance = StoreInventory.GetItemBalance(item.ItemId);
+				int balance = Number(balances, item.ItemId, "balance");
+				if (!(item is VirtualCurrencyPack) && !(item is SingleUsePackVG) && balance != oldBalance)
 				{
-					StoreInventory.SetBalance(item, (int)balance.n);
-					Debug.Log("Soomla sync stand-in: " + itemId + " " + oldBalance + " -> " + StoreInventory.GetItemBalance(itemId));
+					StoreInventory.SetBalance(item, balance);
+					Debug.Log("Soomla sync stand-in: " + item.ItemId + " " + oldBalance + " -> " + balance);
 					changed = true;
 				}
 			}
@@ -98,19 +97,28 @@ namespace Soomla.Sync
 		static bool ApplyLevels(JSONObject levels)
 		{
 			bool changed = false;
-			for (int i = 0; levels != null && i < levels.keys.Count; i++)
+			List<string> levelIds = Level.GetIds();
+			levelIds.AddRange(levels != null ? levels.keys : new List<string>());
+			foreach (string levelId in levelIds)
 			{
-				string levelId = levels.keys[i];
-				JSONObject played = levels[levelId]["played"];
 				Level level = Level.Get(levelId);
-				if (played != null && played.IsNumber && (int)played.n != level.TimesPlayed)
+				int played = Number(levels, levelId, "played");
+				if (played != level.TimesPlayed)
 				{
-					Debug.Log("Soomla sync stand-in: level " + levelId + " played " + level.TimesPlayed + " -> " + (int)played.n);
-					level.TimesPlayed = (int)played.n;
+					Debug.Log("Soomla sync stand-in: level " + levelId + " played " + level.TimesPlayed + " -> " + played);
+					level.TimesPlayed = played;
 					changed = true;
 				}
 			}
 			return changed;
+		}
+
+		// <parent>.<name>.<field> as a number, 0 if the state does not hold it
+		static int Number(JSONObject parent, string name, string field)
+		{
+			JSONObject node = parent != null ? parent[name] : null;
+			node = node != null ? node[field] : null;
+			return node != null && node.IsNumber ? (int)node.n : 0;
 		}
 	}
 }

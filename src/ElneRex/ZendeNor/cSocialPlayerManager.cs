@@ -98,7 +98,12 @@ namespace ElneRex.ZendeNor
 
 		public void RequestDatabaseUpload()
 		{
-			Debug.Log("Backend stand-in: database upload requested; not connected, not sent");
+			StringBuilder data = new StringBuilder();
+			foreach (KeyValuePair<string, object> entry in GetMe().GetPlayerGameData().GetDataForSync())
+			{
+				data.Append(' ').Append(entry.Key).Append('=').Append(entry.Value);
+			}
+			Debug.Log("Backend stand-in: database upload of the player's data" + data + "; not connected, not sent");
 		}
 	}
 }
