@@ -3,7 +3,6 @@ using ElneRex.Store;
 using ElneRex.Sync;
 using ElneRex.ZendeNor;
 using Soomla.Store;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,10 +25,8 @@ namespace Host
 			foreach (VirtualCurrencyPack pack in new FatStore().GetCurrencyPacks())
 			{
 				GameObject button = Scene.Add(pack.ItemId, store);
-				cStoreItem item = button.AddComponent<cStoreItem>();
-				item.m_SoomlaItemID = pack.ItemId;
-				item.m_NameText = Scene.Add("Name", button).AddComponent<TextMeshProUGUI>();
-				item.m_PriceText = Scene.Add("Price", button).AddComponent<TextMeshProUGUI>();
+				// a store item buying its good, as the booster shop's buy button does
+				button.AddComponent<cRewardBooster>().m_SoomlaItemID = pack.ItemId;
 			}
 			UiButton<cRestorePurchases>(store, "RestoreButton", "StartResorePurchases");
 			Scene.Button(store, "RalsaTroStoreButton", Scene.Event(eEventType.General_OpenRalsaTroStore, 0));

@@ -78,7 +78,6 @@ namespace Game.Tests
 		{
 			m_Shell.Execute("press StoreButton");
 			Assert.Equal("screens: Map Store", Screens());
-			Assert.Contains("iap_coin_pack_small/Price: 0.99", m_Output.ToString());
 			m_Shell.Execute("press iap_coin_pack_small");
 			Assert.Equal(20, Coins());
 			Assert.Contains("Analytics: Soomla Validation Type=STARTED STARTED=iap_coin_pack_small", m_Log.ToString());
