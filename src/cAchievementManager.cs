@@ -51,6 +51,13 @@ public class cAchievementManager : MonoBehaviour
 
 	void Report(string what)
 	{
-		Debug.Log("Achievements stand-in: " + what + "; not signed in, not reported");
+		if (cGoogleServicesManager.GetInstance().IsLoggedIn() || cGameCenterManager.GetInstance().IsLoggedIn())
+		{
+			Debug.Log("Achievements stand-in: " + what + "; reported");
+		}
+		else
+		{
+			Debug.Log("Achievements stand-in: " + what + "; not signed in, not reported");
+		}
 	}
 }

@@ -1,5 +1,6 @@
-// Stand-in: Game Center is not in this build; this wrapper answers "not logged in".
+// Stand-in: Game Center is not in this build; signed in or not as the social stand-in's data file (Social.SocialData) says.
 using UnityEngine;
+using Social;
 
 public class cGameCenterManager : MonoBehaviour
 {
@@ -21,6 +22,6 @@ public class cGameCenterManager : MonoBehaviour
 
 	public bool IsLoggedIn()
 	{
-		return false;
+		return SocialData.GameCenterSignedIn;
 	}
 }

@@ -1,5 +1,7 @@
-// Stand-in: Google Play Games is not in this build; this wrapper answers "not logged in" and records the button presses.
+// Stand-in: Google Play Games is not in this build; signed in or out as the social stand-in's data file (Social.SocialData) says,
+// until the game asks to log in or out.
 using UnityEngine;
+using Social;
 
 public class cGoogleServicesManager : MonoBehaviour
 {
@@ -19,18 +21,30 @@ public class cGoogleServicesManager : MonoBehaviour
 		return m_Instance;
 	}
 
+	const string m_FirstLoginKey = "GooglePlay_LoggedInBefore";
+
 	public bool IsLoggedIn()
 	{
-		return false;
+		return SocialData.GooglePlaySignedIn;
 	}
 
 	public void DoLogInButtonAction()
 	{
-		Debug.Log("Google Play stand-in: log in requested; service not available, still logged out");
+		SocialData.GooglePlaySignedIn = true;
+		Debug.Log("Google Play stand-in: logged in");
+		if (PlayerPrefs.GetInt(m_FirstLoginKey, 0) == 0)
+		{
+			PlayerPrefs.SetInt(m_FirstLoginKey, 1);
+			if (cNativeSocialManager.OnFirstEverAuthenticatedSuccess != null)
+			{
+				cNativeSocialManager.OnFirstEverAuthenticatedSuccess();
+			}
+		}
 	}
 
 	public void DoLogOutButtonAction()
 	{
-		Debug.Log("Google Play stand-in: log out requested");
+		SocialData.GooglePlaySignedIn = false;
+		Debug.Log("Google Play stand-in: logged out");
 	}
 }

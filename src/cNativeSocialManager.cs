@@ -1,4 +1,4 @@
-// Stand-in: Game Center and Google Play Games are not in this build; nobody signs in, so the event never fires.
+// Stand-in: Game Center and Google Play Games are not in this build; the Google Play stand-in fires the event on the first login.
 using System;
 
 public class cNativeSocialManager

@@ -155,9 +155,9 @@ namespace ElneRex.Gifting
 
                 for (int j = 0; j < m_MaxGiftsPerItem; ++j)
                 {
-                    string giftId = cGiftManager.GetInstance().GetGiftIdAtIndex(allGiftsIndex, giftType);
+                    string giftId = cGiftManager.GetInstance().GetGiftIdAtIndex(allGiftsIndex, giftType, giftTypeId);
 
-                    giftDisplayList[i].AddGift(giftId, cGiftManager.GetInstance().GetPlayerAtIndex(allGiftsIndex, giftType));
+                    giftDisplayList[i].AddGift(giftId, cGiftManager.GetInstance().GetPlayerAtIndex(allGiftsIndex, giftType, giftTypeId));
                     ++allGiftsIndex;
 
                     if (allGiftsIndex == iNumReceivedGifts)

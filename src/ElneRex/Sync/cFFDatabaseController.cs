@@ -1,6 +1,9 @@
-// Stand-in: the game's backend database is not in this build; nothing is downloaded, so the events never fire.
+// Stand-in: the game's backend database is not in this build; the players' game data (highest level, scores) is read
+// from the social stand-in's data file (Social.SocialData), and the friend data counts as downloaded at start.
 using System;
 using UnityEngine;
+using Social;
+using ElneRex.ZendeNor;
 
 namespace ElneRex.Sync
 {
@@ -16,6 +19,14 @@ namespace ElneRex.Sync
 			m_Instance = this;
 		}
 
+		void Start()
+		{
+			if (cFacebookManager.GetInstance().IsLoggedIn() && OnDownloadedFriendData != null)
+			{
+				OnDownloadedFriendData();
+			}
+		}
+
 		public static cFFDatabaseController GetInstance()
 		{
 			if (m_Instance == null)
@@ -23,6 +34,21 @@ namespace ElneRex.Sync
 				m_Instance = new GameObject("cFFDatabaseController").AddComponent<cFFDatabaseController>();
 			}
 			return m_Instance;
+		}
+
+		// The highest level and leaderboard scores the backend holds for a player.
+		public void GetPlayerGameData(cSocialPlayer player, string id)
+		{
+			SocialData.Person person = SocialData.Player.Id == id ? SocialData.Player : SocialData.Friends.Find(x => x.Id == id);
+			if (person == null)
+			{
+				return;
+			}
+			player.GetPlayerGameData().UpdateHighestLevel(person.HighestLevel, cSocialPlayerGameData.eUpdateDataRules.ALWAYS);
+			foreach (System.Collections.Generic.KeyValuePair<string, int> score in person.Scores)
+			{
+				player.SetScoreFromExternalSource(score.Value, score.Key);
+			}
 		}
 	}
 }

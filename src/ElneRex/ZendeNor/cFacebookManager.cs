@@ -1,5 +1,8 @@
-// Stand-in: Facebook is not in this build; this wrapper answers "not logged in" and records what the game sends.
+// Stand-in: Facebook is not in this build; this wrapper answers from the social stand-in's data file (Social.SocialData)
+// and prints what the game sends (app requests, invites, deletions).
 using System;
+using System.Collections.Generic;
+using Social;
 using UnityEngine;
 
 namespace ElneRex.ZendeNor
@@ -29,6 +32,8 @@ namespace ElneRex.ZendeNor
 		public static Action OnShareStorySuccess;
 
 		static cFacebookManager m_Instance = null;
+		List<cFBInvitableFriends> m_InvitableFriends;
+		List<string> m_DeletedRequests = new List<string>();
 
 		void Awake()
 		{
@@ -46,7 +51,7 @@ namespace ElneRex.ZendeNor
 
 		public bool IsLoggedIn()
 		{
-			return false;
+			return SocialData.SignedIn;
 		}
 
 		public bool IsLoggingIn()
@@ -54,6 +59,7 @@ namespace ElneRex.ZendeNor
 			return false;
 		}
 
+		// No pictures are downloaded: players keep the default avatar.
 		public void GetAvatar(cSocialPlayerData playerData)
 		{
 		}
@@ -65,17 +71,73 @@ namespace ElneRex.ZendeNor
 
 		public int GetNumberOfInvitableFriends()
 		{
-			return 0;
+			return GetInvitableFriends().Count;
 		}
 
 		public cFBInvitableFriends GetInvitableFriendByIndex(int index)
 		{
-			return null;
+			List<cFBInvitableFriends> friends = GetInvitableFriends();
+			return index >= 0 && index < friends.Count ? friends[index] : null;
+		}
+
+		List<cFBInvitableFriends> GetInvitableFriends()
+		{
+			if (!IsLoggedIn())
+			{
+				return new List<cFBInvitableFriends>();
+			}
+			if (m_InvitableFriends == null)
+			{
+				m_InvitableFriends = new List<cFBInvitableFriends>();
+				foreach (SocialData.Person person in SocialData.Invitable)
+				{
+					cFBInvitableFriends friend = new cFBInvitableFriends();
+					friend.m_Id = person.Id;
+					friend.m_Name = person.Name;
+					m_InvitableFriends.Add(friend);
+				}
+			}
+			return m_InvitableFriends;
 		}
 
 		public void InviteFriendsViaFBNativeInterface()
 		{
-			Debug.Log("Facebook stand-in: invite friends via the native dialog; not logged in, not sent");
+			Debug.Log("Facebook stand-in: invite friends via the native dialog" + (IsLoggedIn() ? string.Empty : "; not logged in, not sent"));
+		}
+
+		// An app request (gift, request for help, invite) to the given ids; false when not logged in.
+		public bool SendAppRequest(string[] to, string title, string body, string data)
+		{
+			if (!IsLoggedIn())
+			{
+				Debug.Log("Facebook stand-in: app request \"" + title + "\" not sent; not logged in");
+				return false;
+			}
+			Debug.Log("Facebook stand-in: app request to " + string.Join(",", to) + " \"" + title + "\" \"" + body + "\" data " + data);
+			return true;
+		}
+
+		// The app requests received and not yet deleted.
+		public List<SocialData.Request> GetAppRequests()
+		{
+			List<SocialData.Request> requests = new List<SocialData.Request>();
+			if (IsLoggedIn())
+			{
+				foreach (SocialData.Request request in SocialData.Received)
+				{
+					if (!m_DeletedRequests.Contains(request.Id))
+					{
+						requests.Add(request);
+					}
+				}
+			}
+			return requests;
+		}
+
+		public void DeleteAppRequest(string requestId)
+		{
+			m_DeletedRequests.Add(requestId);
+			Debug.Log("Facebook stand-in: app request " + requestId + " deleted");
 		}
 
 		public bool IsWaitingForConflictResolution()

@@ -1,4 +1,4 @@
-// Stand-in: Game Center and Google Play Games are not in this build; the agent is never signed in and records what the game asks.
+// Stand-in: Game Center and Google Play Games are not in this build; the agent prints what the game asks.
 using UnityEngine;
 
 namespace ElneRex.ZendeNor
@@ -14,7 +14,7 @@ namespace ElneRex.ZendeNor
 
 			public void ShowAchievements()
 			{
-				Debug.Log("Native social stand-in: show achievements; not signed in");
+				Debug.Log("Native social stand-in: show achievements" + (cGoogleServicesManager.GetInstance().IsLoggedIn() || cGameCenterManager.GetInstance().IsLoggedIn() ? string.Empty : "; not signed in"));
 			}
 		}
 
