@@ -64,6 +64,15 @@ namespace Host
 			case "settle":
 				Settle();
 				break;
+			case "tick":
+				Tick(int.Parse(words[1]));
+				break;
+			case "tickall":
+				UnityEngine.Object.FindObjectOfType<ElneRex.ZendeNor.cInviteFriendsController>().ToggleTickAll();
+				break;
+			case "social":
+				ShowSocial();
+				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
 				break;
@@ -271,6 +280,77 @@ namespace Host
 					return "I" + ((int)(gem.m_Type - cGem.eGemTypes.Ingredient1 + 1) % 10);
 				}
 				return letter + "+";
+			}
+		}
+	
+		// A touch on the tick of row N (from 0) of the shown friends list (send lives or invite).
+		public void Tick(int row)
+		{
+			List<ElneRex.Gifting.cSendLivesAvatar> lives = Shown<ElneRex.Gifting.cSendLivesAvatar>();
+			List<ElneRex.ZendeNor.cInviteFriendsAvatarDisaply> invites = Shown<ElneRex.ZendeNor.cInviteFriendsAvatarDisaply>();
+			if (row < lives.Count)
+			{
+				lives[row].ToggleTick();
+			}
+			else if (row < invites.Count)
+			{
+				invites[row].ToggleTick();
+			}
+			else
+			{
+				m_Out.WriteLine("no row " + row);
+			}
+		}
+
+		static List<T> Shown<T>() where T : Component
+		{
+			List<T> shown = new List<T>();
+			T[] all = UnityEngine.Object.FindObjectsOfType<T>();
+			for (int i = 0; i < all.Length; ++i)
+			{
+				if (all[i].gameObject.activeInHierarchy)
+				{
+					shown.Add(all[i]);
+				}
+			}
+			return shown;
+		}
+
+		// What the social screens show beyond their labels: ticks, the mail badge, friends on the map, a leaderboard.
+		public void ShowSocial()
+		{
+			List<ElneRex.Gifting.cSendLivesAvatar> lives = Shown<ElneRex.Gifting.cSendLivesAvatar>();
+			for (int i = 0; i < lives.Count; ++i)
+			{
+				m_Out.WriteLine("send row " + i + ": " + lives[i].m_PlayerName.text + (lives[i].IsTicked() ? " [x]" : " [ ]"));
+			}
+			List<ElneRex.ZendeNor.cInviteFriendsAvatarDisaply> invites = Shown<ElneRex.ZendeNor.cInviteFriendsAvatarDisaply>();
+			for (int i = 0; i < invites.Count; ++i)
+			{
+				m_Out.WriteLine("invite row " + i + ": " + invites[i].m_PlayerName.text + (invites[i].IsTicked() ? " [x]" : " [ ]"));
+			}
+			cMapVisualRoot map = UnityEngine.Object.FindObjectOfType<cMapVisualRoot>();
+			if (map == null)
+			{
+				return;
+			}
+			m_Out.WriteLine("mail badge: " + (map.m_MailButton.GetInstance().GetComponent<Animation>().isPlaying ? "animating" : "still") + (map.m_MailButton.GetInstance().GetComponent<cDynamicObject>()._TargetObject.gameObject.activeSelf ? ", on" : ", off"));
+			cMapNode[] nodes = map.m_LevelsRoot.GetComponentsInChildren<cMapNode>(true);
+			foreach (ElneRex.ZendeNor.cSocialPlayer friend in ElneRex.ZendeNor.cSocialPlayerManager.GetInstance().GetFriends())
+			{
+				cPlayerPosition avatar = map.GetPlayerPositionForSocialPlayer(friend);
+				cMapNode node = avatar == null || !avatar.gameObject.activeSelf ? null : Array.Find(nodes, n => n.m_EasyButtonContainer.transform.position == avatar.transform.position);
+				m_Out.WriteLine("friend " + friend.GetFullName(ElneRex.ZendeNor.eSocialType.SOCIAL_FACEBOOK) + ": " + (node != null ? "on the map at level " + node.m_LevelNum : "not on the map"));
+			}
+			List<ElneRex.ZendeNor.cSocialPlayer> board = ElneRex.ZendeNor.cSocialPlayerManager.GetInstance().GetLeaderboard(SocialScene.LEADERBOARD, 0);
+			for (int i = 0; i < board.Count; ++i)
+			{
+				string name = board[i].GetFullName(ElneRex.ZendeNor.eSocialType.SOCIAL_FACEBOOK);
+				m_Out.WriteLine("leaderboard " + (i + 1) + ": " + (name.Length > 0 ? name : "me") + " " + board[i].GetScore(SocialScene.LEADERBOARD));
+			}
+			if (Main.Get<cStickerManager>().GetOpenStickerBookToIndex() != -1)
+			{
+				m_Out.WriteLine("sticker book opens at pet " + (Main.Get<cStickerManager>().GetOpenStickerBookToIndex() + 1));
 			}
 		}
 	}

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using UnityEngine;
 using ElneRex;
+using ElneRex.ZendeNor;
 
 public class cMapManager : cBaseManager
 {
@@ -52,6 +54,8 @@ public class cMapManager : cBaseManager
 			}
 		}
 
+		PlaceFriendAvatars(root, nodes);
+
 		if (snapAvatar)
 		{
 			root.m_PlayerPosition.Reset();
@@ -88,5 +92,26 @@ public class cMapManager : cBaseManager
 	public void SetLimitedTimePetButton(GameObject button)
 	{
 		m_LimitedTimePetButton = button;
+	}
+
+	// Friends' avatars stand on the node of their highest level; those without a node are hidden.
+	void PlaceFriendAvatars(cMapVisualRoot root, cMapNode[] nodes)
+	{
+		List<cSocialPlayer> friends = cSocialPlayerManager.GetInstance().GetFriends();
+		root.AddNewFriendAvatars(friends.Count);
+		root.MarkAllAvatarsForPotentialDisable();
+		for (int i = 0; i < friends.Count; ++i)
+		{
+			cMapNode node = System.Array.Find(nodes, x => x.m_LevelNum == friends[i].GetPlayerGameData().GetHighestLevel());
+			if (node == null)
+			{
+				continue;
+			}
+			root.UpdateFriendAvatar(i, friends[i]);
+			root.UpdateFriendPosition(i, node.m_EasyButtonContainer);
+			root.EnableFriendAvatar(i, true);
+			root.GetPlayerPositionForSocialPlayer(friends[i]).SetToDisable(false);
+		}
+		root.DisableAllAvatarsWithSetToDisableFlag();
 	}
 }

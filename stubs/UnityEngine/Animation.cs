@@ -8,9 +8,12 @@ namespace UnityEngine
 		public AnimationClip clip = new AnimationClip();
 		Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
-		public bool isPlaying { get { return false; } }
-		public bool Play() { return true; }
-		public void Stop() { }
+		bool m_Playing;
+
+		// A looping clip plays until stopped; any other counts as finished at once.
+		public bool isPlaying { get { return m_Playing && clip != null && clip.isLooping; } }
+		public bool Play() { m_Playing = true; return true; }
+		public void Stop() { m_Playing = false; }
 
 		public AnimationState this[string name]
 		{

@@ -5,5 +5,7 @@ namespace UnityEngine
 	{
 		public float frameRate = 60f;
 		public float length = 1f;
+		// As the asset says; a clip that does not loop counts as finished at once.
+		public bool isLooping;
 	}
 }

@@ -1,0 +1,297 @@
+using System.Collections.Generic;
+using ElneRex;
+using ElneRex.EasyEvent;
+using ElneRex.Gifting;
+using ElneRex.Sync;
+using ElneRex.ZendeNor;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	// The social part of MainScene: the social managers, the send-lives, mailbox and invite popups, the social buttons on the
+	// map, and the map's own root with a node per level where friends' avatars stand (with the sticker book root it needs).
+	public static class SocialScene
+	{
+		public const int LIVES = 0;
+		public const int SEND_LIVES_POPUP = 30;
+		public const int MAILBOX_POPUP = 31;
+		public const int INVITE_POPUP = 32;
+		public const string LEADERBOARD = "Score";
+		public const string LIVES_GIFT = "energy_gift_01";
+		public const string TOKEN_GIFT = "friends_pet_09_currency";
+
+		public static void Build(GameObject root, GameObject map)
+		{
+			cSocialPlayerManager social = Scene.Add("SocialPlayerManager", root).AddComponent<cSocialPlayerManager>();
+			cLeaderboardModes mode = new cLeaderboardModes();
+			mode.m_LeaderboardName = LEADERBOARD;
+			mode.m_HistoryLength = 1;
+			social.m_LeaderboardModes.Add(mode);
+			Scene.Add("FacebookManager", root).AddComponent<cFacebookManager>();
+			Scene.Add("FFDatabaseController", root).AddComponent<cFFDatabaseController>();
+
+			// The game's gift rules: pet-9 tokens are dropped once pet 9 is owned, and taken once per friend.
+			cGiftManager_MMU gifts = Scene.Add("GiftManager", root).AddComponent<cGiftManager_MMU>();
+			cGiftManager_MMU.cGiftImmediateRemoval removal = new cGiftManager_MMU.cGiftImmediateRemoval();
+			removal.m_GiftType = cGiftManager.eGiftType.SEND;
+			removal.m_GiftItemId = TOKEN_GIFT;
+			removal.m_StoreItemId = "pet_09";
+			gifts.m_ImmediateRemovalRules = new cGiftManager_MMU.cGiftImmediateRemoval[] { removal };
+			cGiftManager_MMU.cGiftEnsureUnique unique = new cGiftManager_MMU.cGiftEnsureUnique();
+			unique.m_GiftType = cGiftManager.eGiftType.SEND;
+			unique.m_GiftItemId = TOKEN_GIFT;
+			gifts.m_EnsureUniqueRules = new cGiftManager_MMU.cGiftEnsureUnique[] { unique };
+
+			// On the map: lives, the Facebook state, the social buttons.
+			PuzzleScene.Label(map, "Lives", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = LIVES;
+			cFacebookLoginToggle toggle = Scene.Add("FacebookState", map).AddComponent<cFacebookLoginToggle>();
+			toggle.m_LoggedInObject = Text(toggle.gameObject, "LoggedIn", "Facebook: logged in");
+			toggle.m_LoggedOutObject = Text(toggle.gameObject, "LoggedOut", "Facebook: log in");
+			toggle.m_InviteFriendsObject = Scene.Button(map, "InviteButton", Scene.Show(INVITE_POPUP, true)).gameObject;
+			Scene.Button(map, "SendLivesButton", Scene.Show(SEND_LIVES_POPUP, true));
+			cEvent ask = Scene.Event(eEventType.Social_SendFBAppRequest, 0);
+			ask.m_StringValue = "MENU_MESSAGES_04";
+			ask.m_SecondaryStringValue = "MENU_FREE_GIFT_02";
+			Scene.Button(map, "AskForHelpButton", ask);
+			cEvent like = Scene.Event(eEventType.Social_LikePage, 0);
+			like.m_StringValue = "https://www.facebook.com/elnerexgames";
+			Scene.Button(map, "LikeButton", like);
+			Scene.Button(map, "ElneRexFacebook", Scene.Event(eEventType.General_OpenElneRexFacebook, 0));
+			Scene.Button(map, "ElneRexTwitter", Scene.Event(eEventType.General_OpenElneRexTwitter, 0));
+			Scene.Button(map, "SaveLeaderboardPosition", Scene.Event(eEventType.General_SaveLeaderboardPosition, 0));
+			Scene.Button(map, "AchievementsButton", Scene.Event(eEventType.Achievement_ViewAchievements, 0));
+			Scene.Button(map, "CheckPetsAchievement", Scene.Event(eEventType.Achievement_CheckPets, 0));
+			Scene.Add("InviteEncourage", map).AddComponent<cShowInviteFriendsEncouragePopup>();
+
+			// Google Play: a button that logs in or out and is labelled by it; Game Center's status.
+			PressedBy<cGooglePlayLoginOut>(map, "GooglePlayButton", true);
+			cGameCenterLoginStatusDisplay gameCenter = Scene.Add("GameCenterStatus", map).AddComponent<cGameCenterLoginStatusDisplay>();
+			gameCenter.m_TMProLoginTextComponent = gameCenter.gameObject.AddComponent<TextMeshProUGUI>();
+
+			SendLives(root);
+			cMapVisualRoot mapRoot = Map(root, map);
+			Mailbox(root, mapRoot);
+			Invite(root);
+		}
+
+		// A label with fixed text, as the art would show it.
+		static GameObject Text(GameObject parent, string name, string text)
+		{
+			GameObject go = Scene.Add(name, parent);
+			go.AddComponent<TextMeshProUGUI>().text = text;
+			return go;
+		}
+
+		// A button (with its art, a template, labelled by the game when asked) that runs the component T.
+		static T PressedBy<T>(GameObject parent, string name, bool labelled) where T : InvokableListenerBehaviour
+		{
+			GameObject art = Scene.Template(name + "Art");
+			if (labelled)
+			{
+				cDynamicLabel label = art.AddComponent<cDynamicLabel>();
+				label._TargetTMProTextObject = art.AddComponent<TextMeshProUGUI>();
+				label._Caption = string.Empty;
+			}
+			GameObject button = Scene.Add(name, parent);
+			T pressed = button.AddComponent<T>();
+			button.GetComponent<cEasyButtonContainer>().m_ContentTemplate = art;
+			button.GetComponent<cEasyButtonContainer>().m_EventContainer = pressed;
+			return pressed;
+		}
+
+		// A row of a friends list: name label and tick.
+		static GameObject Row(string name)
+		{
+			GameObject row = Scene.Template(name);
+			row.AddComponent<RectTransform>();
+			Scene.Add("Tick", row);
+			Scene.Add("Name", row).AddComponent<TextMeshProUGUI>();
+			return row;
+		}
+
+		static void SendLives(GameObject root)
+		{
+			GameObject screen = Scene.Template("SendLives");
+			cSendGiftsController controller = screen.AddComponent<cSendGiftsController>();
+			controller.m_GiftType = cGiftManager.eGiftType.SEND;
+			controller.m_RefreshScreenOnSuccessfulDownload = true;
+			GameObject row = Row("LivesRow");
+			cSendLivesAvatar avatar = row.AddComponent<cSendLivesAvatar>();
+			avatar.m_TickIcon = row.transform.Find("Tick").gameObject;
+			avatar.m_PlayerName = row.transform.Find("Name").GetComponent<TextMeshProUGUI>();
+			controller.m_ItemTemplate = row;
+			controller.m_AddItemsToObject = Scene.Add("List", screen).transform;
+			controller.m_NoFriendsTemplate = Text(screen, "NoFriends", "No friends to send lives to");
+			cEventContainer sent = Scene.Button(screen, "OnSent", Scene.Event(eEventType.Achievement_GiftLife, 0), Scene.Show(SEND_LIVES_POPUP, false));
+			cSendLivesButtonComponent send = PressedBy<cSendLivesButtonComponent>(screen, "SendButton", false);
+			send.m_SendGiftsController = controller;
+			send.m_EventContainer_SendGifts = sent;
+			controller.m_SendButtonObject = send.gameObject;
+			Scene.Button(screen, "CloseButton", Scene.Show(SEND_LIVES_POPUP, false));
+			Scene.Popup(root, "SendLivesPopup", SEND_LIVES_POPUP, screen, 1 << Scene.MAP);
+		}
+
+		static void Mailbox(GameObject root, cMapVisualRoot mapRoot)
+		{
+			GameObject screen = Scene.Template("Mailbox");
+			cGiftDisplayContainer container = screen.AddComponent<cGiftDisplayContainer>();
+			container.m_Container = Scene.Add("Tiles", screen);
+			container.m_FacebookLoginItem = Text(screen, "LoginItem", "Log in to Facebook to get lives from friends");
+			container.m_InviteFriendsItem = Scene.Button(screen, "InviteFriendsItem", Scene.Show(MAILBOX_POPUP, false), Scene.Show(INVITE_POPUP, true)).gameObject;
+			container.m_GiftTypesToProcess = new cGiftDisplaySettings[] { Tiles(LIVES_GIFT, "Lives", true), Tiles(TOKEN_GIFT, "Tokens", false) };
+
+			// Closing it checks the mail again: the map's mail badge goes on or off.
+			cMailReadyForkable mailReady = screen.AddComponent<cMailReadyForkable>();
+			cEvent check = Scene.Event(eEventType.General_Condition, 0);
+			check.m_TargetComponent = new Component[] { mailReady, mapRoot, mapRoot };
+			check.m_TargetFieldIndex = new int[] { 0, 2, 3 };
+			Scene.Button(screen, "CloseButton", Scene.Show(MAILBOX_POPUP, false), check);
+			Scene.Popup(root, "MailboxPopup", MAILBOX_POPUP, screen, 1 << Scene.MAP);
+		}
+
+		// The tiles for one gift id: received gifts (accepting gives lives, or pet-9 tokens) and requests (accepting sends one back).
+		static cGiftDisplaySettings Tiles(string giftId, string name, bool lives)
+		{
+			cGiftDisplaySettings settings = new cGiftDisplaySettings();
+			settings.m_GiftTypeId = giftId;
+			settings.m_GiftDisplayTemplate = Tile(name + "Tile", "Accept" + name, giftId, lives);
+			settings.m_GiftDisplayTemplate_Request = Tile(name + "RequestTile", "Answer" + name, giftId, false);
+			return settings;
+		}
+
+		static GameObject Tile(string name, string button, string giftId, bool givesLives)
+		{
+			GameObject tile = Scene.Template(name);
+			tile.AddComponent<RectTransform>();
+			cGiftDisplay display = giftId == TOKEN_GIFT ? (cGiftDisplay)tile.AddComponent<cGiftDisplay_PetNineToken>() : tile.AddComponent<cGiftDisplay_Energy>();
+			display.m_AcceptRequestSendGiftID = giftId;
+			for (int i = 0; i < display.m_MaxItemsToDisplay; ++i)
+			{
+				display.m_PlayerAvatars.Add(Scene.Add("Avatar" + (i + 1), tile).AddComponent<Image>());
+			}
+			display.m_PlayerNames = Scene.Add("Text", tile).AddComponent<TextMeshProUGUI>();
+			display.m_NumberOfGifts = Scene.Add("Count", tile).AddComponent<TextMeshProUGUI>();
+			List<cEvent> accept = new List<cEvent>();
+			accept.Add(Invoke(display, 0));
+			if (givesLives)
+			{
+				cEvent addLives = Scene.Event(eEventType.General_ModifyCurrencyValue, LIVES);
+				addLives.m_TargetComponent = new Component[] { display };
+				accept.Add(addLives);
+			}
+			accept.Add(Invoke(display, 1));
+			cEvent hide = Scene.Event(eEventType.Visual_SetVisibility, 0);
+			hide.m_Target = new GameObject[] { tile };
+			hide.m_Switch = (int)cBaseManager.VisibilityState.Hide;
+			accept.Add(hide);
+			Scene.Button(tile, button, accept.ToArray());
+			return tile;
+		}
+
+		static void Invite(GameObject root)
+		{
+			GameObject screen = Scene.Template("Invite");
+			cInviteFriendsController controller = screen.AddComponent<cInviteFriendsController>();
+			GameObject row = Row("InviteRow");
+			cInviteFriendsAvatarDisaply avatar = row.AddComponent<cInviteFriendsAvatarDisaply>();
+			avatar.m_TickIcon = row.transform.Find("Tick").gameObject;
+			avatar.m_PlayerName = row.transform.Find("Name").GetComponent<TextMeshProUGUI>();
+			avatar.m_NameType = eNameType.FULL_NAME;
+			controller.m_ItemTemplate = row;
+			controller.m_AddItemsToObject = Scene.Add("List", screen).transform;
+			controller.m_NoFriendsTemplate = Text(screen, "NoFriends", "No friends to invite");
+			controller.m_TickAllBox = Scene.Add("TickAll", screen);
+			controller.m_TickAllIcon = Scene.Add("Tick", controller.m_TickAllBox);
+			cEventContainer sent = Scene.Button(screen, "OnInvited", Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.InviteFriends), Scene.Show(INVITE_POPUP, false));
+			cInviteFriendsButtonComponent send = PressedBy<cInviteFriendsButtonComponent>(screen, "InviteSendButton", false);
+			send.m_InviteFriendsController = controller;
+			send.m_EventContainer_InviteFriends = sent;
+			controller.m_SendButtonObject = send.gameObject;
+			cInviteFriendsTextRotation rotation = Scene.Add("Encourage", screen).AddComponent<cInviteFriendsTextRotation>();
+			rotation.m_TextToChange = rotation.gameObject.AddComponent<TextMeshProUGUI>();
+			rotation.m_TextOptions = new string[] { "FRD_INV_FB_HEADING_02", "FRD_INV_FB_TEXT_01" };
+			Scene.Button(screen, "CloseButton", Scene.Show(INVITE_POPUP, false));
+			Scene.Popup(root, "InvitePopup", INVITE_POPUP, screen, 1 << Scene.MAP);
+		}
+
+		// The map's root: a node per level, the player's and friends' avatars, the sticker book and mail buttons. The map root
+		// needs the sticker book's root (registered before the map shows) and the pets, so those are here too.
+		static cMapVisualRoot Map(GameObject root, GameObject map)
+		{
+			cPetManager pets = Scene.Add("PetManager", root).AddComponent<cPetManager>();
+			pets.m_PetList = new cPet[9];
+			for (int i = 0; i < pets.m_PetList.Length; ++i)
+			{
+				pets.m_PetList[i] = Scene.Template("Pet" + (i + 1)).AddComponent<cPet>();
+				pets.m_PetList[i].m_SoomlaItemID = "pet_0" + (i + 1);
+			}
+			pets.m_PetList[8].m_PetType = cPet.ePetType.FriendTokensOnly;
+			Scene.Add("StickerManager", root).AddComponent<cStickerManager>().m_StickerList = new cRewardStickerBundle[pets.m_PetList.Length];
+			GameObject book = Scene.Add("StickerBook", root);
+			book.transform.SetSiblingIndex(0);
+			cStickerBookVisualRoot bookRoot = book.AddComponent<cStickerBookVisualRoot>();
+			bookRoot.m_PageTemplate = Scene.Add("Page", book).AddComponent<cStickerBookPageVisual>();
+			bookRoot.m_StickersToGoText = Scene.Add("StickersToGo", book).AddComponent<TextMeshProUGUI>();
+			bookRoot.m_TicketController = Scene.Add("Tickets", book).AddComponent<cStickerBookPetTicketController>();
+			bookRoot.m_TicketController.m_Tickets = new cStickerBookPetTicketController.cTicketToggle[0];
+
+			cMapVisualRoot mapRoot = map.AddComponent<cMapVisualRoot>();
+			mapRoot.m_LevelsRoot = Scene.Add("Levels", map).transform;
+			GameObject nodeArt = Scene.Template("MapNodeArt");
+			cStarContainer stars = nodeArt.AddComponent<cStarContainer>();
+			stars.m_StarTemplate = Scene.Template("NodeStar");
+			Scene.Add("NodeButton", nodeArt).AddComponent<cEasyButtonContainer>().m_ContentTemplate = Scene.Template("NodeButtonArt");
+			for (int level = 1; level < 100; ++level)
+			{
+				if (Main.Get<cLevelManager>().IsLevelValid(level))
+				{
+					cMapNode node = Scene.Add("MapNode" + level, mapRoot.m_LevelsRoot.gameObject).AddComponent<cMapNode>();
+					node.m_LevelNum = level;
+					node.m_NodePrefab = nodeArt;
+					node.transform.localPosition = new Vector3(0f, level * 2f, 0f);
+				}
+			}
+			mapRoot.m_PlayerPosition = Avatar(Scene.Add("PlayerAvatar", map));
+			mapRoot.m_FriendAvatarTemplate = Avatar(Scene.Template("FriendAvatar")).gameObject;
+			mapRoot.m_FriendAvatarParent = Scene.Add("FriendAvatars", map);
+			mapRoot.m_DailyPlayButton = Scene.Add("DailyPlayButton", map);
+			mapRoot.m_DailyPlayCheckEvent = Scene.Button(map, "DailyPlayCheck");
+			mapRoot.m_StickerBookButton = BadgeButton(map, "StickerBookButton", null);
+			mapRoot.m_MailButton = BadgeButton(map, "MailButton", Scene.Button(map, "OpenMailbox", Scene.Show(MAILBOX_POPUP, true)));
+
+			// The mail badge: animated while there is mail, with the count of gifts and requests.
+			GameObject mailArt = mapRoot.m_MailButton.m_ContentTemplate;
+			mailArt.AddComponent<Animation>().clip.isLooping = true;
+			mailArt.AddComponent<cMailButtonAnimation>();
+			PuzzleScene.Label(mailArt.GetComponent<cDynamicObject>()._TargetObject.gameObject, "MailCount", cDynamicLabel.eDynamicVariable.HighlightedMailCount);
+			return mapRoot;
+		}
+
+		static cPlayerPosition Avatar(GameObject go)
+		{
+			go.AddComponent<cMapAvatar>();
+			return go.AddComponent<cPlayerPosition>();
+		}
+
+		// A map button whose art has a badge that the map root switches on and off.
+		static cEasyButtonContainer BadgeButton(GameObject map, string name, InvokableListenerBehaviour onPress)
+		{
+			GameObject art = Scene.Template(name + "Art");
+			art.AddComponent<cDynamicObject>()._TargetObject = Scene.Add("Badge", art).transform;
+			cEasyButtonContainer button = Scene.Add(name, map).AddComponent<cEasyButtonContainer>();
+			button.m_ContentTemplate = art;
+			button.m_EventContainer = onPress;
+			return button;
+		}
+
+		static cEvent Invoke(Component target, int index)
+		{
+			cEvent e = Scene.Event(eEventType.General_Invoke, 0);
+			e.m_TargetComponent = new Component[] { target };
+			e.m_TargetFieldIndex = new int[] { index };
+			return e;
+		}
+	}
+}
