@@ -16,7 +16,6 @@ namespace Host
 	{
 		public const int LIVES = 0;
 		public const int SEND_LIVES_POPUP = 30;
-		public const int MAILBOX_POPUP = 31;
 		public const int INVITE_POPUP = 32;
 		public const string LEADERBOARD = "Score";
 		public const string LIVES_GIFT = "energy_gift_01";
@@ -52,8 +51,8 @@ namespace Host
 			toggle.m_InviteFriendsObject = Scene.Button(map, "InviteButton", Scene.Show(INVITE_POPUP, true)).gameObject;
 			Scene.Button(map, "SendLivesButton", Scene.Show(SEND_LIVES_POPUP, true));
 			cEvent ask = Scene.Event(eEventType.Social_SendFBAppRequest, 0);
-			ask.m_StringValue = "MENU_MESSAGES_04";
-			ask.m_SecondaryStringValue = "MENU_FREE_GIFT_02";
+			ask.m_StringValue = "Please send me a life!";
+			ask.m_SecondaryStringValue = "I need a life to keep playing.";
 			Scene.Button(map, "AskForHelpButton", ask);
 			cEvent like = Scene.Event(eEventType.Social_LikePage, 0);
 			like.m_StringValue = "https://www.facebook.com/elnerexgames";
@@ -71,8 +70,7 @@ namespace Host
 			gameCenter.m_TMProLoginTextComponent = gameCenter.gameObject.AddComponent<TextMeshProUGUI>();
 
 			SendLives(root);
-			cMapVisualRoot mapRoot = Map(root, map);
-			Mailbox(root, mapRoot);
+			Mailbox(map, Map(root, map));
 			Invite(root);
 		}
 
@@ -133,22 +131,31 @@ namespace Host
 			Scene.Popup(root, "SendLivesPopup", SEND_LIVES_POPUP, screen, 1 << Scene.MAP);
 		}
 
-		static void Mailbox(GameObject root, cMapVisualRoot mapRoot)
+		// The mailbox, a popup of the map screen: opened by the map's mail button; closing it checks the mail again, so the
+		// mail badge goes on or off.
+		static void Mailbox(GameObject map, cMapVisualRoot mapRoot)
 		{
-			GameObject screen = Scene.Template("Mailbox");
+			GameObject screen = Scene.Inactive("Mailbox", map);
 			cGiftDisplayContainer container = screen.AddComponent<cGiftDisplayContainer>();
 			container.m_Container = Scene.Add("Tiles", screen);
 			container.m_FacebookLoginItem = Text(screen, "LoginItem", "Log in to Facebook to get lives from friends");
-			container.m_InviteFriendsItem = Scene.Button(screen, "InviteFriendsItem", Scene.Show(MAILBOX_POPUP, false), Scene.Show(INVITE_POPUP, true)).gameObject;
+			container.m_InviteFriendsItem = Scene.Button(screen, "InviteFriendsItem", Visibility(screen, false), Scene.Show(INVITE_POPUP, true)).gameObject;
 			container.m_GiftTypesToProcess = new cGiftDisplaySettings[] { Tiles(LIVES_GIFT, "Lives", true), Tiles(TOKEN_GIFT, "Tokens", false) };
+			mapRoot.m_MailButton.m_EventContainer = Scene.Button(map, "OpenMailbox", Visibility(screen, true));
 
-			// Closing it checks the mail again: the map's mail badge goes on or off.
 			cMailReadyForkable mailReady = screen.AddComponent<cMailReadyForkable>();
 			cEvent check = Scene.Event(eEventType.General_Condition, 0);
 			check.m_TargetComponent = new Component[] { mailReady, mapRoot, mapRoot };
 			check.m_TargetFieldIndex = new int[] { 0, 2, 3 };
-			Scene.Button(screen, "CloseButton", Scene.Show(MAILBOX_POPUP, false), check);
-			Scene.Popup(root, "MailboxPopup", MAILBOX_POPUP, screen, 1 << Scene.MAP);
+			Scene.Button(screen, "CloseMailbox", Visibility(screen, false), check);
+		}
+
+		static cEvent Visibility(GameObject target, bool show)
+		{
+			cEvent e = Scene.Event(eEventType.Visual_SetVisibility, 0);
+			e.m_Target = new GameObject[] { target };
+			e.m_Switch = (int)(show ? cBaseManager.VisibilityState.Show : cBaseManager.VisibilityState.Hide);
+			return e;
 		}
 
 		// The tiles for one gift id: received gifts (accepting gives lives, or pet-9 tokens) and requests (accepting sends one back).
@@ -182,10 +189,7 @@ namespace Host
 				accept.Add(addLives);
 			}
 			accept.Add(Invoke(display, 1));
-			cEvent hide = Scene.Event(eEventType.Visual_SetVisibility, 0);
-			hide.m_Target = new GameObject[] { tile };
-			hide.m_Switch = (int)cBaseManager.VisibilityState.Hide;
-			accept.Add(hide);
+			accept.Add(Visibility(tile, false));
 			Scene.Button(tile, button, accept.ToArray());
 			return tile;
 		}
@@ -204,7 +208,9 @@ namespace Host
 			controller.m_NoFriendsTemplate = Text(screen, "NoFriends", "No friends to invite");
 			controller.m_TickAllBox = Scene.Add("TickAll", screen);
 			controller.m_TickAllIcon = Scene.Add("Tick", controller.m_TickAllBox);
-			cEventContainer sent = Scene.Button(screen, "OnInvited", Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.InviteFriends), Scene.Show(INVITE_POPUP, false));
+			cEvent logged = Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.InviteFriends);
+			logged.m_StringValue = "Sent";
+			cEventContainer sent = Scene.Button(screen, "OnInvited", logged, Scene.Show(INVITE_POPUP, false));
 			cInviteFriendsButtonComponent send = PressedBy<cInviteFriendsButtonComponent>(screen, "InviteSendButton", false);
 			send.m_InviteFriendsController = controller;
 			send.m_EventContainer_InviteFriends = sent;
@@ -259,7 +265,7 @@ namespace Host
 			mapRoot.m_DailyPlayButton = Scene.Add("DailyPlayButton", map);
 			mapRoot.m_DailyPlayCheckEvent = Scene.Button(map, "DailyPlayCheck");
 			mapRoot.m_StickerBookButton = BadgeButton(map, "StickerBookButton", null);
-			mapRoot.m_MailButton = BadgeButton(map, "MailButton", Scene.Button(map, "OpenMailbox", Scene.Show(MAILBOX_POPUP, true)));
+			mapRoot.m_MailButton = BadgeButton(map, "MailButton", null);
 
 			// The mail badge: animated while there is mail, with the count of gifts and requests.
 			GameObject mailArt = mapRoot.m_MailButton.m_ContentTemplate;
