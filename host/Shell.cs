@@ -68,7 +68,7 @@ namespace Host
 				Tick(int.Parse(words[1]));
 				break;
 			case "tickall":
-				UnityEngine.Object.FindObjectOfType<ElneRex.ZendeNor.cInviteFriendsController>().ToggleTickAll();
+				TickAll();
 				break;
 			case "social":
 				ShowSocial();
@@ -300,6 +300,17 @@ namespace Host
 			{
 				m_Out.WriteLine("no row " + row);
 			}
+		}
+
+		public void TickAll()
+		{
+			List<ElneRex.ZendeNor.cInviteFriendsController> shown = Shown<ElneRex.ZendeNor.cInviteFriendsController>();
+			if (shown.Count == 0)
+			{
+				m_Out.WriteLine("no invite screen shown");
+				return;
+			}
+			shown[0].ToggleTickAll();
 		}
 
 		static List<T> Shown<T>() where T : Component

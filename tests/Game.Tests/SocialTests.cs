@@ -99,7 +99,7 @@ namespace Game.Tests
 			Shell shell = Start("{'signedIn':true,'friends':[{'id':'201','name':'Bea Smith'}],'received':[" + LIFE + "'1','sender':'201'},"
 				+ LIFE + "'2','sender':'201'}," + LIFE + "'3','sender':'201'}," + LIFE + "'4','sender':'201'}," + LIFE + "'5','sender':'201'},"
 				+ LIFE + "'6','sender':'201'}," + LIFE + "'7','sender':'999'}]}");
-			// The gift from someone who is not a friend has no tile of its own.
+			// The gift from someone who is not a friend is not counted on its tile.
 			Assert.Equal("LivesTile(Clone)/Count: 5|LivesTile(Clone)/Count: 1", Run(shell, "press MailButton;show", "LivesTile(Clone)/Count"));
 			Assert.Equal("Map(Clone)/Lives: 5", Run(shell, "press AcceptLives;show", "Map(Clone)/Lives"));
 		}
