@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using ElneRex;
 using ElneRex.EasyEvent;
 using ElneRex.Gifting;
+using ElneRex.Store;
 using ElneRex.Sync;
 using ElneRex.ZendeNor;
 using TMPro;
@@ -20,6 +21,8 @@ namespace Host
 		public const string LEADERBOARD = "Score";
 		public const string LIVES_GIFT = "energy_gift_01";
 		public const string TOKEN_GIFT = "friends_pet_09_currency";
+		// The currency index of pet-9 tokens (kept by Soomla), after the currencies the scene already has.
+		public static int s_Tokens;
 
 		public static void Build(GameObject root, GameObject map)
 		{
@@ -43,8 +46,19 @@ namespace Host
 			unique.m_GiftItemId = TOKEN_GIFT;
 			gifts.m_EnsureUniqueRules = new cGiftManager_MMU.cGiftEnsureUnique[] { unique };
 
-			// On the map: lives, the Facebook state, the social buttons.
+			// Pet-9 tokens: a currency that Soomla keeps, given by friends (pet 9 costs three).
+			cCurrencyManager currencies = root.GetComponentInChildren<cCurrencyManager>(true);
+			s_Tokens = currencies.m_CurrencyData.Count;
+			currencies.m_DataManager.m_Currencies.Add("PetNineTokens");
+			cCurrencyManager.CurrencyData tokens = new cCurrencyManager.CurrencyData();
+			tokens.m_SpanMultiplier = 1f;
+			tokens.m_ManagedBySoomla = true;
+			tokens.m_SoomlaItemId = FatStore.FRIENDS_PET_09_CURRENCY_ITEM_ID;
+			currencies.m_CurrencyData.Add(tokens);
+
+			// On the map: lives, tokens, the Facebook state, the social buttons.
 			PuzzleScene.Label(map, "Lives", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = LIVES;
+			PuzzleScene.Label(map, "PetNineTokens", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = s_Tokens;
 			cFacebookLoginToggle toggle = Scene.Add("FacebookState", map).AddComponent<cFacebookLoginToggle>();
 			toggle.m_LoggedInObject = Text(toggle.gameObject, "LoggedIn", "Facebook: logged in");
 			toggle.m_LoggedOutObject = Text(toggle.gameObject, "LoggedOut", "Facebook: log in");
@@ -140,7 +154,7 @@ namespace Host
 			container.m_Container = Scene.Add("Tiles", screen);
 			container.m_FacebookLoginItem = Text(screen, "LoginItem", "Log in to Facebook to get lives from friends");
 			container.m_InviteFriendsItem = Scene.Button(screen, "InviteFriendsItem", Visibility(screen, false), Scene.Show(INVITE_POPUP, true)).gameObject;
-			container.m_GiftTypesToProcess = new cGiftDisplaySettings[] { Tiles(LIVES_GIFT, "Lives", true), Tiles(TOKEN_GIFT, "Tokens", false) };
+			container.m_GiftTypesToProcess = new cGiftDisplaySettings[] { Tiles(LIVES_GIFT, "Lives", LIVES), Tiles(TOKEN_GIFT, "Tokens", s_Tokens) };
 			mapRoot.m_MailButton.m_EventContainer = Scene.Button(map, "OpenMailbox", Visibility(screen, true));
 
 			cMailReadyForkable mailReady = screen.AddComponent<cMailReadyForkable>();
@@ -158,17 +172,17 @@ namespace Host
 			return e;
 		}
 
-		// The tiles for one gift id: received gifts (accepting gives lives, or pet-9 tokens) and requests (accepting sends one back).
-		static cGiftDisplaySettings Tiles(string giftId, string name, bool lives)
+		// The tiles for one gift id: received gifts (accepting adds lives, or pet-9 tokens) and requests (accepting sends one back).
+		static cGiftDisplaySettings Tiles(string giftId, string name, int currency)
 		{
 			cGiftDisplaySettings settings = new cGiftDisplaySettings();
 			settings.m_GiftTypeId = giftId;
-			settings.m_GiftDisplayTemplate = Tile(name + "Tile", "Accept" + name, giftId, lives);
-			settings.m_GiftDisplayTemplate_Request = Tile(name + "RequestTile", "Answer" + name, giftId, false);
+			settings.m_GiftDisplayTemplate = Tile(name + "Tile", "Accept" + name, giftId, currency);
+			settings.m_GiftDisplayTemplate_Request = Tile(name + "RequestTile", "Answer" + name, giftId, -1);
 			return settings;
 		}
 
-		static GameObject Tile(string name, string button, string giftId, bool givesLives)
+		static GameObject Tile(string name, string button, string giftId, int currency)
 		{
 			GameObject tile = Scene.Template(name);
 			tile.AddComponent<RectTransform>();
@@ -182,11 +196,11 @@ namespace Host
 			display.m_NumberOfGifts = Scene.Add("Count", tile).AddComponent<TextMeshProUGUI>();
 			List<cEvent> accept = new List<cEvent>();
 			accept.Add(Invoke(display, 0));
-			if (givesLives)
+			if (currency >= 0)
 			{
-				cEvent addLives = Scene.Event(eEventType.General_ModifyCurrencyValue, LIVES);
-				addLives.m_TargetComponent = new Component[] { display };
-				accept.Add(addLives);
+				cEvent add = Scene.Event(eEventType.General_ModifyCurrencyValue, currency);
+				add.m_TargetComponent = new Component[] { display };
+				accept.Add(add);
 			}
 			accept.Add(Invoke(display, 1));
 			accept.Add(Visibility(tile, false));

@@ -184,7 +184,8 @@ namespace Game.Tests
 			Assert.True(gifts.ProcessGift("t1"));
 			Assert.False(gifts.ProcessGift("t2"));
 			Assert.Equal(1, gifts.GetNumberOfUnprocessedGifts(cGiftManager.eGiftType.SEND, null));
-			Assert.Equal("TokensTile(Clone)/Text: Cid sent you a pet token!|sticker book opens at pet 9", Run(shell, "press MailButton;show;press AcceptTokens;social", "TokensTile(Clone)/Text", "sticker"));
+			Assert.Equal("Map(Clone)/PetNineTokens: 0|TokensTile(Clone)/Text: Cid sent you a pet token!|sticker book opens at pet 9|Map(Clone)/PetNineTokens: 1",
+				Run(shell, "press MailButton;show;press AcceptTokens;social;show", "TokensTile(Clone)/Text", "sticker", "Map(Clone)/PetNineTokens"));
 
 			// New tokens: Bea's is dropped at once (one was taken from her), Fay's too once pet 9 is owned.
 			File.WriteAllText(SocialData.FilePath, ("{'signedIn':true,'received':[" + TOKEN + "'t4','sender':'201'}," + TOKEN + "'t5','sender':'205'}]}").Replace('\'', '"'));
