@@ -120,14 +120,8 @@ namespace Host
 			BoardPieces.Build(root, puzzleScreen, pm, board);
 			BoosterScene.Build(root, puzzleScreen, map, pm);
 
-			// Map nodes: each prepares its level, switches to the puzzle and starts it.
-			for (int level = 1; level < 100; ++level)
-			{
-				if (Main.Get<cLevelManager>().IsLevelValid(level))
-				{
-					Scene.Button(map, "Level" + level, Scene.Event(eEventType.General_PrepareLevel, level), Scene.SetContext(Scene.PUZZLE), Scene.Event(eEventType.General_ResetLevelProgress, 0));
-				}
-			}
+			// The map: a node per level file, whose button prepares its level, switches to the puzzle and starts it.
+			MapScene.Build(root, puzzleScreen, map);
 		}
 
 		static void InContext(GameObject go)

@@ -13,6 +13,7 @@ public class cGiveCoinsDebug : MonoBehaviour, IInvokable
   {
     if (ElneRex.Store.cFatStoreManager.GetInstance() != null)
     {
+      ElneRex.Store.cFatStoreManager.GetInstance().GiveItemForFree(ElneRex.Store.FatStore.COINS_CURRENCY_ITEM_ID, 1000, "Give Coins (debug)", false);
     }
   }
   #endregion

@@ -152,7 +152,7 @@ namespace Game.Tests
 			Assert.Equal("context: Map|screens: Map", lines[lines.Length - 2] + "|" + lines[lines.Length - 1]);
 			Assert.Equal(played + 1, level.TimesPlayed);
 			Assert.Equal(0, level.TimesCompleted);
-			Assert.Equal(0, Main.Get<cBackupManager>().RestoreHighLevel());
+			Assert.Equal(1, Main.Get<cBackupManager>().RestoreHighLevel());
 			Assert.Equal(20, Show(shell, output, "Map(Clone)/Coins"));
 		}
 
@@ -207,6 +207,7 @@ namespace Game.Tests
 		private static Shell OutOfMoves(StringWriter output)
 		{
 			Shell shell = TestScene.Start(output);
+			Main.Get<cBackupManager>().BackupHighLevel(1);
 			shell.Execute("level 2");
 			for (int i = 0; i < 8; ++i)
 			{

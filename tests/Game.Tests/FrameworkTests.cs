@@ -50,16 +50,16 @@ namespace Game.Tests
 		public void MainCreatesAMissingManagerOnceAndFindsOneInTheScene()
 		{
 			TestScene.Start(new StringWriter());
-			Assert.Null(Main.GetIfExists<cMapManager>());
-			cMapManager created = Main.Get<cMapManager>();
-			Assert.Same(created, Main.Get<cMapManager>());
+			Assert.Null(Main.GetIfExists<cAnimatorDisabler>());
+			cAnimatorDisabler created = Main.Get<cAnimatorDisabler>();
+			Assert.Same(created, Main.Get<cAnimatorDisabler>());
 			Frame.Run(0.1f);
 			Assert.True(created != null);
-			Assert.Same(created, Main.GetIfExists(typeof(cMapManager)));
-			Assert.Single(Object.FindObjectsOfType<cMapManager>());
+			Assert.Same(created, Main.GetIfExists(typeof(cAnimatorDisabler)));
+			Assert.Single(Object.FindObjectsOfType<cAnimatorDisabler>());
 			Object.Destroy(created.gameObject);
 			Frame.Run(0.1f);
-			Assert.Null(Main.GetIfExists<cMapManager>());
+			Assert.Null(Main.GetIfExists<cAnimatorDisabler>());
 			cUIEventsManager placed = new GameObject("UIEvents").AddComponent<cUIEventsManager>();
 			Assert.Same(placed, Main.Get<cUIEventsManager>());
 		}

@@ -18,6 +18,7 @@ namespace Game.Tests
 		{
 			m_Shell = TestScene.Start(m_Output);
 			UnityEngine.Random.InitState(level);
+			Main.Get<cBackupManager>().BackupHighLevel(level - 1);
 			m_Shell.Execute("level " + level);
 		}
 

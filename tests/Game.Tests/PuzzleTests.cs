@@ -16,6 +16,7 @@ namespace Game.Tests
 		private void Level(int level)
 		{
 			m_Shell = TestScene.Start(m_Output);
+			Main.Get<cBackupManager>().BackupHighLevel(level - 1);
 			m_Shell.Execute("level " + level);
 		}
 

@@ -1,0 +1,165 @@
+using System.Collections.Generic;
+using ElneRex;
+using ElneRex.EasyEvent;
+using ElneRex.EasyUI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	// The map part of MainScene: the level nodes under cMapVisualRoot, the player's avatar, the sticker-book and mail
+	// buttons, the lives labels, the area-unlocked popup, the pre-level description and the debug panel.
+	public static class MapScene
+	{
+		public const int LIVES = 0;
+		public const int LIVES_CAP = 5;
+		public const int LIVES_SPAN = 5;
+		public const int AREA_POPUP = 30;
+		public static readonly int[] UnlockPoints = { 3, 10 };
+
+		public static void Build(GameObject root, GameObject puzzleScreen, GameObject map)
+		{
+			Lives(root, map);
+
+			cMapVisualRoot visual = map.AddComponent<cMapVisualRoot>();
+			visual.m_LevelsRoot = Scene.Add("Levels", map).transform;
+			visual.m_DailyPlayButton = Scene.Add("DailyPlayButton", map);
+			visual.m_DailyPlayCheckEvent = Scene.Button(map, "DailyPlayCheck");
+			visual.m_StickerBookButton = Badged(map, "StickerBookButton");
+			visual.m_MailButton = Badged(map, "MailButton");
+
+			// A node's prefab: its stars, and as first child the button that prepares its level, spends a life and starts it.
+			GameObject node = Scene.Template("MapNode");
+			cStarContainer stars = node.AddComponent<cStarContainer>();
+			stars.m_StarCountType = cStarContainer.ScoreType.HighScore;
+			stars.m_StarTemplate = Scene.Template("MapStar");
+			GameObject button = Scene.Add("Button", node);
+			RewardValue life = button.AddComponent<RewardValue>();
+			life.m_Value = -1;
+			cEvent spend = Scene.Event(eEventType.General_ModifyCurrencyValue, LIVES);
+			spend.m_TargetComponent = new Component[] { life };
+			cEasyButtonContainer nodeButton = button.AddComponent<cEasyButtonContainer>();
+			nodeButton.m_ContentTemplate = Scene.Template("NodeButton");
+			nodeButton.m_ContentTemplate.AddComponent<Button>();
+			PuzzleScene.Label(nodeButton.m_ContentTemplate, "Label", cDynamicLabel.eDynamicVariable.None).m_AlwaysUpdate = false;
+			nodeButton.m_EventContainer = Scene.Button(node, "OnPress", Invoke(stars, 0), spend, Scene.SetContext(Scene.PUZZLE), Scene.Event(eEventType.General_ResetLevelProgress, 0));
+			for (int level = 1; level < 100; ++level)
+			{
+				if (!Main.Get<cLevelManager>().IsLevelValid(level))
+				{
+					continue;
+				}
+				GameObject place = Scene.Add("Node" + level, visual.m_LevelsRoot.gameObject);
+				place.transform.localPosition = new Vector3(level, 0f, 0f);
+				cMapNode mapNode = place.AddComponent<cMapNode>();
+				mapNode.m_LevelNum = level;
+				mapNode.m_NodePrefab = node;
+			}
+
+			GameObject player = Scene.Add("Player", map);
+			player.AddComponent<cMapAvatar>();
+			visual.m_PlayerPosition = player.AddComponent<cPlayerPosition>();
+			visual.m_PlayerPosition.m_IconSpeed = 10f;
+
+			// When the map shows: the locks refresh from the saved progress, the avatar walks to a newly opened node, the
+			// area-unlocked popup shows once per unlock point.
+			GameObject area = Scene.Template("AreaUnlocked");
+			Scene.Button(area, "OkButton", Scene.Show(AREA_POPUP, false));
+			Scene.Popup(root, "AreaUnlockedPopup", AREA_POPUP, area, 1 << Scene.MAP);
+			cAreaUnlockedPopupCondition unlocked = map.AddComponent<cAreaUnlockedPopupCondition>();
+			unlocked.m_UnlockPoints = UnlockPoints;
+			cEventContainer walk = Scene.Button(map, "AnimateAvatar", Invoke(visual.m_PlayerPosition, 0), Timed(visual.m_PlayerPosition, 1), Invoke(visual.m_PlayerPosition, 2));
+			cEventContainer shown = Scene.Button(map, "OnMapShown",
+				Scene.Event(eEventType.General_RefreshMapNodes, 0),
+				Scene.Event(eEventType.Visual_Delay, 0),
+				Wait(visual.m_PlayerPosition, walk, Scene.Button(map, "NoWalk")),
+				Condition(unlocked, root.transform.Find("AreaUnlockedPopup").GetComponent<cElementContainer>()));
+			shown.m_EventField[0].m_Events[1].m_DeltaTime = 0.1f;
+			shown.gameObject.AddComponent<cOnEnable>().m_OnEnableEvent = shown;
+
+			// The debug panel.
+			GameObject debug = Scene.Add("DebugPanel", map);
+			Scene.Add("GiveCoins", debug).AddComponent<cGiveCoinsDebug>();
+			Scene.Add("UnlockAllLevels", debug).AddComponent<cUnlockAllLevels>();
+			Scene.Add("ResetProgress", debug).AddComponent<cResetProgress>();
+			Scene.Button(debug, "RefreshMapNodes", Scene.Event(eEventType.General_RefreshMapNodes, 0));
+
+			// The pre-level description on the puzzle screen, for the level being prepared.
+			GameObject pre = Scene.Add("PreChallenge", puzzleScreen);
+			cPreChallengeDescriptions descriptions = pre.AddComponent<cPreChallengeDescriptions>();
+			descriptions.m_DescriptionText = Scene.Add("Description", pre).AddComponent<TextMeshProUGUI>();
+			descriptions.m_LevelIcon = Scene.Add("Icon", pre).AddComponent<Image>();
+			descriptions.m_DefaultDescription = "Collect the objectives";
+			descriptions.m_Levels = new List<int>(new int[] { 3, 8, 10 });
+			descriptions.m_Descriptions = new List<string>(new string[] { "Break the ice and the cobwebs", "Watch out for the naughty imps", "Defeat the dragon" });
+			descriptions.m_Icons = new List<Sprite>(new Sprite[] { null, null, null });
+
+			// The result of a level is recorded (level played, last level played) when it is won.
+			root.transform.Find("OnLevelSuccess").GetComponent<cEventContainer>().m_EventField[0].m_Events.Add(Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.Results));
+		}
+
+		// Lives: full at the start, capped, one more each LIVES_SPAN seconds of real time; their label and its timer.
+		static void Lives(GameObject root, GameObject map)
+		{
+			cCurrencyManager.CurrencyData lives = root.transform.Find("CurrencyManager").GetComponent<cCurrencyManager>().m_CurrencyData[LIVES];
+			lives.m_IsTimer = true;
+			lives.m_StartMaxed = true;
+			lives.m_HardCapped = true;
+			lives.m_MaxValueAmount = LIVES_CAP;
+			lives.m_MinRewardSpanSecs = LIVES_SPAN;
+			lives.m_MaxRewardSpanSecs = LIVES_SPAN;
+			cDynamicLabel label = PuzzleScene.Label(map, "Lives", cDynamicLabel.eDynamicVariable.CurrencyValue);
+			label._VariableIndex = LIVES;
+			cLivesIncreasedEvent increased = label.gameObject.AddComponent<cLivesIncreasedEvent>();
+			increased.m_EventContainer_LivesChanged = Scene.Button(map, "OnLivesIncreased");
+			cDynamicLabel timer = PuzzleScene.Label(map, "LivesTimer", cDynamicLabel.eDynamicVariable.CurrencyTimer);
+			timer._VariableIndex = LIVES;
+			timer._Caption = "Full";
+		}
+
+		// A map button whose content holds the badge (cDynamicObject's target) that cMapVisualRoot switches on and off.
+		static cEasyButtonContainer Badged(GameObject map, string name)
+		{
+			cEasyButtonContainer button = Scene.Add(name, map).AddComponent<cEasyButtonContainer>();
+			button.m_ContentTemplate = Scene.Template(name + "Content");
+			button.m_ContentTemplate.AddComponent<Button>();
+			button.m_ContentTemplate.AddComponent<Animator>();
+			button.m_ContentTemplate.AddComponent<cDynamicObject>()._TargetObject = Scene.Add("Badge", button.m_ContentTemplate).transform;
+			return button;
+		}
+
+		static cEvent Invoke(Component target, int index)
+		{
+			cEvent e = Scene.Event(eEventType.General_Invoke, 0);
+			e.m_TargetComponent = new Component[] { target };
+			e.m_TargetFieldIndex = new int[] { index };
+			return e;
+		}
+
+		static cEvent Timed(Component target, int index)
+		{
+			cEvent e = Invoke(target, index);
+			e.m_Type = eEventType.Visual_InvokeAndWait;
+			return e;
+		}
+
+		// A fork that waits: the first or the second target runs, and the sequence goes on when it is done.
+		static cEvent Wait(Component fork, Component then, Component otherwise)
+		{
+			cEvent e = Scene.Event(eEventType.Visual_Condition_Wait, 0);
+			e.m_TargetComponent = new Component[] { fork, then, otherwise };
+			e.m_TargetFieldIndex = new int[] { 0, 0, 0 };
+			return e;
+		}
+
+		// A fork: when the condition holds, the target is invoked.
+		static cEvent Condition(Component fork, Component target)
+		{
+			cEvent e = Scene.Event(eEventType.General_Condition, 0);
+			e.m_TargetComponent = new Component[] { fork, target, null };
+			e.m_TargetFieldIndex = new int[] { 0, 0, 0 };
+			return e;
+		}
+	}
+}
