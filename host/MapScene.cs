@@ -69,21 +69,17 @@ namespace Host
 			Scene.Popup(root, "AreaUnlockedPopup", AREA_POPUP, area, 1 << Scene.MAP);
 			cAreaUnlockedPopupCondition unlocked = map.AddComponent<cAreaUnlockedPopupCondition>();
 			unlocked.m_UnlockPoints = UnlockPoints;
-			cEventContainer walk = Scene.Button(map, "AnimateAvatar", Invoke(visual.m_PlayerPosition, 0), Timed(visual.m_PlayerPosition, 1), Invoke(visual.m_PlayerPosition, 2));
-			cEventContainer shown = Scene.Button(map, "OnMapShown",
-				Scene.Event(eEventType.General_RefreshMapNodes, 0),
-				Scene.Event(eEventType.Visual_Delay, 0),
-				Wait(visual.m_PlayerPosition, walk, Scene.Button(map, "NoWalk")),
-				Condition(unlocked, root.transform.Find("AreaUnlockedPopup").GetComponent<cElementContainer>()));
-			shown.m_EventField[0].m_Events[1].m_DeltaTime = 0.1f;
+			cEvent walk = Wait(visual.m_PlayerPosition, Scene.Button(map, "AnimateAvatar", Invoke(visual.m_PlayerPosition, 0), Timed(visual.m_PlayerPosition, 1), Invoke(visual.m_PlayerPosition, 2)), Scene.Button(map, "NoWalk"));
+			cEventContainer shown = Scene.Button(map, "OnMapShown", Scene.Event(eEventType.General_RefreshMapNodes, 0), Delay(), walk, Condition(unlocked, root.transform.Find("AreaUnlockedPopup").GetComponent<cElementContainer>()));
 			shown.gameObject.AddComponent<cOnEnable>().m_OnEnableEvent = shown;
 
-			// The debug panel.
+			// The debug panel: each button invokes its tool; after a refresh of the locks the avatar walks as when the map shows.
 			GameObject debug = Scene.Add("DebugPanel", map);
 			Scene.Add("GiveCoins", debug).AddComponent<cGiveCoinsDebug>();
-			Scene.Add("UnlockAllLevels", debug).AddComponent<cUnlockAllLevels>();
 			Scene.Add("ResetProgress", debug).AddComponent<cResetProgress>();
-			Scene.Button(debug, "RefreshMapNodes", Scene.Event(eEventType.General_RefreshMapNodes, 0));
+			cUnlockAllLevels unlockAll = Scene.Add("UnlockAll", debug).AddComponent<cUnlockAllLevels>();
+			Scene.Button(debug, "UnlockAllLevels", Invoke(unlockAll, 0), walk);
+			Scene.Button(debug, "RefreshMapNodes", Scene.Event(eEventType.General_RefreshMapNodes, 0), Delay(), walk);
 
 			// The pre-level description on the puzzle screen, for the level being prepared.
 			GameObject pre = Scene.Add("PreChallenge", puzzleScreen);
@@ -134,6 +130,14 @@ namespace Host
 			cEvent e = Scene.Event(eEventType.General_Invoke, 0);
 			e.m_TargetComponent = new Component[] { target };
 			e.m_TargetFieldIndex = new int[] { index };
+			return e;
+		}
+
+		// A short wait: the dirty lock refresh runs in cMapManager's next Update.
+		static cEvent Delay()
+		{
+			cEvent e = Scene.Event(eEventType.Visual_Delay, 0);
+			e.m_DeltaTime = 0.1f;
 			return e;
 		}
 

@@ -46,6 +46,7 @@ public class cMapManager : cBaseManager
 		{
 			bool unlocked = nodes[i].m_LevelNum <= nextLevel;
 			nodes[i].m_EasyButtonContainer.SetInteractable(unlocked || unlockAll || m_UnlockAll);
+			nodes[i].m_StarContainer.Refresh();
 			if (unlocked && (nextNode == null || nodes[i].m_LevelNum > nextNode.m_LevelNum))
 			{
 				nextNode = nodes[i];

@@ -17,7 +17,6 @@ public class cMapNode : MonoBehaviour
         m_StarContainer = GO.GetComponent<cStarContainer>();
         m_EasyButtonContainer = m_StarContainer.transform.GetChild(0).GetComponent<cEasyButtonContainer>();
         m_StarContainer.m_LevelID = m_LevelNum;
-        m_StarContainer.Refresh();
         m_EasyButtonContainer.m_ButtonLabel_EN = m_LevelNum.ToString();
         m_EasyButtonContainer.SetLabel();
     }

@@ -1,0 +1,206 @@
+using System;
+using System.IO;
+using System.Linq;
+using ElneRex;
+using ElneRex.Store;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The map, saved progress, lives and the debug tools, played through the host.
+	[Collection("Scene")]
+	public class MapTests
+	{
+		private readonly StringWriter m_Output = new StringWriter();
+		private Shell m_Shell;
+
+		public MapTests()
+		{
+			m_Shell = TestScene.Start(m_Output);
+		}
+
+		// A second start of the host on the same saved data.
+		private void Restart()
+		{
+			PlayerPrefs.Reload();
+			m_Shell = new Shell(m_Output);
+		}
+
+		private static cMapNode Node(int level)
+		{
+			return UnityEngine.Object.FindObjectsOfType<cMapNode>().First(n => n.m_LevelNum == level);
+		}
+
+		private static bool Open(int level)
+		{
+			return Node(level).m_EasyButtonContainer.IsInteractable();
+		}
+
+		private static int Stars(int level)
+		{
+			return Node(level).m_StarContainer.m_CurrentStarsCount;
+		}
+
+		private static bool AvatarAt(int level)
+		{
+			cPlayerPosition avatar = UnityEngine.Object.FindObjectOfType<cPlayerPosition>();
+			return Vector3.Distance(avatar.transform.position, Node(level).m_EasyButtonContainer.transform.position) < 0.01f;
+		}
+
+		private static string Label(string name)
+		{
+			GameObject label = Shell.FindActive(name);
+			return label != null ? label.GetComponent<TMPro.TextMeshProUGUI>().text : null;
+		}
+
+		private static int Context()
+		{
+			return Main.Get<cContextManager>().GetContext();
+		}
+
+		[Fact]
+		public void LocksAndStarsComeFromTheSavedProgressAndALockedNodeDoesNothing()
+		{
+			Main.Get<cBackupManager>().BackupStars(1, 2);
+			Main.Get<cBackupManager>().BackupHighLevel(1);
+			Restart();
+			Assert.True(Open(1) && Open(2));
+			Assert.False(Open(3));
+			Assert.Equal(2, Stars(1));
+			Assert.Equal(0, Stars(2));
+			Assert.True(AvatarAt(2));
+			m_Shell.Execute("level 3");
+			Assert.Equal(Scene.MAP, Context());
+			m_Shell.Execute("level 2");
+			Assert.Equal(Scene.PUZZLE, Context());
+			Assert.Equal("Level 2", Label("Level"));
+		}
+
+		[Fact]
+		public void AWinShowsItsStarsOnItsNodeOpensTheNextAndTheAvatarWalksThere()
+		{
+			Main.Get<cBackupManager>().BackupHighLevel(88);
+			m_Shell.Execute("level 89");
+			m_Shell.Execute("swipe 0 1 down");
+			m_Shell.Execute("settle");
+			m_Shell.Execute("frames 200");
+			Assert.NotNull(Shell.FindActive("LevelComplete(Clone)"));
+			Assert.Equal(89, Main.Get<cBackupManager>().GetLastLevelPlayed());
+			m_Shell.Execute("press MapButton");
+			m_Shell.Execute("frames 30");
+			Assert.Equal(Scene.MAP, Context());
+			Assert.Equal(2, Stars(89));
+			Assert.True(AvatarAt(90));
+			Assert.True(Open(90));
+			Assert.False(Open(91));
+		}
+
+		[Fact]
+		public void ALockedNodeOpensOnlyOnceTheAvatarHasReachedIt()
+		{
+			Main.Get<cBackupManager>().BackupHighLevel(1);
+			Main.Get<cMapManager>().RefreshLevelLock(false, false);
+			Assert.False(Open(2));
+			Assert.True(AvatarAt(1));
+			m_Shell.Execute("press RefreshMapNodes");
+			Assert.True(Open(2));
+			Assert.True(AvatarAt(2));
+		}
+
+		[Fact]
+		public void ASpentLifeComesBackAfterTheSpanAndTheLivesLabelSaysSo()
+		{
+			m_Shell.Execute("level 1");
+			m_Shell.Execute("press MapButton");
+			Assert.Equal("4", Label("Lives"));
+			Assert.Matches("^00:0[0-5]$", Label("LivesTimer"));
+			int increased = 0;
+			UnityEngine.Object.FindObjectOfType<cLivesIncreasedEvent>().RegisterListener(delegate { increased++; });
+			m_Shell.Execute("wait " + (MapScene.LIVES_SPAN + 1.5f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			Assert.Equal("5", Label("Lives"));
+			Assert.Equal("Full", Label("LivesTimer"));
+			Assert.Equal(1, increased);
+		}
+
+		[Fact]
+		public void LivesRefillWhileAwayOnlyUpToTheCapThenTheTimerFreezes()
+		{
+			long now = Main.Get<cCurrencyManager>().GetSecondTotal();
+			Main.Get<cBackupManager>().BackupCurrencyValue("Lives", 2);
+			Main.Get<cBackupManager>().BackupCurrencyTimerLastTime("Lives", now - 10 * MapScene.LIVES_SPAN);
+			Restart();
+			m_Shell.Execute("frames 30");
+			Assert.Equal("5", Label("Lives"));
+			Assert.Equal(now - 7 * MapScene.LIVES_SPAN, Main.Get<cBackupManager>().RestoreCurrencyTimerLastTime("Lives"));
+			Assert.Equal(-1f, Main.Get<cCurrencyManager>().GetTimer(MapScene.LIVES));
+			Assert.Equal("Full", Label("LivesTimer"));
+		}
+
+		[Fact]
+		public void UnlockAllOpensEveryNode()
+		{
+			m_Shell.Execute("press UnlockAllLevels");
+			Assert.True(UnityEngine.Object.FindObjectsOfType<cMapNode>().All(n => n.m_EasyButtonContainer.IsInteractable()));
+			m_Shell.Execute("level 5");
+			Assert.Equal("Level 5", Label("Level"));
+		}
+
+		[Fact]
+		public void GiveCoinsGivesThemThroughTheStoreAndTheyAreKept()
+		{
+			m_Shell.Execute("press GiveCoins");
+			Assert.Equal("1020", Label("Coins"));
+			Restart();
+			Assert.Equal(1020, cFatStoreManager.GetInstance().GetItemBalance(FatStore.COINS_CURRENCY_ITEM_ID));
+		}
+
+		[Fact]
+		public void ResetProgressLeavesOnlyLevelOneOpenNoStarsTheAudioFlagsAndTheStartingCoins()
+		{
+			Main.Get<cBackupManager>().BackupStars(1, 3);
+			Main.Get<cBackupManager>().BackupHighLevel(2);
+			Main.Get<cBackupManager>().SetAudioTrack(1, false);
+			m_Shell.Execute("press GiveCoins");
+			m_Shell.Execute("level 3");
+			m_Shell.Execute("press MapButton");
+			m_Shell.Execute("press ResetProgress");
+			m_Shell.Execute("frames 30");
+			Assert.True(Open(1));
+			Assert.False(Open(2));
+			Assert.Equal(0, Stars(1));
+			Assert.True(AvatarAt(1));
+			Assert.Equal("5", Label("Lives"));
+			Assert.Equal("0", Label("Coins"));
+			Assert.False(Main.Get<cBackupManager>().GetAudioTrack(1));
+			Assert.True(Main.Get<cBackupManager>().GetAudioTrack(0));
+			Restart();
+			Assert.Equal("20", Label("Coins"));
+			Assert.False(Open(2));
+		}
+
+		[Fact]
+		public void TheAreaUnlockedPopupShowsOncePerUnlockPoint()
+		{
+			Main.Get<cBackupManager>().SetLastLevelPlayed(MapScene.UnlockPoints[0] - 1);
+			Restart();
+			Assert.NotNull(Shell.FindActive("AreaUnlocked(Clone)"));
+			m_Shell.Execute("press OkButton");
+			Assert.Null(Shell.FindActive("AreaUnlocked(Clone)"));
+			Restart();
+			Assert.Null(Shell.FindActive("AreaUnlocked(Clone)"));
+		}
+
+		[Fact]
+		public void ThePreLevelScreenDescribesThePreparedLevel()
+		{
+			Main.Get<cBackupManager>().BackupHighLevel(9);
+			m_Shell.Execute("level 10");
+			Assert.Equal("Defeat the dragon", Label("Description"));
+			m_Shell.Execute("press MapButton");
+			m_Shell.Execute("level 2");
+			Assert.Equal("Collect the objectives", Label("Description"));
+		}
+	}
+}
