@@ -80,6 +80,7 @@ namespace Host
 			cUnlockAllLevels unlockAll = Scene.Add("UnlockAll", debug).AddComponent<cUnlockAllLevels>();
 			Scene.Button(debug, "UnlockAllLevels", Invoke(unlockAll, 0), walk);
 			Scene.Button(debug, "RefreshMapNodes", Scene.Event(eEventType.General_RefreshMapNodes, 0), Delay(), walk);
+			Scene.Button(debug, "RefillLives", Scene.Event(eEventType.General_ResetCurrencyValue, LIVES));
 
 			// The pre-level description on the puzzle screen, for the level being prepared.
 			GameObject pre = Scene.Add("PreChallenge", puzzleScreen);

@@ -125,6 +125,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ResettingTheLivesValueFillsThemAgain()
+		{
+			m_Shell.Execute("level 1");
+			m_Shell.Execute("press MapButton");
+			Assert.Equal("4", Label("Lives"));
+			m_Shell.Execute("press RefillLives");
+			m_Shell.Execute("frames 20");
+			Assert.Equal("5", Label("Lives"));
+		}
+
+		[Fact]
 		public void LivesRefillWhileAwayOnlyUpToTheCapThenTheTimerFreezes()
 		{
 			long now = Main.Get<cCurrencyManager>().GetSecondTotal();
