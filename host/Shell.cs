@@ -204,72 +204,6 @@ namespace Host
 			}
 		}
 
-		// The map's nodes shown: open or locked (a disabled button), the stars saved for the level, where the avatar stands.
-		private void ShowMap()
-		{
-			cMapVisualRoot map = UnityEngine.Object.FindObjectOfType<cMapVisualRoot>();
-			if (map == null || !map.gameObject.activeInHierarchy)
-			{
-				return;
-			}
-			cMapNode[] nodes = map.m_LevelsRoot.GetComponentsInChildren<cMapNode>();
-			for (int i = 0; i < nodes.Length; ++i)
-			{
-				bool open = nodes[i].m_EasyButtonContainer.IsInteractable();
-				bool avatar = Vector3.Distance(map.m_PlayerPosition.transform.position, nodes[i].m_EasyButtonContainer.transform.position) < 0.01f;
-				m_Out.WriteLine("node " + nodes[i].m_LevelNum + ": " + (open ? "open" : "locked") + " " + new string('*', nodes[i].m_StarContainer.m_CurrentStarsCount) + (avatar ? " (avatar)" : string.Empty));
-			}
-		}
-
-		// level N: the map comes up again (its on-show events run: locks from the saved progress, the avatar walks to a
-		// newly opened node), then node N's button is clicked; a locked node's disabled button does nothing.
-		public void Level(int level)
-		{
-			cMapVisualRoot map = UnityEngine.Object.FindObjectOfType<cMapVisualRoot>();
-			if (map == null || !map.gameObject.activeInHierarchy)
-			{
-				m_Out.WriteLine("no map shown");
-				return;
-			}
-			bool shown = false;
-			cEventContainer onShow = (cEventContainer)map.GetComponentInChildren<cOnEnable>().m_OnEnableEvent;
-			cBaseListener.CallbackListenerDelegate done = delegate { shown = true; };
-			onShow.RegisterListener(done);
-			map.gameObject.SetActive(false);
-			map.gameObject.SetActive(true);
-			for (int i = 0; i < 300 && !shown; ++i)
-			{
-				Frames(1);
-			}
-			onShow.UnregisterListener(done);
-			cMapNode[] nodes = map.m_LevelsRoot.GetComponentsInChildren<cMapNode>();
-			for (int i = 0; i < nodes.Length; ++i)
-			{
-				if (nodes[i].m_LevelNum == level)
-				{
-					nodes[i].m_EasyButtonContainer.GetInstance().GetComponent<UnityEngine.UI.Button>().OnPointerClick(null);
-					Frames(10);
-					if (Main.Get<cContextManager>().GetContext() == Scene.PUZZLE)
-					{
-						Settle();
-					}
-					return;
-				}
-			}
-			m_Out.WriteLine("no map node " + level);
-		}
-
-		// Runs frames while real time passes (the lives' timers count real seconds), at most 60 s.
-		public void Wait(float seconds)
-		{
-			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.Elapsed.TotalSeconds < Math.Min(seconds, 60f))
-			{
-				Frames(1);
-				System.Threading.Thread.Sleep(30);
-			}
-		}
-
 		// A label's name with its parent's, e.g. "Objective(Clone)/Count".
 		private static string Path(Transform t)
 		{
@@ -343,6 +277,72 @@ namespace Host
 					return "I" + ((int)(gem.m_Type - cGem.eGemTypes.Ingredient1 + 1) % 10);
 				}
 				return letter + "+";
+			}
+		}
+
+		// The map's nodes shown: open or locked (a disabled button), the stars saved for the level, where the avatar stands.
+		private void ShowMap()
+		{
+			cMapVisualRoot map = UnityEngine.Object.FindObjectOfType<cMapVisualRoot>();
+			if (map == null || !map.gameObject.activeInHierarchy)
+			{
+				return;
+			}
+			cMapNode[] nodes = map.m_LevelsRoot.GetComponentsInChildren<cMapNode>();
+			for (int i = 0; i < nodes.Length; ++i)
+			{
+				bool open = nodes[i].m_EasyButtonContainer.IsInteractable();
+				bool avatar = Vector3.Distance(map.m_PlayerPosition.transform.position, nodes[i].m_EasyButtonContainer.transform.position) < 0.01f;
+				m_Out.WriteLine("node " + nodes[i].m_LevelNum + ": " + (open ? "open" : "locked") + " " + new string('*', nodes[i].m_StarContainer.m_CurrentStarsCount) + (avatar ? " (avatar)" : string.Empty));
+			}
+		}
+
+		// level N: the map comes up again (its on-show events run: locks from the saved progress, the avatar walks to a
+		// newly opened node), then node N's button is clicked; a locked node's disabled button does nothing.
+		public void Level(int level)
+		{
+			cMapVisualRoot map = UnityEngine.Object.FindObjectOfType<cMapVisualRoot>();
+			if (map == null || !map.gameObject.activeInHierarchy)
+			{
+				m_Out.WriteLine("no map shown");
+				return;
+			}
+			bool shown = false;
+			cEventContainer onShow = (cEventContainer)map.GetComponentInChildren<cOnEnable>().m_OnEnableEvent;
+			cBaseListener.CallbackListenerDelegate done = delegate { shown = true; };
+			onShow.RegisterListener(done);
+			map.gameObject.SetActive(false);
+			map.gameObject.SetActive(true);
+			for (int i = 0; i < 300 && !shown; ++i)
+			{
+				Frames(1);
+			}
+			onShow.UnregisterListener(done);
+			cMapNode[] nodes = map.m_LevelsRoot.GetComponentsInChildren<cMapNode>();
+			for (int i = 0; i < nodes.Length; ++i)
+			{
+				if (nodes[i].m_LevelNum == level)
+				{
+					nodes[i].m_EasyButtonContainer.GetInstance().GetComponent<UnityEngine.UI.Button>().OnPointerClick(null);
+					Frames(10);
+					if (Main.Get<cContextManager>().GetContext() == Scene.PUZZLE)
+					{
+						Settle();
+					}
+					return;
+				}
+			}
+			m_Out.WriteLine("no map node " + level);
+		}
+
+		// Runs frames while real time passes (the lives' timers count real seconds), at most 60 s.
+		public void Wait(float seconds)
+		{
+			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+			while (watch.Elapsed.TotalSeconds < Math.Min(seconds, 60f))
+			{
+				Frames(1);
+				System.Threading.Thread.Sleep(30);
 			}
 		}
 	}
