@@ -15,8 +15,7 @@ namespace Host
 	// map, and the map's own root with a node per level where friends' avatars stand (with the sticker book root it needs).
 	public static class SocialScene
 	{
-		public const int LIVES = 0;
-		public const int SEND_LIVES_POPUP = 30;
+		public const int SEND_LIVES_POPUP = 31;
 		public const int INVITE_POPUP = 32;
 		public const string LEADERBOARD = "Score";
 		public const string LIVES_GIFT = "energy_gift_01";
@@ -57,7 +56,6 @@ namespace Host
 			currencies.m_CurrencyData.Add(tokens);
 
 			// On the map: lives, tokens, the Facebook state, the social buttons.
-			PuzzleScene.Label(map, "Lives", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = LIVES;
 			PuzzleScene.Label(map, "PetNineTokens", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = s_Tokens;
 			cFacebookLoginToggle toggle = Scene.Add("FacebookState", map).AddComponent<cFacebookLoginToggle>();
 			toggle.m_LoggedInObject = Text(toggle.gameObject, "LoggedIn", "Facebook: logged in");
@@ -154,7 +152,7 @@ namespace Host
 			container.m_Container = Scene.Add("Tiles", screen);
 			container.m_FacebookLoginItem = Text(screen, "LoginItem", "Log in to Facebook to get lives from friends");
 			container.m_InviteFriendsItem = Scene.Button(screen, "InviteFriendsItem", Visibility(screen, false), Scene.Show(INVITE_POPUP, true)).gameObject;
-			container.m_GiftTypesToProcess = new cGiftDisplaySettings[] { Tiles(LIVES_GIFT, "Lives", LIVES), Tiles(TOKEN_GIFT, "Tokens", s_Tokens) };
+			container.m_GiftTypesToProcess = new cGiftDisplaySettings[] { Tiles(LIVES_GIFT, "Lives", MapScene.LIVES), Tiles(TOKEN_GIFT, "Tokens", s_Tokens) };
 			mapRoot.m_MailButton.m_EventContainer = Scene.Button(map, "OpenMailbox", Visibility(screen, true));
 
 			cMailReadyForkable mailReady = screen.AddComponent<cMailReadyForkable>();
@@ -236,8 +234,8 @@ namespace Host
 			Scene.Popup(root, "InvitePopup", INVITE_POPUP, screen, 1 << Scene.MAP);
 		}
 
-		// The map's root: a node per level, the player's and friends' avatars, the sticker book and mail buttons. The map root
-		// needs the sticker book's root (registered before the map shows) and the pets, so those are here too.
+		// On the map's root: friends' avatars, the mail badge. The map root needs the sticker book's root (registered before
+		// the map shows) and the pets, so those are here too.
 		static cMapVisualRoot Map(GameObject root, GameObject map)
 		{
 			cPetManager pets = Scene.Add("PetManager", root).AddComponent<cPetManager>();
@@ -257,29 +255,9 @@ namespace Host
 			bookRoot.m_TicketController = Scene.Add("Tickets", book).AddComponent<cStickerBookPetTicketController>();
 			bookRoot.m_TicketController.m_Tickets = new cStickerBookPetTicketController.cTicketToggle[0];
 
-			cMapVisualRoot mapRoot = map.AddComponent<cMapVisualRoot>();
-			mapRoot.m_LevelsRoot = Scene.Add("Levels", map).transform;
-			GameObject nodeArt = Scene.Template("MapNodeArt");
-			cStarContainer stars = nodeArt.AddComponent<cStarContainer>();
-			stars.m_StarTemplate = Scene.Template("NodeStar");
-			Scene.Add("NodeButton", nodeArt).AddComponent<cEasyButtonContainer>().m_ContentTemplate = Scene.Template("NodeButtonArt");
-			for (int level = 1; level < 100; ++level)
-			{
-				if (Main.Get<cLevelManager>().IsLevelValid(level))
-				{
-					cMapNode node = Scene.Add("MapNode" + level, mapRoot.m_LevelsRoot.gameObject).AddComponent<cMapNode>();
-					node.m_LevelNum = level;
-					node.m_NodePrefab = nodeArt;
-					node.transform.localPosition = new Vector3(0f, level * 2f, 0f);
-				}
-			}
-			mapRoot.m_PlayerPosition = Avatar(Scene.Add("PlayerAvatar", map));
+			cMapVisualRoot mapRoot = map.GetComponent<cMapVisualRoot>();
 			mapRoot.m_FriendAvatarTemplate = Avatar(Scene.Template("FriendAvatar")).gameObject;
 			mapRoot.m_FriendAvatarParent = Scene.Add("FriendAvatars", map);
-			mapRoot.m_DailyPlayButton = Scene.Add("DailyPlayButton", map);
-			mapRoot.m_DailyPlayCheckEvent = Scene.Button(map, "DailyPlayCheck");
-			mapRoot.m_StickerBookButton = BadgeButton(map, "StickerBookButton", null);
-			mapRoot.m_MailButton = BadgeButton(map, "MailButton", null);
 
 			// The mail badge: animated while there is mail, with the count of gifts and requests.
 			GameObject mailArt = mapRoot.m_MailButton.m_ContentTemplate;
@@ -293,17 +271,6 @@ namespace Host
 		{
 			go.AddComponent<cMapAvatar>();
 			return go.AddComponent<cPlayerPosition>();
-		}
-
-		// A map button whose art has a badge that the map root switches on and off.
-		static cEasyButtonContainer BadgeButton(GameObject map, string name, InvokableListenerBehaviour onPress)
-		{
-			GameObject art = Scene.Template(name + "Art");
-			art.AddComponent<cDynamicObject>()._TargetObject = Scene.Add("Badge", art).transform;
-			cEasyButtonContainer button = Scene.Add(name, map).AddComponent<cEasyButtonContainer>();
-			button.m_ContentTemplate = art;
-			button.m_EventContainer = onPress;
-			return button;
 		}
 
 		static cEvent Invoke(Component target, int index)

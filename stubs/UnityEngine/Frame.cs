@@ -28,6 +28,14 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// the scene is unloaded as in Unity: its objects get OnDisable and OnDestroy
+			foreach (GameObject go in Engine.s_GameObjects.ToArray())
+			{
+				if (go.m_Transform.m_Parent == null)
+				{
+					Engine.DestroyNow(go);
+				}
+			}
 			foreach (GameObject go in Engine.s_GameObjects)
 			{
 				go.m_Destroyed = true;

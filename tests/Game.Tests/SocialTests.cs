@@ -80,15 +80,16 @@ namespace Game.Tests
 		public void MailboxGroupsGiftsPerIdAndAcceptingAddsLivesAndAnswersRequests()
 		{
 			Shell shell = Start(SIGNED_IN);
+			Main.Get<cCurrencyManager>().ModifyValue(MapScene.LIVES, -MapScene.LIVES_CAP);
 			Assert.Equal("mail badge: animating, on", Run(shell, "social", "mail badge"));
 			Assert.Equal("Badge/MailCount: 4|LivesTile(Clone)/Text: Bea and 2 friends sent you lives!|LivesTile(Clone)/Count: 3"
 				+ "|LivesRequestTile(Clone)/Text: Dee asked you for a life.|LivesRequestTile(Clone)/Count: 1",
 				Run(shell, "press MailButton;show", "Badge", "Lives"));
 			Assert.Equal("Facebook stand-in: app request g1 deleted|Facebook stand-in: app request g2 deleted|Facebook stand-in: app request g3 deleted"
-				+ "|Map(Clone)/Lives: 3|Badge/MailCount: 1", Run(shell, "press AcceptLives;show", "Facebook stand-in", "Map(Clone)/Lives", "Badge"));
+				+ "|Map(Clone)/Lives: 3|Badge/MailCount: 1", Run(shell, "press AcceptLives;show", "Facebook stand-in", "Map(Clone)/Lives:", "Badge"));
 			Assert.Equal("Facebook stand-in: app request to 203 \"Free Gift\" \"Here is a free life for you!\" data energy_gift_01 x1 SEND"
 				+ "|Facebook stand-in: app request r1 deleted|Map(Clone)/Lives: 3|Badge/MailCount: 0",
-				Run(shell, "press AnswerLives;show", "Facebook stand-in", "Map(Clone)/Lives", "Badge"));
+				Run(shell, "press AnswerLives;show", "Facebook stand-in", "Map(Clone)/Lives:", "Badge"));
 			// Closed with no mail left: the badge goes off, and stops at its next check.
 			Assert.Equal("mail badge: still, off", Run(shell, "press CloseMailbox;frames 300;social", "mail badge"));
 		}
@@ -101,7 +102,7 @@ namespace Game.Tests
 				+ LIFE + "'6','sender':'201'}," + LIFE + "'7','sender':'999'}]}");
 			// The gift from someone who is not a friend is not counted on its tile.
 			Assert.Equal("LivesTile(Clone)/Count: 5|LivesTile(Clone)/Count: 1", Run(shell, "press MailButton;show", "LivesTile(Clone)/Count"));
-			Assert.Equal("Map(Clone)/Lives: 5", Run(shell, "press AcceptLives;show", "Map(Clone)/Lives"));
+			Assert.Equal("Map(Clone)/Lives: 5", Run(shell, "press AcceptLives;show", "Map(Clone)/Lives:"));
 		}
 
 		[Fact]
