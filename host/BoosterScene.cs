@@ -17,7 +17,7 @@ namespace Host
 		public const int NOT_ENOUGH_POPUP = 21;
 		public const int COINS_REWARD = 100;
 		public const int LIFELINE_MOVES = 5;
-		public static readonly string[] Currencies = { "Lives", "FreeGift", "Coins" };
+		public static readonly string[] Currencies = { "Lives", "FreeGift", "Coins", "RowClear", "ColumnClear", "ColourClear", "Shuffle", "PieceClear", "Stars", "RewardMeter", "SlottedReward" };
 
 		public static void Build(GameObject root, GameObject puzzleScreen, GameObject map, cPuzzleManager pm)
 		{

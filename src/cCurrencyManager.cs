@@ -215,7 +215,7 @@ public class cCurrencyManager : cBaseListenerManager
         }
         else
         {
-            ElneRex.Main.Get<cBackupManager>().BackupCurrencyValue(m_DataManager.m_Currencies[index], -1);
+            SetValue(index, -1);
         }
     }
 

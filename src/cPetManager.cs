@@ -34,7 +34,7 @@ public class cPetManager : cBaseListenerManager
 
     private void onGoodBalanceChanged(VirtualGood good, int balance, int amountAdded)
     {
-        if (good.Name.Contains("pet_"))
+        if (good.ItemId.Contains("pet_"))
         {
             RefreshAllPets();
             NotifyListeners();
@@ -241,7 +241,7 @@ public class cPetManager : cBaseListenerManager
         {
             m_DisplayedPetIndex = GetIndexOfDefaulPet();
         }
-        ActivatePet(m_DisplayedPetIndex);
+        ActivatePet(m_DisplayedPetIndex, true);
     }
 
     public int GetIndexOfDefaulPet()

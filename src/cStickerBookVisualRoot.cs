@@ -50,11 +50,11 @@ public class cStickerBookVisualRoot : cBaseVisualRoot
 		{
 			cStickerBookPageVisual page = Instantiate(m_PageTemplate);
 			page.transform.SetParent(m_PageTemplate.transform.parent, false);
-			if (Main.Get<cStickerManager>().m_StickerList[m_Pages.Count] != null)
-			{
-				page.CreateStickerBundle(m_Pages.Count);
-			}
 			m_Pages.Add(page);
+			if (Main.Get<cStickerManager>().m_StickerList[m_Pages.Count - 1] != null)
+			{
+				page.CreateStickerBundle(m_Pages.Count - 1);
+			}
 		}
 		return m_Pages[petIndex];
 	}
