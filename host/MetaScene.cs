@@ -141,7 +141,7 @@ namespace Host
 			perk.m_Switch = 10;
 			go.AddComponent<cBoosterContainer>().m_Events.Add(perk);
 			// the bundle's buy button buys this pet
-			stickers.transform.Find("BuyPetButton").GetComponent<Button>().onClick.AddListener(pet.BuyPet);
+			stickers.transform.Find("BuyPetButton").GetComponent<Button>().onClick.AddPersistentListener(pet.BuyPet);
 			return pet;
 		}
 
@@ -307,7 +307,7 @@ namespace Host
 				container.m_VisibleOnStart = true;
 			}
 			PuzzleScene.Label(screen, "Stars", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = STARS;
-			PuzzleScene.Label(screen, "Flask", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = METER;
+			PuzzleScene.Label(screen, "FlaskLevel", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = METER;
 
 			// the star paid for a popped bubble
 			GameObject mask = Child(screen, "StarContainers");

@@ -64,6 +64,12 @@ namespace Host
 			case "settle":
 				Settle();
 				break;
+			case "click":
+				Click(words[1]);
+				break;
+			case "drag":
+				Drag(words[1], float.Parse(words[2]));
+				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
 				break;
@@ -196,6 +202,37 @@ namespace Host
 			{
 				m_Out.WriteLine(Path(stars[i].transform) + ": " + new string('*', stars[i].m_CurrentStarsCount));
 			}
+		}
+
+		// A click on the shown uGUI button called NAME (its onClick listeners run), then 10 frames.
+		public void Click(string name)
+		{
+			GameObject button = FindActive(name);
+			if (button == null || button.GetComponent<UnityEngine.UI.Button>() == null)
+			{
+				m_Out.WriteLine("no uGUI button shown named " + name);
+				return;
+			}
+			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			Frames(10);
+		}
+
+		// A finger dragging the shown scroll view called NAME by DX points sideways, then 30 frames while it settles.
+		public void Drag(string name, float dx)
+		{
+			GameObject view = FindActive(name);
+			UnityEngine.UI.ScrollRect scroll = view != null ? view.GetComponent<UnityEngine.UI.ScrollRect>() : null;
+			if (scroll == null)
+			{
+				m_Out.WriteLine("no scroll view shown named " + name);
+				return;
+			}
+			UnityEngine.EventSystems.PointerEventData drag = new UnityEngine.EventSystems.PointerEventData();
+			scroll.OnBeginDrag(drag);
+			scroll.content.anchoredPosition += new Vector2(dx, 0f);
+			drag.position = new Vector2(dx, 0f);
+			scroll.OnEndDrag(drag);
+			Frames(30);
 		}
 
 		// A label's name with its parent's, e.g. "Objective(Clone)/Count".
