@@ -170,6 +170,7 @@ namespace Game.Tests
 			cFatStoreManager.GetInstance().GiveItemForFree(FatStore.PET_02_ITEM_ID, 1, "Test", true);
 			m_Shell.Execute("press PetsButton");
 			m_Shell.Execute("drag Carousel -1120");
+			Assert.Equal(1, Main.Get<cPetManager>().GetSelectedPetIndex());
 			m_Shell.Execute("press EquipPet");
 			Assert.True(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_02_ITEM_ID));
 			Assert.False(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_01_ITEM_ID));
@@ -184,6 +185,7 @@ namespace Game.Tests
 			m_Shell = TestScene.Start(m_Output);
 			m_Shell.Execute("press PetsButton");
 			m_Shell.Execute("drag Carousel -1400");
+			Assert.Equal(2, Main.Get<cPetManager>().GetSelectedPetIndex());
 			m_Shell.Execute("press EquipPet");
 			Assert.True(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_01_ITEM_ID));
 			m_Shell.Execute("press ClosePets");
