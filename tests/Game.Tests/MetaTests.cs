@@ -49,6 +49,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheStarsOfAWonLevelAreBankedForTheBubbleScreen()
+		{
+			m_Shell = TestScene.Start(m_Output);
+			Main.Get<cBackupManager>().BackupHighLevel(95);
+			m_Shell.Execute("level 96");
+			m_Shell.Execute("swipe 1 1 up");
+			m_Shell.Execute("settle");
+			m_Shell.Execute("frames 200");
+			Assert.NotNull(Shell.FindActive("LevelComplete(Clone)"));
+			Assert.Equal(2, Main.Get<cBackupManager>().RestoreStars(96));
+			m_Shell.Execute("press MapButton");
+			Assert.Equal("2", Label("Stars"));
+			m_Shell.Execute("press RewardButton");
+			m_Shell.Execute("press RewardContainer0");
+			m_Shell.Execute("frames 20");
+			Assert.Equal("1", Label("Stars"));
+			Assert.Equal("1", Label("FlaskLevel"));
+		}
+
+		[Fact]
 		public void AFullFlaskGivesARewardOfAnAllowedKindAndStartsANewFlask()
 		{
 			m_Shell = TestScene.Start(m_Output);
@@ -137,10 +157,12 @@ namespace Game.Tests
 			m_Shell.Execute("click BuyPetButton");
 			Assert.Equal(0, Balance(FatStore.PET_02_ITEM_ID));
 			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
+			Assert.False(Shell.FindActive("Stickers_pet_02(Clone)").GetComponent<cRewardStickerBundle>().IsPetAlive());
 			m_Shell.Execute("press CollectCoins");
 			m_Shell.Execute("click BuyPetButton");
 			Assert.Equal(1, Balance(FatStore.PET_02_ITEM_ID));
 			Assert.Equal(85, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
+			Assert.True(Shell.FindActive("Stickers_pet_02(Clone)").GetComponent<cRewardStickerBundle>().IsPetAlive());
 		}
 
 		[Fact]
