@@ -51,6 +51,7 @@ namespace Host
 			pets.m_PetList[2].m_PetType = cPet.ePetType.FriendTokensOnly;
 			pets.m_PetList[2].m_TimeLimited = true;
 			pets.m_PetSelectionContainer = PetSelection();
+			PerkVisuals(root.transform.Find("BoosterManager").GetComponent<cBoosterManager>());
 
 			Scene.Popup(root, "StickerBookPopup", STICKER_BOOK, StickerBook(), mapOnly);
 			Scene.Popup(root, "PetsPopup", PETS, PetCarousel(), mapOnly);
@@ -140,9 +141,25 @@ namespace Host
 			perk.m_Index = values[index];
 			perk.m_Switch = 10;
 			go.AddComponent<cBoosterContainer>().m_Events.Add(perk);
+			Text(Child(go, "Body"), "Name", PetNames[index]);
 			// the bundle's buy button buys this pet
 			stickers.transform.Find("BuyPetButton").GetComponent<Button>().onClick.AddPersistentListener(pet.BuyPet);
 			return pet;
+		}
+
+		// The perks' visuals, indexed by booster type, as a pet shows them.
+		static void PerkVisuals(cBoosterManager boosters)
+		{
+			boosters.m_BoosterVisuals = new List<cRewardBase>(new cRewardBase[(int)eBoosterType.PetExtraRainbowPiece + 1]);
+			eBoosterType[] perks = { eBoosterType.PetFreeGiftTimerReducePercent, eBoosterType.PetExtraMoves, eBoosterType.PetExtraMoveLucky };
+			string[] texts = { "Free Gifts Refill Faster", "Extra Moves", "Lucky Extra Moves" };
+			for (int i = 0; i < perks.Length; ++i)
+			{
+				GameObject visual = Scene.Template(perks[i].ToString());
+				visual.AddComponent<RectTransform>();
+				Text(visual, "Perk", texts[i]);
+				boosters.m_BoosterVisuals[(int)perks[i]] = visual.AddComponent<cRewardBase>();
+			}
 		}
 
 		// One entry of the pet carousel, cloned per pet.
@@ -197,7 +214,13 @@ namespace Host
 			GameObject content = Child(carousel, "PetRoot");
 			scroll.content = content.GetComponent<RectTransform>();
 			content.AddComponent<cPetVisualRoot>().m_PetScrollRect = scroll;
-			Child(screen, "EquipPet").AddComponent<cActivatePet>();
+			// equipping the shown pet, then the equipped pet shown with its perk
+			cActivatePet equip = Child(screen, "Activate").AddComponent<cActivatePet>();
+			cPetContainer active = Child(screen, "ActivePet").AddComponent<cPetContainer>();
+			active.m_DisplayActivePet = true;
+			active.m_BoosterVisualContainers = new List<Transform>();
+			active.m_BoosterVisualContainers.Add(Child(active.gameObject, "Perk").transform);
+			Scene.Button(screen, "EquipPet", Call(equip, 0), Call(active, 0));
 			Scene.Button(screen, "ClosePets", Scene.Show(PETS, false));
 			return screen;
 		}
