@@ -203,6 +203,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheDefaultPetsTimerPerkMakesFreeGiftsRefillFaster()
+		{
+			m_Shell = TestScene.Start(m_Output);
+			Assert.Equal(0.1f, Main.Get<cCurrencyManager>().m_CurrencyData[1].m_BonusMultiplier, 3);
+			Assert.Equal(0f, Main.Get<cCurrencyManager>().m_CurrencyData[0].m_BonusMultiplier);
+		}
+
+		[Fact]
 		public void AnUnownedPetIsNotEquipped()
 		{
 			m_Shell = TestScene.Start(m_Output);
