@@ -41,6 +41,8 @@ public class cStickerBookVisualRoot : cBaseVisualRoot
 			m_CurrentPage = manager.GetOpenStickerBookToIndex();
 			manager.ResetOpenStickerBookToIndex();
 		}
+		// every page, so the highlighted count covers stickers won since the book was last open
+		manager.RefreshAllStickers();
 		RefreshCurrentPage();
 	}
 

@@ -134,8 +134,8 @@ namespace Game.Tests
 			Assert.True(Main.Get<cStickerManager>().HasFirstSticker());
 			Assert.Equal(1, PlayerPrefs.GetInt("FirstStickerObtained", 0));
 			m_Shell.Execute("press StickerBookButton");
-			m_Shell.Execute("press NextPage");
 			Assert.Equal("3", Label("HighlightedStickers"));
+			m_Shell.Execute("press NextPage");
 			m_Shell.Execute("press Stickers_pet_02(Clone)");
 			Assert.Equal("2", Label("HighlightedStickers"));
 			Assert.Equal("2", Label("StickersToGo"));
