@@ -230,7 +230,6 @@ namespace Host
 			UnityEngine.EventSystems.PointerEventData drag = new UnityEngine.EventSystems.PointerEventData();
 			scroll.OnBeginDrag(drag);
 			scroll.content.anchoredPosition += new Vector2(dx, 0f);
-			drag.position = new Vector2(dx, 0f);
 			scroll.OnEndDrag(drag);
 			Frames(30);
 		}
