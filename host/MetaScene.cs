@@ -141,7 +141,7 @@ namespace Host
 			perk.m_Index = values[index];
 			perk.m_Switch = 10;
 			go.AddComponent<cBoosterContainer>().m_Events.Add(perk);
-			Text(Child(go, "Body"), "Name", PetNames[index]);
+			Child(go, "Body");
 			// the bundle's buy button buys this pet
 			stickers.transform.Find("BuyPetButton").GetComponent<Button>().onClick.AddPersistentListener(pet.BuyPet);
 			return pet;
@@ -157,7 +157,7 @@ namespace Host
 			{
 				GameObject visual = Scene.Template(perks[i].ToString());
 				visual.AddComponent<RectTransform>();
-				Text(visual, "Perk", texts[i]);
+				Text(visual, "Description", texts[i]);
 				boosters.m_BoosterVisuals[(int)perks[i]] = visual.AddComponent<cRewardBase>();
 			}
 		}

@@ -196,7 +196,7 @@ namespace Game.Tests
 			m_Shell.Execute("press EquipPet");
 			Assert.True(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_02_ITEM_ID));
 			Assert.False(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_01_ITEM_ID));
-			Assert.Equal("Lillith", Label("Name"));
+			Assert.Equal("Extra Moves", Label("Description"));
 			m_Shell.Execute("press ClosePets");
 			m_Shell.Execute("level 1");
 			Assert.Equal("25", Label("Moves"));
