@@ -119,9 +119,9 @@ namespace Host
 
 			BoardPieces.Build(root, puzzleScreen, pm, board);
 			BoosterScene.Build(root, puzzleScreen, map, pm);
-
 			// The map: a node per level file, whose button prepares its level, switches to the puzzle and starts it.
 			MapScene.Build(root, puzzleScreen, map);
+			MetaScene.Build(root, map);
 		}
 
 		static void InContext(GameObject go)

@@ -234,27 +234,9 @@ namespace Host
 			Scene.Popup(root, "InvitePopup", INVITE_POPUP, screen, 1 << Scene.MAP);
 		}
 
-		// On the map's root: friends' avatars, the mail badge. The map root needs the sticker book's root (registered before
-		// the map shows) and the pets, so those are here too.
+		// On the map's root: friends' avatars, the mail badge.
 		static cMapVisualRoot Map(GameObject root, GameObject map)
 		{
-			cPetManager pets = Scene.Add("PetManager", root).AddComponent<cPetManager>();
-			pets.m_PetList = new cPet[9];
-			for (int i = 0; i < pets.m_PetList.Length; ++i)
-			{
-				pets.m_PetList[i] = Scene.Template("Pet" + (i + 1)).AddComponent<cPet>();
-				pets.m_PetList[i].m_SoomlaItemID = "pet_0" + (i + 1);
-			}
-			pets.m_PetList[8].m_PetType = cPet.ePetType.FriendTokensOnly;
-			Scene.Add("StickerManager", root).AddComponent<cStickerManager>().m_StickerList = new cRewardStickerBundle[pets.m_PetList.Length];
-			GameObject book = Scene.Add("StickerBook", root);
-			book.transform.SetSiblingIndex(0);
-			cStickerBookVisualRoot bookRoot = book.AddComponent<cStickerBookVisualRoot>();
-			bookRoot.m_PageTemplate = Scene.Add("Page", book).AddComponent<cStickerBookPageVisual>();
-			bookRoot.m_StickersToGoText = Scene.Add("StickersToGo", book).AddComponent<TextMeshProUGUI>();
-			bookRoot.m_TicketController = Scene.Add("Tickets", book).AddComponent<cStickerBookPetTicketController>();
-			bookRoot.m_TicketController.m_Tickets = new cStickerBookPetTicketController.cTicketToggle[0];
-
 			cMapVisualRoot mapRoot = map.GetComponent<cMapVisualRoot>();
 			mapRoot.m_FriendAvatarTemplate = Avatar(Scene.Template("FriendAvatar")).gameObject;
 			mapRoot.m_FriendAvatarParent = Scene.Add("FriendAvatars", map);

@@ -42,36 +42,16 @@ namespace Host
 			decline.GetComponent<cEasyButtonContainer>().m_EventContainer = decline;
 			decline.m_EventContainer_Cancelled = Scene.Button(conflict, "OnCancel", Scene.Show(CONFLICT_POPUP, false));
 			Scene.Popup(root, "FacebookConflictPopup", CONFLICT_POPUP, conflict, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
-			cFacebookManager facebook = root.GetComponentInChildren<cFacebookManager>(true);
-			(facebook != null ? facebook : cFacebookManager.GetInstance()).m_OnPlayerConflict = Scene.Button(root, "OnPlayerConflict", Scene.Show(CONFLICT_POPUP, true));
+			root.GetComponentInChildren<cFacebookManager>(true).m_OnPlayerConflict = Scene.Button(root, "OnPlayerConflict", Scene.Show(CONFLICT_POPUP, true));
 			UiButton<cDatabaseUpload>(map, "UploadButton", "TriggerDatabaseUpload");
-			// the sticker book that Continue resets, when the scene has none yet
-			if (root.GetComponentInChildren<cStickerManager>(true) == null)
-			{
-				Scene.Add("StickerManager", root).AddComponent<cStickerManager>().m_StickerList = new cRewardStickerBundle[0];
-			}
 		}
 
-		// a uGUI button whose OnClick calls the method of the component T on it
+		// a uGUI button whose OnClick, as the scene saves it, calls the method of the component T on it
 		static void UiButton<T>(GameObject parent, string name, string method) where T : Component
 		{
 			GameObject button = Scene.Add(name, parent);
-			button.AddComponent<Button>();
-			PersistentOnClick onClick = button.AddComponent<PersistentOnClick>();
-			onClick.m_Target = button.AddComponent<T>();
-			onClick.m_Method = method;
-		}
-	}
-
-	// A uGUI button's OnClick as the scene saves it (a persistent call: target and method name), so every copy of the button has it.
-	public class PersistentOnClick : MonoBehaviour
-	{
-		public Component m_Target;
-		public string m_Method;
-
-		void Awake()
-		{
-			GetComponent<Button>().onClick.AddListener(delegate { m_Target.GetType().GetMethod(m_Method).Invoke(m_Target, null); });
+			T target = button.AddComponent<T>();
+			button.AddComponent<Button>().onClick.AddPersistentListener((UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method));
 		}
 	}
 }

@@ -41,6 +41,8 @@ public class cStickerBookVisualRoot : cBaseVisualRoot
 			m_CurrentPage = manager.GetOpenStickerBookToIndex();
 			manager.ResetOpenStickerBookToIndex();
 		}
+		// every page, so the highlighted count covers stickers won since the book was last open
+		manager.RefreshAllStickers();
 		RefreshCurrentPage();
 	}
 
@@ -50,11 +52,11 @@ public class cStickerBookVisualRoot : cBaseVisualRoot
 		{
 			cStickerBookPageVisual page = Instantiate(m_PageTemplate);
 			page.transform.SetParent(m_PageTemplate.transform.parent, false);
-			if (Main.Get<cStickerManager>().m_StickerList[m_Pages.Count] != null)
-			{
-				page.CreateStickerBundle(m_Pages.Count);
-			}
 			m_Pages.Add(page);
+			if (Main.Get<cStickerManager>().m_StickerList[m_Pages.Count - 1] != null)
+			{
+				page.CreateStickerBundle(m_Pages.Count - 1);
+			}
 		}
 		return m_Pages[petIndex];
 	}

@@ -66,7 +66,7 @@ namespace Game.Tests
 		{
 			string levels = string.Join(",", played.Select((p, i) => "\"" + (i + 1).ToString("00000") + "\": { \"played\": " + p + " }"));
 			string file = Path.Combine(m_Dir, "remote.json");
-			File.WriteAllText(file, "{ \"balances\": { \"currency_coins\": { \"balance\": " + coins + " }, \"starting_value_coins_01\": { \"balance\": 1 } }, "
+			File.WriteAllText(file, "{ \"balances\": { \"currency_coins\": { \"balance\": " + coins + " }, \"starting_value_coins_01\": { \"balance\": 1 }, \"pet_01\": { \"balance\": 1 } }, "
 				+ "\"progression\": { \"levels\": { " + levels + " } } }");
 			m_Shell.Execute("sync " + file);
 			string line = m_Log.ToString().Split('\n').Last(l => l.StartsWith("Soomla sync stand-in: the resolver chose"));
