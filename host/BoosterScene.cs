@@ -144,7 +144,7 @@ namespace Host
 			Scene.Button(outOfMoves, "DeclineButton", Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.QuitLevel), Scene.Show(PuzzleScene.LOSE_POPUP, false), Scene.SetContext(Scene.MAP));
 		}
 
-		static cEvent Invoke(Component target, int index)
+		public static cEvent Invoke(Component target, int index)
 		{
 			cEvent e = Scene.Event(eEventType.General_Invoke, 0);
 			e.m_TargetComponent = new Component[] { target };

@@ -119,6 +119,7 @@ namespace Host
 
 			BoardPieces.Build(root, puzzleScreen, pm, board);
 			BoosterScene.Build(root, puzzleScreen, map, pm);
+			TutorialScene.Build(root, puzzleScreen, pm);
 
 			// Map nodes: each prepares its level, switches to the puzzle and starts it.
 			for (int level = 1; level < 100; ++level)

@@ -64,6 +64,9 @@ namespace Host
 			case "settle":
 				Settle();
 				break;
+			case "tutorial":
+				ShowTutorial();
+				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
 				break;
@@ -273,5 +276,36 @@ namespace Host
 				return letter + "+";
 			}
 		}
-	}
+			// The tutorial on screen: which one runs, the backgrounds shown, the hand, the highlighted gems (its texts are labels: show).
+		public void ShowTutorial()
+		{
+			cTutorialManager tutorials = Main.Get<cTutorialManager>();
+			m_Out.WriteLine("tutorial: " + (tutorials.IsAnyTutorialActive() ? tutorials.m_ActiveTutorial.m_TutorialID.ToString() : "none"));
+			cTutorialVisualRoot visual = UnityEngine.Object.FindObjectOfType<cTutorialVisualRoot>();
+			StringBuilder text = new StringBuilder("overlay:");
+			for (int i = 0; i < visual.m_BackgroundVisible.Length; ++i)
+			{
+				if (visual.m_BackgroundVisible[i])
+				{
+					text.Append(' ').Append((cTutorialManager.eModalBackgroundType)i);
+				}
+			}
+			m_Out.WriteLine(text);
+			m_Out.WriteLine("hand: " + (visual.m_HelpingHand.gameObject.activeSelf ? "shown" : "hidden"));
+			text = new StringBuilder("highlighted:");
+			cGameBoard board = Main.Get<cGameBoard>();
+			for (int row = 0; row < board.m_Rows; ++row)
+			{
+				for (int column = 0; column < board.m_Columns; ++column)
+				{
+					cTile tile = board.GetTile(row, column);
+					if (tile != null && tile.GetGem() != null && tile.GetGem().m_TutorialHighlight == cBaseManager.VisibilityState.Show)
+					{
+						text.Append(' ').Append(row).Append(',').Append(column);
+					}
+				}
+			}
+			m_Out.WriteLine(text);
+		}
+}
 }

@@ -1,13 +1,26 @@
-// Stand-in: the OS notification service is not in this build; permissions are never granted and the player's answer is recorded.
+// Stand-in for the OS notification service (no native plugin in this build): the OS grants the permission once the player
+// allows notifications in the game's request and the rules pass, and refuses it after a denial; kept in PlayerPrefs as the OS keeps it.
+using ElneRex;
 using UnityEngine;
 
 public class cUserNotificationManager : MonoBehaviour
 {
+	const string m_PermissionKey = "UserNotificationPermission";
+
 	static cUserNotificationManager m_Instance = null;
 
 	void Awake()
 	{
 		m_Instance = this;
+	}
+
+	void Start()
+	{
+		cLocalNotificationManagerRules rules = GetComponent<cLocalNotificationManagerRules>();
+		if (rules != null)
+		{
+			rules.SetupRules();
+		}
 	}
 
 	public static cUserNotificationManager GetInstance()
@@ -21,16 +34,25 @@ public class cUserNotificationManager : MonoBehaviour
 
 	public bool ArePermissionsGranted()
 	{
-		return false;
+		return PlayerPrefs.GetInt(m_PermissionKey, 0) == 1;
 	}
 
 	public void PlayerResponse_AllowNotifications()
 	{
-		Debug.Log("Notifications stand-in: player allowed notifications; no OS service, permission not granted");
+		cLocalNotificationManagerRules rules = GetComponent<cLocalNotificationManagerRules>();
+		bool firstRequest = !PlayerPrefs.HasKey(m_PermissionKey);
+		if (rules != null && !(firstRequest ? rules.PassRulesForFirstRequest() : rules.PassRulesForReRequest()))
+		{
+			Debug.Log("Notifications stand-in: the rules hold the OS request back on this platform");
+			return;
+		}
+		PlayerPrefs.SetInt(m_PermissionKey, 1);
+		Debug.Log("Notifications stand-in: the OS grants the permission");
 	}
 
 	public void PlayerResponse_DenyNotifications()
 	{
-		Debug.Log("Notifications stand-in: player denied notifications");
+		PlayerPrefs.SetInt(m_PermissionKey, 0);
+		Debug.Log("Notifications stand-in: permission refused");
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using ElneRex;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,18 @@ namespace Game.Tests
 	public static class TestScene
 	{
 		public static Shell Start(TextWriter output)
+		{
+			Shell shell = StartFirstTime(output);
+			// A player who has been through the first-time tutorials, saved as the game saves them.
+			foreach (int tutorial in Main.Get<cTutorialManager>().m_Tutorials.Keys)
+			{
+				Main.Get<cBackupManager>().BackupTutorial(tutorial);
+			}
+			return shell;
+		}
+
+		// Starts the game as a first-time player: empty saved data, the tutorials still to come.
+		public static Shell StartFirstTime(TextWriter output)
 		{
 			string prefs = Path.Combine(Path.GetTempPath(), "match3-tests-" + Environment.ProcessId);
 			Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefs);
