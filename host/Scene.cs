@@ -48,6 +48,7 @@ namespace Host
 			AddScreen(root, "PuzzleScreen", PUZZLE, puzzle);
 
 			PuzzleScene.Build(root, puzzle, map);
+			PromptScene.Build(root);
 
 			// A button outside the screens, always shown, that goes home.
 			Button(root, "HomeButton", SetContext(MAP));

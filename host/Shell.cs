@@ -67,6 +67,12 @@ namespace Host
 			case "tutorial":
 				ShowTutorial();
 				break;
+			case "click":
+				Click(string.Join(" ", words, 1, words.Length - 1));
+				break;
+			case "status":
+				ShowStatus();
+				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
 				break;
@@ -306,6 +312,27 @@ namespace Host
 				}
 			}
 			m_Out.WriteLine(text);
+		}
+		// Clicks the shown uGUI button whose object is called NAME (its onClick listeners run), then runs 10 frames.
+		public void Click(string name)
+		{
+			GameObject button = FindActive(name);
+			if (button == null || button.GetComponent<UnityEngine.UI.Button>() == null)
+			{
+				m_Out.WriteLine("no uGUI button shown named " + name);
+				return;
+			}
+			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			Frames(10);
+		}
+
+		// The prompts' saved state: the rate-me status, the notification permission and the free-gift counters.
+		public void ShowStatus()
+		{
+			cRateMeManager rateMe = cRateMeManager.GetInstance();
+			string status = rateMe.HasRatingBeenGiven() ? "RATED" : rateMe.HasRatingBeenDenied() ? "DENIED" : "NOT_ASKED";
+			m_Out.WriteLine("rate-me: " + status + " (RateMeStatus " + PlayerPrefs.GetInt("RateMeStatus") + ")");
+			m_Out.WriteLine("notifications: " + (cUserNotificationManager.GetInstance().ArePermissionsGranted() ? "granted" : "not granted") + " (free gifts counted " + PlayerPrefs.GetInt("playerpref_notif_giftcounter") + ", request " + PlayerPrefs.GetInt("playerpref_notif_giftindex") + ")");
 		}
 }
 }

@@ -145,7 +145,7 @@ namespace Host
 			container.m_EventField.Add(field);
 		}
 
-		static cEvent SetVisible(GameObject target, bool show)
+		public static cEvent SetVisible(GameObject target, bool show)
 		{
 			cEvent e = Scene.Event(eEventType.Visual_SetVisibility, 0);
 			e.m_Target = new GameObject[] { target };

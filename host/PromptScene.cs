@@ -1,0 +1,75 @@
+using ElneRex;
+using ElneRex.EasyEvent;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	// The scene's prompts on the map: the rate-me manager with its rules and popup, and the notification request that the free
+	// gift leads to, with the OS notification stand-in. QueueRateMe, ShowRateMe and FreeGift are the event lists the game fires
+	// (after a won level, on the map, on taking the free gift); the host presses them by name.
+	public static class PromptScene
+	{
+		public const int NOTIFICATION_POPUP = 42;
+
+		public static void Build(GameObject root)
+		{
+			// The app's services object; its version XML (issue 13) is what a new version is told by.
+			Scene.Add("RalsaTro", root).AddComponent<RalsaTro>().m_VersionXML = Resources.Load("Version") as TextAsset;
+
+			// Rate-me: queued, then shown only when the manager's rules pass; Rate opens the store page, Not Now denies.
+			GameObject rateMe = Scene.Add("RateMe", root);
+			rateMe.AddComponent<cRateMeRules_MMU>();
+			rateMe.AddComponent<cRateMeManager>();
+			cRateMeButtonResponder responder = rateMe.AddComponent<cRateMeButtonResponder>();
+			Scene.Button(root, "QueueRateMe", Scene.Event(eEventType.Social_QueueRateMe, 1));
+			// The popup is a scene object (its buttons' click listeners are the scene's own), shown and hidden by event lists.
+			GameObject popup = Scene.Inactive("RateMePopup", root);
+			Scene.Add("Text", popup).AddComponent<TextMeshProUGUI>().text = "Enjoying the game? Please rate it!";
+			Scene.Button(root, "ShowRateMe", Condition(rateMe.AddComponent<cShowRateMeForkable>(), Scene.Button(rateMe, "OpenRateMe", TutorialScene.SetVisible(popup, true))));
+			Click(popup, "RateButton", responder.DoRateMe, Scene.Button(rateMe, "OnRated", TutorialScene.SetVisible(popup, false), Log(eLogEvent.RateMe, "Rate")));
+			Click(popup, "NotNowButton", responder.DontRateMe, Scene.Button(rateMe, "OnNotNow", TutorialScene.SetVisible(popup, false), Log(eLogEvent.RateMe, "Not Now")));
+
+			// Notifications: the free gift marks the bubble screen as entered from it, then the request shows when its fork passes.
+			GameObject notifications = Scene.Add("UserNotifications", root);
+			notifications.AddComponent<cLocalNotificationRules_MMU>();
+			notifications.AddComponent<cUserNotificationManager>();
+			cShowNotificationRequestPopup request = notifications.AddComponent<cShowNotificationRequestPopup>();
+			request.m_GiftsBetweenRequests = new int[] { 1, 3 };
+			Scene.Button(root, "FreeGift", Scene.Event(eEventType.General_EnteredBubbleScreenForFreeGift, 0), Condition(request, Scene.Button(notifications, "OpenRequest", Scene.Show(NOTIFICATION_POPUP, true))));
+			cNotificationResponse response = notifications.AddComponent<cNotificationResponse>();
+			response.m_EventContainer_NotificationDeclined = Scene.Button(notifications, "OnDeclined", Log(eLogEvent.AcceptNotifications, "Declined"));
+			response.m_EventContainer_NotificationAccepted = Scene.Button(notifications, "OnAccepted", Log(eLogEvent.AcceptNotifications, "Accepted"));
+			popup = Scene.Template("NotificationRequest");
+			Scene.Add("Text", popup).AddComponent<TextMeshProUGUI>().text = "Turn on notifications to hear when your lives are full?";
+			Scene.Button(popup, "AllowButton", BoosterScene.Invoke(response, 1), Scene.Show(NOTIFICATION_POPUP, false));
+			Scene.Button(popup, "DenyButton", BoosterScene.Invoke(response, 0), Scene.Show(NOTIFICATION_POPUP, false));
+			Scene.Popup(root, "NotificationRequestScreen", NOTIFICATION_POPUP, popup, 1 << Scene.MAP);
+		}
+
+		// A General_Condition event: the fork's answer true invokes the container, false nothing.
+		static cEvent Condition(IForkable fork, cEventContainer then)
+		{
+			cEvent e = Scene.Event(eEventType.General_Condition, 0);
+			e.m_TargetComponent = new Component[] { (Component)fork, then, null };
+			e.m_TargetFieldIndex = new int[] { 0, 0, 0 };
+			return e;
+		}
+
+		static cEvent Log(eLogEvent log, string action)
+		{
+			cEvent e = Scene.Event(eEventType.General_LogEvent, (int)log);
+			e.m_StringValue = action;
+			return e;
+		}
+
+		// A uGUI button whose click calls the responder, then runs the popup's own event list.
+		static void Click(GameObject parent, string name, UnityEngine.Events.UnityAction respond, cEventContainer then)
+		{
+			Button button = Scene.Add(name, parent).AddComponent<Button>();
+			button.onClick.AddListener(respond);
+			button.onClick.AddListener(delegate { then.Invoke(0); });
+		}
+	}
+}
