@@ -55,7 +55,7 @@ namespace Game.Tests
 		}
 
 		// Runs the commands with the console (the game's Debug lines) caught; returns what it printed.
-		private static string Console(Shell shell, params string[] commands)
+		internal static string Console(Shell shell, params string[] commands)
 		{
 			TextWriter console = System.Console.Out;
 			StringWriter caught = new StringWriter();
