@@ -32,8 +32,7 @@ namespace Host
 			overlay.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 0.1f);
 			pm.GemManager.m_GemTemplate.m_TutorialHighlightOffsetZ = -5f;
 			GameObject[] backgrounds = { visual.m_FullscreenBackground, visual.m_PartialBackground, overlay };
-			cEventContainer switches = Scene.Button(tutorial, "Backgrounds");
-			switches.m_EventField.Clear();
+			cEventContainer switches = Scene.Add("Backgrounds", tutorial).AddComponent<cEventContainer>();
 			visual.m_OnBackgroundEnable = new InvokableListenerBehaviour[backgrounds.Length];
 			visual.m_OnBackgroundDisable = new InvokableListenerBehaviour[backgrounds.Length];
 			visual.m_OnBackgroundEnableFieldIndex = new int[backgrounds.Length];
