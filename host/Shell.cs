@@ -282,7 +282,8 @@ namespace Host
 				return letter + "+";
 			}
 		}
-			// The tutorial on screen: which one runs, the backgrounds shown, the hand, the highlighted gems (its texts are labels: show).
+
+		// The tutorial on screen: which one runs, the backgrounds shown, the hand, the highlighted gems (its texts are labels: show).
 		public void ShowTutorial()
 		{
 			cTutorialManager tutorials = Main.Get<cTutorialManager>();
@@ -313,6 +314,7 @@ namespace Host
 			}
 			m_Out.WriteLine(text);
 		}
+
 		// Clicks the shown uGUI button whose object is called NAME (its onClick listeners run), then runs 10 frames.
 		public void Click(string name)
 		{
@@ -334,5 +336,5 @@ namespace Host
 			m_Out.WriteLine("rate-me: " + status + " (RateMeStatus " + PlayerPrefs.GetInt("RateMeStatus") + ")");
 			m_Out.WriteLine("notifications: " + (cUserNotificationManager.GetInstance().ArePermissionsGranted() ? "granted" : "not granted") + " (free gifts counted " + PlayerPrefs.GetInt("playerpref_notif_giftcounter") + ", request " + PlayerPrefs.GetInt("playerpref_notif_giftindex") + ")");
 		}
-}
+	}
 }
