@@ -122,6 +122,7 @@ namespace Host
 			// The map: a node per level file, whose button prepares its level, switches to the puzzle and starts it.
 			MapScene.Build(root, puzzleScreen, map);
 			MetaScene.Build(root, map);
+			TutorialScene.Build(root, puzzleScreen, pm);
 		}
 
 		static void InContext(GameObject go)

@@ -50,6 +50,7 @@ namespace Host
 			PuzzleScene.Build(root, puzzle, map);
 			SocialScene.Build(root, map);
 			StoreScene.Build(root, map);
+			PromptScene.Build(root);
 
 			// A button outside the screens, always shown, that goes home.
 			Button(root, "HomeButton", SetContext(MAP));

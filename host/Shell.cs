@@ -78,11 +78,14 @@ namespace Host
 			case "social":
 				ShowSocial();
 				break;
-			case "click":
-				Click(words[1]);
-				break;
 			case "drag":
 				Drag(words[1], float.Parse(words[2]));
+				break;
+			case "tutorial":
+				ShowTutorial();
+				break;
+			case "status":
+				ShowStatus();
 				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
@@ -488,6 +491,47 @@ namespace Host
 				Frames(1);
 				System.Threading.Thread.Sleep(30);
 			}
+		}
+
+		// The tutorial on screen: which one runs, the backgrounds shown, the hand, the highlighted gems (its texts are labels: show).
+		public void ShowTutorial()
+		{
+			cTutorialManager tutorials = Main.Get<cTutorialManager>();
+			m_Out.WriteLine("tutorial: " + (tutorials.IsAnyTutorialActive() ? tutorials.m_ActiveTutorial.m_TutorialID.ToString() : "none"));
+			cTutorialVisualRoot visual = UnityEngine.Object.FindObjectOfType<cTutorialVisualRoot>();
+			StringBuilder text = new StringBuilder("overlay:");
+			for (int i = 0; i < visual.m_BackgroundVisible.Length; ++i)
+			{
+				if (visual.m_BackgroundVisible[i])
+				{
+					text.Append(' ').Append((cTutorialManager.eModalBackgroundType)i);
+				}
+			}
+			m_Out.WriteLine(text);
+			m_Out.WriteLine("hand: " + (visual.m_HelpingHand.gameObject.activeSelf ? "shown" : "hidden"));
+			text = new StringBuilder("highlighted:");
+			cGameBoard board = Main.Get<cGameBoard>();
+			for (int row = 0; row < board.m_Rows; ++row)
+			{
+				for (int column = 0; column < board.m_Columns; ++column)
+				{
+					cTile tile = board.GetTile(row, column);
+					if (tile != null && tile.GetGem() != null && tile.GetGem().m_TutorialHighlight == cBaseManager.VisibilityState.Show)
+					{
+						text.Append(' ').Append(row).Append(',').Append(column);
+					}
+				}
+			}
+			m_Out.WriteLine(text);
+		}
+
+		// The prompts' saved state: the rate-me status, the notification permission and the free-gift counters.
+		public void ShowStatus()
+		{
+			cRateMeManager rateMe = cRateMeManager.GetInstance();
+			string status = rateMe.HasRatingBeenGiven() ? "RATED" : rateMe.HasRatingBeenDenied() ? "DENIED" : "NOT_ASKED";
+			m_Out.WriteLine("rate-me: " + status + " (RateMeStatus " + PlayerPrefs.GetInt("RateMeStatus") + ")");
+			m_Out.WriteLine("notifications: " + (cUserNotificationManager.GetInstance().ArePermissionsGranted() ? "granted" : "not granted") + " (free gifts counted " + PlayerPrefs.GetInt("playerpref_notif_giftcounter") + ", request " + PlayerPrefs.GetInt("playerpref_notif_giftindex") + ")");
 		}
 	}
 }

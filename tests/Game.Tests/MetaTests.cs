@@ -154,12 +154,12 @@ namespace Game.Tests
 			m_Shell = TestScene.Start(m_Output);
 			m_Shell.Execute("press StickerBookButton");
 			m_Shell.Execute("press NextPage");
-			m_Shell.Execute("click BuyPetButton");
+			m_Shell.Execute("press BuyPetButton");
 			Assert.Equal(0, Balance(FatStore.PET_02_ITEM_ID));
 			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
 			Assert.False(Shell.FindActive("Stickers_pet_02(Clone)").GetComponent<cRewardStickerBundle>().IsPetAlive());
 			m_Shell.Execute("press CollectCoins");
-			m_Shell.Execute("click BuyPetButton");
+			m_Shell.Execute("press BuyPetButton");
 			Assert.Equal(1, Balance(FatStore.PET_02_ITEM_ID));
 			Assert.Equal(85, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
 			Assert.True(Shell.FindActive("Stickers_pet_02(Clone)").GetComponent<cRewardStickerBundle>().IsPetAlive());
@@ -175,10 +175,10 @@ namespace Game.Tests
 			m_Shell.Execute("press NextPage");
 			Assert.NotNull(Shell.FindActive("Token1"));
 			Assert.NotNull(Shell.FindActive("NoToken2"));
-			m_Shell.Execute("click BuyPetButton");
+			m_Shell.Execute("press BuyPetButton");
 			Assert.Equal(0, Balance(FatStore.PET_09_ITEM_ID));
 			cFatStoreManager.GetInstance().GiveItemForFree(FatStore.FRIENDS_PET_09_CURRENCY_ITEM_ID, 1, "Test", true);
-			m_Shell.Execute("click BuyPetButton");
+			m_Shell.Execute("press BuyPetButton");
 			Assert.Equal(1, Balance(FatStore.PET_09_ITEM_ID));
 			Assert.Equal(0, Balance(FatStore.FRIENDS_PET_09_CURRENCY_ITEM_ID));
 			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
