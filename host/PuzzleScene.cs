@@ -128,6 +128,7 @@ namespace Host
 					Scene.Button(map, "Level" + level, Scene.Event(eEventType.General_PrepareLevel, level), Scene.SetContext(Scene.PUZZLE), Scene.Event(eEventType.General_ResetLevelProgress, 0));
 				}
 			}
+			ServicesScene.Build(root, puzzleScreen, map);
 		}
 
 		static void InContext(GameObject go)

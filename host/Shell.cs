@@ -64,6 +64,13 @@ namespace Host
 			case "settle":
 				Settle();
 				break;
+			case "services":
+				ServicesScene.Print(m_Out);
+				break;
+			case "turn":
+				ServicesScene.Turn();
+				Frames(2);
+				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
 				break;

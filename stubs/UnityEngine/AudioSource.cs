@@ -1,4 +1,6 @@
-// Stand-in for Unity's AudioSource (the engine is not in this build); see README.
+// Stand-in for Unity's AudioSource (the engine is not in this build); see README. It records the clips it played audibly (a muted source plays nothing).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
@@ -8,10 +10,20 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public AudioClip lastPlayed;
+		public List<AudioClip> played = new List<AudioClip>();
 
 		public bool isPlaying { get { return false; } }
-		public void Play() { lastPlayed = clip; }
+		public void Play() { Record(clip); }
 		public void Stop() { }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { lastPlayed = oneShot; }
+		public void PlayOneShot(AudioClip oneShot, float volumeScale) { Record(oneShot); }
+
+		void Record(AudioClip audioClip)
+		{
+			if (!mute && audioClip != null)
+			{
+				lastPlayed = audioClip;
+				played.Add(audioClip);
+			}
+		}
 	}
 }
