@@ -161,6 +161,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SocialAndGiftEventsAreLoggedWithTheHighestLevel()
+		{
+			Main.Get<cBackupManager>().BackupHighLevel(4);
+			ElneRex.ZendeNor.cFacebookManager.OnFBFirstEverLoginSuccess();
+			cNativeSocialManager.OnFirstEverAuthenticatedSuccess();
+			ElneRex.ZendeNor.cFacebookManager.OnShareStorySuccess();
+			ElneRex.Gifting.cGiftManager.OnGiftSentSocialInteraction("gift_lives", 2);
+			string social = Lines("Analytics: Social", "Analytics (Countly): Social");
+			Assert.Contains("Analytics: Social Type=Facebook Highest Level - Facebook=4 Time=< 15 seconds", social);
+			Assert.Contains("Analytics: Social Type=Native Social Highest Level - Native Social=4 Time=< 15 seconds", social);
+			Assert.Contains("Analytics: Social Facebook Interaction=Share Time=< 15 seconds", social);
+			Assert.Contains("Analytics (Countly): Social Interaction count=1 sum=2 Facebook Interaction=gift_lives Location=Map Time=< 15 seconds", social);
+		}
+
+		[Fact]
 		public void TheBossLevelPicksTheBossTrackAndAMutedTrackPlaysNothing()
 		{
 			m_Shell.Execute("press SettingsButton");
