@@ -357,6 +357,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANativeAlertTheNativeSideRefusesFallsBackToThePluginsJavaClass()
+		{
+			RalsaTro app = RalsaTro.GetInstance();
+			app.ShowVersionUpdate();
+			Assert.True(app.IsShowingNativeMessage());
+			Assert.Equal(RalsaTro.eNativeMessageType.NATIVE_MESSAGE_SUGGEST_UPDATE_VERSION, app.GetLastShownNativeMessage());
+			Assert.Equal("com/elnerex/android/RalsaTro.showAlert(New Version, A new version is available. Update now?, Not Now, OK)", Lines("com/elnerex"));
+			m_Shell.Execute("frames 1");
+			Assert.Equal("Exception: System.InvalidOperationException: _ShowNativeAlert returned error code 1", Lines("Exception:"));
+			app.ShowVersionForceUpdate();
+			Assert.EndsWith("|com/elnerex/android/RalsaTro.showAlert(New Version, A new version is available. Please update., OK, )", Lines("com/elnerex"));
+		}
+
+		[Fact]
 		public void TheSettingsPanelLoadsItsBackgroundWhileShownAndHidesItsReplayButtonOnAndroid()
 		{
 			m_Shell.Execute("press SettingsButton");
