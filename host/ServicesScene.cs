@@ -63,10 +63,16 @@ namespace Host
 			matched.m_Index = 0;
 			fx.m_Effects[(int)eEffects.Matched].m_EventList.m_Events.Add(matched);
 
-			// The level's events: results and a voice-over on a win, results on a loss, bonus music once the objectives are met;
-			// a collect button on the win popup and a quit button on the puzzle screen, both back to the map.
+			// The level's events: results and a voice-over on a win, results when the out-of-moves popup is left (retry, map or
+			// declining the lifeline), bonus music once the objectives are met; a collect button on the win popup and a quit
+			// button on the puzzle screen, both back to the map.
 			AddEvents(root.transform.Find("OnLevelSuccess"), Log(eLogEvent.Results), Scene.Event(eEventType.Audio_PlayVoiceOver, 0));
-			AddEvents(root.transform.Find("OnNoMoves"), Log(eLogEvent.Results));
+			Transform lose = root.transform.Find("LosePopup").GetComponent<cElementContainer>().m_ContentTemplate.transform;
+			string[] giveUp = { "RetryButton", "MapButton", "DeclineButton" };
+			for (int i = 0; i < giveUp.Length; ++i)
+			{
+				AddEvents(lose.Find(giveUp[i]), Log(eLogEvent.Results));
+			}
 			AddEvents(root.transform.Find("OnObjectiveCompleted"), Scene.Event(eEventType.Audio_SwitchToBonusMusic, 0));
 			GameObject win = root.transform.Find("WinPopup").GetComponent<cElementContainer>().m_ContentTemplate;
 			Scene.Button(win, "CollectButton", Scene.Show(PuzzleScene.WIN_POPUP, false), Log(eLogEvent.CollectClicked), Scene.SetContext(Scene.MAP));

@@ -121,7 +121,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LostLevelResultsCountTheObjectivesLeftAndNoStars()
+		public void ALostLevelGivenUpLogsResultsWithTheObjectivesLeftAndNoStars()
 		{
 			Main.Get<cBackupManager>().BackupHighLevel(86);
 			m_Shell.Execute("level 87");
@@ -130,8 +130,11 @@ namespace Game.Tests
 			m_Shell.Execute("settle");
 			m_Shell.Execute("frames 200");
 			Assert.NotNull(Shell.FindActive("OutOfMoves(Clone)"));
+			Assert.Equal(string.Empty, Lines("Analytics: Results"));
+			m_Shell.Execute("press DeclineButton");
 			Assert.StartsWith("Analytics: Results - 087 Obj Remaining=3 Stars Earned=0 Boost 1 Used=0", Lines("Analytics: Results"));
 			Assert.Equal(string.Empty, Lines("Analytics: Progression"));
+			Assert.StartsWith("Analytics: Quit Level Level=87 Moves Remaining=0", Lines("Analytics: Quit Level"));
 			Assert.False(Main.Get<cBackupManager>().RestoreLevelPlayed(87));
 		}
 
@@ -173,6 +176,16 @@ namespace Game.Tests
 			Assert.Contains("Analytics: Social Type=Native Social Highest Level - Native Social=4 Time=< 15 seconds", social);
 			Assert.Contains("Analytics: Social Facebook Interaction=Share Time=< 15 seconds", social);
 			Assert.Contains("Analytics (Countly): Social Interaction count=1 sum=2 Facebook Interaction=gift_lives Location=Map Time=< 15 seconds", social);
+		}
+
+		[Theory]
+		[InlineData(1, "music_normal")]
+		[InlineData(7, "music_ingredient")]
+		public void ALevelStartPicksTheTrackForItsObjectives(int level, string track)
+		{
+			Main.Get<cBackupManager>().BackupHighLevel(level - 1);
+			m_Shell.Execute("level " + level);
+			Assert.Equal(track, Played());
 		}
 
 		[Fact]
