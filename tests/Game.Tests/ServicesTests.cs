@@ -253,7 +253,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AClipWithinItsRepeatDelayOrOutsideItsChanceIsNotPlayed()
+		public void APoolEntryHonoursItsRepeatDelayItsChanceAndARandomOrder()
 		{
 			AudioClip clip = new AudioClip();
 			cSfxAudioClip delayed = new cSfxAudioClip();
@@ -367,6 +367,17 @@ namespace Game.Tests
 			Assert.Equal(1f, panel.localScale.x, 3);
 			m_Shell.Execute("turn");
 			Assert.Same(layout._PortraitLayout, layout.m_SharedItems[0].m_Target.transform.parent);
+		}
+
+		[Fact]
+		public void AMissingLevelFileIsLoggedWithTheGameVersion()
+		{
+			Main.Get<cLevelManager>().SetLevelToLoadID(999);
+			Main.Get<cLevelManager>().ImportLevel();
+			string logged = Lines("Analytics: Level ");
+			Assert.Contains("Level999", logged);
+			Assert.Contains("Level file not found", logged);
+			Assert.EndsWith("Game Version 1.4.2.0", logged);
 		}
 
 		[Fact]
