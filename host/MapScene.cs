@@ -91,9 +91,6 @@ namespace Host
 			descriptions.m_Levels = new List<int>(new int[] { 3, 8, 10 });
 			descriptions.m_Descriptions = new List<string>(new string[] { "Break the ice and the cobwebs", "Watch out for the naughty imps", "Defeat the dragon" });
 			descriptions.m_Icons = new List<Sprite>(new Sprite[] { null, null, null });
-
-			// The result of a level is recorded (level played, last level played) when it is won.
-			root.transform.Find("OnLevelSuccess").GetComponent<cEventContainer>().m_EventField[0].m_Events.Add(Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.Results));
 		}
 
 		// Lives: full at the start, capped, one more each LIVES_SPAN seconds of real time; their label and its timer.

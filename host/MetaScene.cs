@@ -54,6 +54,8 @@ namespace Host
 			PerkVisuals(root.transform.Find("BoosterManager").GetComponent<cBoosterManager>());
 
 			Scene.Popup(root, "StickerBookPopup", STICKER_BOOK, StickerBook(), mapOnly);
+			// the book is made (hidden) before the map shows, which asks it for the first sticker
+			root.transform.Find("StickerBookPopup").SetSiblingIndex(0);
 			Scene.Popup(root, "PetsPopup", PETS, PetCarousel(), mapOnly);
 			cRewardManager rewards = Scene.Add("RewardManager", meta).AddComponent<cRewardManager>();
 			Rewards(rewards);

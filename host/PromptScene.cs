@@ -16,7 +16,6 @@ namespace Host
 		public static void Build(GameObject root)
 		{
 			// The app's services object; its version XML (issue 13) is what a new version is told by.
-			Scene.Add("RalsaTro", root).AddComponent<RalsaTro>().m_VersionXML = Resources.Load("Version") as TextAsset;
 
 			// Rate-me: queued, then shown only when the manager's rules pass; Rate opens the store page, Not Now denies.
 			GameObject rateMe = Scene.Add("RateMe", root);

@@ -123,6 +123,7 @@ namespace Host
 			MapScene.Build(root, puzzleScreen, map);
 			MetaScene.Build(root, map);
 			TutorialScene.Build(root, puzzleScreen, pm);
+			ServicesScene.Build(root, puzzleScreen, map);
 		}
 
 		static void InContext(GameObject go)

@@ -87,6 +87,13 @@ namespace Host
 			case "status":
 				ShowStatus();
 				break;
+			case "services":
+				ServicesScene.Print(m_Out);
+				break;
+			case "turn":
+				ServicesScene.Turn();
+				Frames(2);
+				break;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);
 				break;

@@ -149,7 +149,8 @@ namespace Game.Tests
 			shell.Execute("press DeclineButton");
 			shell.Execute("show");
 			string[] lines = TestScene.Lines(output, "context", "screens").Split('|');
-			Assert.Equal("context: Map|screens: Map", lines[lines.Length - 2] + "|" + lines[lines.Length - 1]);
+			// back on the map, where level 3's area-unlocked popup shows after level 2 was played
+			Assert.Equal("context: Map|screens: Map AreaUnlocked", lines[lines.Length - 2] + "|" + lines[lines.Length - 1]);
 			Assert.Equal(played + 1, level.TimesPlayed);
 			Assert.Equal(0, level.TimesCompleted);
 			Assert.Equal(1, Main.Get<cBackupManager>().RestoreHighLevel());
