@@ -126,7 +126,7 @@ namespace Host
 			moves.m_Type = eBoosterType.LifelineExtraMoves;
 			moves.m_Index = LIFELINE_MOVES;
 			extraMoves.m_Events.Add(moves);
-			cEventContainer bought = Scene.Button(lifeline, "OnLifelineBought", Invoke(extraMoves, 0), Invoke(handler, 0), Scene.Show(PuzzleScene.LOSE_POPUP, false));
+			cEventContainer bought = Scene.Button(lifeline, "OnLifelineBought", Scene.Invoke(extraMoves, 0), Scene.Invoke(handler, 0), Scene.Show(PuzzleScene.LOSE_POPUP, false));
 
 			string[] offers = { FatStore.LIFELINE_01_ITEM_ID, FatStore.LIFELINE_02_ITEM_ID, FatStore.LIFELINE_03_ITEM_ID, FatStore.LIFELINE_04_ITEM_ID };
 			handler.m_LifelineOffers = new List<Transform>();
@@ -142,14 +142,6 @@ namespace Host
 
 			// Declining quits the level: it ends lost.
 			Scene.Button(outOfMoves, "DeclineButton", Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.QuitLevel), Scene.Show(PuzzleScene.LOSE_POPUP, false), Scene.SetContext(Scene.MAP));
-		}
-
-		public static cEvent Invoke(Component target, int index)
-		{
-			cEvent e = Scene.Event(eEventType.General_Invoke, 0);
-			e.m_TargetComponent = new Component[] { target };
-			e.m_TargetFieldIndex = new int[] { index };
-			return e;
 		}
 	}
 

@@ -43,7 +43,7 @@ namespace Host
 			nodeButton.m_ContentTemplate = Scene.Template("NodeButton");
 			nodeButton.m_ContentTemplate.AddComponent<Button>();
 			PuzzleScene.Label(nodeButton.m_ContentTemplate, "Label", cDynamicLabel.eDynamicVariable.None).m_AlwaysUpdate = false;
-			nodeButton.m_EventContainer = Scene.Button(node, "OnPress", Invoke(stars, 0), spend, Scene.SetContext(Scene.PUZZLE), Scene.Event(eEventType.General_ResetLevelProgress, 0));
+			nodeButton.m_EventContainer = Scene.Button(node, "OnPress", Scene.Invoke(stars, 0), spend, Scene.SetContext(Scene.PUZZLE), Scene.Event(eEventType.General_ResetLevelProgress, 0));
 			for (int level = 1; level < 100; ++level)
 			{
 				if (!Main.Get<cLevelManager>().IsLevelValid(level))
@@ -69,8 +69,8 @@ namespace Host
 			Scene.Popup(root, "AreaUnlockedPopup", AREA_POPUP, area, 1 << Scene.MAP);
 			cAreaUnlockedPopupCondition unlocked = map.AddComponent<cAreaUnlockedPopupCondition>();
 			unlocked.m_UnlockPoints = UnlockPoints;
-			cEvent walk = Wait(visual.m_PlayerPosition, Scene.Button(map, "AnimateAvatar", Invoke(visual.m_PlayerPosition, 0), Timed(visual.m_PlayerPosition, 1), Invoke(visual.m_PlayerPosition, 2)), Scene.Button(map, "NoWalk"));
-			cEventContainer shown = Scene.Button(map, "OnMapShown", Scene.Event(eEventType.General_RefreshMapNodes, 0), Delay(), walk, Condition(unlocked, root.transform.Find("AreaUnlockedPopup").GetComponent<cElementContainer>()));
+			cEvent walk = Wait(visual.m_PlayerPosition, Scene.Button(map, "AnimateAvatar", Scene.Invoke(visual.m_PlayerPosition, 0), Timed(visual.m_PlayerPosition, 1), Scene.Invoke(visual.m_PlayerPosition, 2)), Scene.Button(map, "NoWalk"));
+			cEventContainer shown = Scene.Button(map, "OnMapShown", Scene.Event(eEventType.General_RefreshMapNodes, 0), Delay(), walk, Scene.Condition(unlocked, root.transform.Find("AreaUnlockedPopup").GetComponent<cElementContainer>()));
 			shown.gameObject.AddComponent<cOnEnable>().m_OnEnableEvent = shown;
 
 			// The debug panel: each button invokes its tool; after a refresh of the locks the avatar walks as when the map shows.
@@ -78,7 +78,7 @@ namespace Host
 			Scene.Add("GiveCoins", debug).AddComponent<cGiveCoinsDebug>();
 			Scene.Add("ResetProgress", debug).AddComponent<cResetProgress>();
 			cUnlockAllLevels unlockAll = Scene.Add("UnlockAll", debug).AddComponent<cUnlockAllLevels>();
-			Scene.Button(debug, "UnlockAllLevels", Invoke(unlockAll, 0), walk);
+			Scene.Button(debug, "UnlockAllLevels", Scene.Invoke(unlockAll, 0), walk);
 			Scene.Button(debug, "RefreshMapNodes", Scene.Event(eEventType.General_RefreshMapNodes, 0), Delay(), walk);
 			Scene.Button(debug, "RefillLives", Scene.Event(eEventType.General_ResetCurrencyValue, LIVES));
 
@@ -123,14 +123,6 @@ namespace Host
 			return button;
 		}
 
-		static cEvent Invoke(Component target, int index)
-		{
-			cEvent e = Scene.Event(eEventType.General_Invoke, 0);
-			e.m_TargetComponent = new Component[] { target };
-			e.m_TargetFieldIndex = new int[] { index };
-			return e;
-		}
-
 		// A short wait: the dirty lock refresh runs in cMapManager's next Update.
 		static cEvent Delay()
 		{
@@ -141,7 +133,7 @@ namespace Host
 
 		static cEvent Timed(Component target, int index)
 		{
-			cEvent e = Invoke(target, index);
+			cEvent e = Scene.Invoke(target, index);
 			e.m_Type = eEventType.Visual_InvokeAndWait;
 			return e;
 		}
@@ -151,15 +143,6 @@ namespace Host
 		{
 			cEvent e = Scene.Event(eEventType.Visual_Condition_Wait, 0);
 			e.m_TargetComponent = new Component[] { fork, then, otherwise };
-			e.m_TargetFieldIndex = new int[] { 0, 0, 0 };
-			return e;
-		}
-
-		// A fork: when the condition holds, the target is invoked.
-		static cEvent Condition(Component fork, Component target)
-		{
-			cEvent e = Scene.Event(eEventType.General_Condition, 0);
-			e.m_TargetComponent = new Component[] { fork, target, null };
 			e.m_TargetFieldIndex = new int[] { 0, 0, 0 };
 			return e;
 		}

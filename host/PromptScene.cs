@@ -26,9 +26,9 @@ namespace Host
 			// The popup is a scene object (its buttons' click listeners are the scene's own), shown and hidden by event lists.
 			GameObject popup = Scene.Inactive("RateMePopup", root);
 			Scene.Add("Text", popup).AddComponent<TextMeshProUGUI>().text = "Enjoying the game? Please rate it!";
-			Scene.Button(root, "ShowRateMe", Condition(rateMe.AddComponent<cShowRateMeForkable>(), Scene.Button(rateMe, "OpenRateMe", TutorialScene.SetVisible(popup, true))));
-			Click(popup, "RateButton", responder.DoRateMe, Scene.Button(rateMe, "OnRated", TutorialScene.SetVisible(popup, false), Log(eLogEvent.RateMe, "Rate")));
-			Click(popup, "NotNowButton", responder.DontRateMe, Scene.Button(rateMe, "OnNotNow", TutorialScene.SetVisible(popup, false), Log(eLogEvent.RateMe, "Not Now")));
+			Scene.Button(root, "ShowRateMe", Scene.Condition(rateMe.AddComponent<cShowRateMeForkable>(), Scene.Button(rateMe, "OpenRateMe", Scene.SetVisible(popup, true))));
+			Click(popup, "RateButton", responder.DoRateMe, Scene.Button(rateMe, "OnRated", Scene.SetVisible(popup, false), Log(eLogEvent.RateMe, "Rate")));
+			Click(popup, "NotNowButton", responder.DontRateMe, Scene.Button(rateMe, "OnNotNow", Scene.SetVisible(popup, false), Log(eLogEvent.RateMe, "Not Now")));
 
 			// Notifications: the free gift marks the bubble screen as entered from it, then the request shows when its fork passes.
 			GameObject notifications = Scene.Add("UserNotifications", root);
@@ -36,25 +36,17 @@ namespace Host
 			notifications.AddComponent<cUserNotificationManager>();
 			cShowNotificationRequestPopup request = notifications.AddComponent<cShowNotificationRequestPopup>();
 			request.m_GiftsBetweenRequests = new int[] { 1, 3 };
-			Scene.Button(root, "FreeGift", Scene.Event(eEventType.General_EnteredBubbleScreenForFreeGift, 0), Condition(request, Scene.Button(notifications, "OpenRequest", Scene.Show(NOTIFICATION_POPUP, true))));
+			Scene.Button(root, "FreeGift", Scene.Show(MetaScene.REWARD, true), Scene.Event(eEventType.General_EnteredBubbleScreenForFreeGift, 0), Scene.Condition(request, Scene.Button(notifications, "OpenRequest", Scene.Show(NOTIFICATION_POPUP, true))));
 			cNotificationResponse response = notifications.AddComponent<cNotificationResponse>();
 			response.m_EventContainer_NotificationDeclined = Scene.Button(notifications, "OnDeclined", Log(eLogEvent.AcceptNotifications, "Declined"));
 			response.m_EventContainer_NotificationAccepted = Scene.Button(notifications, "OnAccepted", Log(eLogEvent.AcceptNotifications, "Accepted"));
 			popup = Scene.Template("NotificationRequest");
 			Scene.Add("Text", popup).AddComponent<TextMeshProUGUI>().text = "Turn on notifications to hear when your lives are full?";
-			Scene.Button(popup, "AllowButton", BoosterScene.Invoke(response, 1), Scene.Show(NOTIFICATION_POPUP, false));
-			Scene.Button(popup, "DenyButton", BoosterScene.Invoke(response, 0), Scene.Show(NOTIFICATION_POPUP, false));
+			Scene.Button(popup, "AllowButton", Scene.Invoke(response, 1), Scene.Show(NOTIFICATION_POPUP, false));
+			Scene.Button(popup, "DenyButton", Scene.Invoke(response, 0), Scene.Show(NOTIFICATION_POPUP, false));
 			Scene.Popup(root, "NotificationRequestScreen", NOTIFICATION_POPUP, popup, 1 << Scene.MAP);
 		}
 
-		// A General_Condition event: the fork's answer true invokes the container, false nothing.
-		static cEvent Condition(IForkable fork, cEventContainer then)
-		{
-			cEvent e = Scene.Event(eEventType.General_Condition, 0);
-			e.m_TargetComponent = new Component[] { (Component)fork, then, null };
-			e.m_TargetFieldIndex = new int[] { 0, 0, 0 };
-			return e;
-		}
 
 		static cEvent Log(eLogEvent log, string action)
 		{

@@ -143,6 +143,33 @@ namespace Host
 			return material;
 		}
 
+		// A Visual_SetVisibility event that shows or hides the object.
+		public static cEvent SetVisible(GameObject target, bool show)
+		{
+			cEvent e = Event(eEventType.Visual_SetVisibility, 0);
+			e.m_Target = new GameObject[] { target };
+			e.m_Switch = (int)(show ? cBaseManager.VisibilityState.Show : cBaseManager.VisibilityState.Hide);
+			return e;
+		}
+
+		// A General_Invoke event: the target's Invoke(index).
+		public static cEvent Invoke(Component target, int index)
+		{
+			cEvent e = Event(eEventType.General_Invoke, 0);
+			e.m_TargetComponent = new Component[] { target };
+			e.m_TargetFieldIndex = new int[] { index };
+			return e;
+		}
+
+		// A fork: when the condition holds, the target is invoked.
+		public static cEvent Condition(Component fork, Component target)
+		{
+			cEvent e = Event(eEventType.General_Condition, 0);
+			e.m_TargetComponent = new Component[] { fork, target, null };
+			e.m_TargetFieldIndex = new int[] { 0, 0, 0 };
+			return e;
+		}
+
 		public static cEvent SetContext(int context)
 		{
 			return Event(eEventType.General_SetContext, context);

@@ -151,23 +151,15 @@ namespace Host
 			cGiftDisplayContainer container = screen.AddComponent<cGiftDisplayContainer>();
 			container.m_Container = Scene.Add("Tiles", screen);
 			container.m_FacebookLoginItem = Text(screen, "LoginItem", "Log in to Facebook to get lives from friends");
-			container.m_InviteFriendsItem = Scene.Button(screen, "InviteFriendsItem", Visibility(screen, false), Scene.Show(INVITE_POPUP, true)).gameObject;
+			container.m_InviteFriendsItem = Scene.Button(screen, "InviteFriendsItem", Scene.SetVisible(screen, false), Scene.Show(INVITE_POPUP, true)).gameObject;
 			container.m_GiftTypesToProcess = new cGiftDisplaySettings[] { Tiles(LIVES_GIFT, "Lives", MapScene.LIVES), Tiles(TOKEN_GIFT, "Tokens", s_Tokens) };
-			mapRoot.m_MailButton.m_EventContainer = Scene.Button(map, "OpenMailbox", Visibility(screen, true));
+			mapRoot.m_MailButton.m_EventContainer = Scene.Button(map, "OpenMailbox", Scene.SetVisible(screen, true));
 
 			cMailReadyForkable mailReady = screen.AddComponent<cMailReadyForkable>();
 			cEvent check = Scene.Event(eEventType.General_Condition, 0);
 			check.m_TargetComponent = new Component[] { mailReady, mapRoot, mapRoot };
 			check.m_TargetFieldIndex = new int[] { 0, 2, 3 };
-			Scene.Button(screen, "CloseMailbox", Visibility(screen, false), check);
-		}
-
-		static cEvent Visibility(GameObject target, bool show)
-		{
-			cEvent e = Scene.Event(eEventType.Visual_SetVisibility, 0);
-			e.m_Target = new GameObject[] { target };
-			e.m_Switch = (int)(show ? cBaseManager.VisibilityState.Show : cBaseManager.VisibilityState.Hide);
-			return e;
+			Scene.Button(screen, "CloseMailbox", Scene.SetVisible(screen, false), check);
 		}
 
 		// The tiles for one gift id: received gifts (accepting adds lives, or pet-9 tokens) and requests (accepting sends one back).
@@ -193,15 +185,15 @@ namespace Host
 			display.m_PlayerNames = Scene.Add("Text", tile).AddComponent<TextMeshProUGUI>();
 			display.m_NumberOfGifts = Scene.Add("Count", tile).AddComponent<TextMeshProUGUI>();
 			List<cEvent> accept = new List<cEvent>();
-			accept.Add(Invoke(display, 0));
+			accept.Add(Scene.Invoke(display, 0));
 			if (currency >= 0)
 			{
 				cEvent add = Scene.Event(eEventType.General_ModifyCurrencyValue, currency);
 				add.m_TargetComponent = new Component[] { display };
 				accept.Add(add);
 			}
-			accept.Add(Invoke(display, 1));
-			accept.Add(Visibility(tile, false));
+			accept.Add(Scene.Invoke(display, 1));
+			accept.Add(Scene.SetVisible(tile, false));
 			Scene.Button(tile, button, accept.ToArray());
 			return tile;
 		}
@@ -255,12 +247,5 @@ namespace Host
 			return go.AddComponent<cPlayerPosition>();
 		}
 
-		static cEvent Invoke(Component target, int index)
-		{
-			cEvent e = Scene.Event(eEventType.General_Invoke, 0);
-			e.m_TargetComponent = new Component[] { target };
-			e.m_TargetFieldIndex = new int[] { index };
-			return e;
-		}
 	}
 }

@@ -48,7 +48,7 @@ namespace Host
 			{
 				for (int i = 0; i < backgrounds.Length; ++i)
 				{
-					Field(switches, SetVisible(backgrounds[i], show == 1));
+					Field(switches, Scene.SetVisible(backgrounds[i], show == 1));
 				}
 			}
 
@@ -60,8 +60,8 @@ namespace Host
 			visual.m_LunaDescriptionLabel = PuzzleScene.Label(visual.m_Luna.gameObject, "LunaDescription", cDynamicLabel.eDynamicVariable.None);
 			visual.m_DescriptionButton = Scene.Add("DescriptionButton", frame).AddComponent<cEasyButtonContainer>();
 			visual.m_DescriptionButton.m_ContentTemplate = Scene.Template("DescriptionButtonContent");
-			cEventContainer description = Scene.Button(tutorial, "DescriptionEvents", SetVisible(frame, true));
-			Field(description, SetVisible(frame, false));
+			cEventContainer description = Scene.Button(tutorial, "DescriptionEvents", Scene.SetVisible(frame, true));
+			Field(description, Scene.SetVisible(frame, false));
 			visual.m_OnDescriptionEnable = description;
 			visual.m_OnDescriptionDisable = description;
 			visual.m_OnDescriptionDisableFieldIndex = 1;
@@ -77,7 +77,7 @@ namespace Host
 			caption._TargetTMProTextObject = popup.AddComponent<TextMeshProUGUI>();
 			caption._Caption = string.Empty;
 			cTutorialPopupNotification finished = popup.AddComponent<cTutorialPopupNotification>();
-			Scene.Button(popup, "TutorialOkButton", Scene.Show(POPUP, false), BoosterScene.Invoke(finished, 0));
+			Scene.Button(popup, "TutorialOkButton", Scene.Show(POPUP, false), Scene.Invoke(finished, 0));
 			Scene.Popup(root, "TutorialPopupScreen", POPUP, popup, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
 			visual.m_PopupContainer = root.transform.Find("TutorialPopupScreen").GetComponent<cElementContainer>();
 
@@ -119,7 +119,7 @@ namespace Host
 			check.m_LevelSpecificTutorials.Add(level1);
 			cEvent shown = Scene.Event(eEventType.Visual_Delay, 0);
 			shown.m_DeltaTime = 1f;
-			header.AddComponent<cOnEnable>().m_OnEnableEvent = Scene.Button(header, "OnShown", BoosterScene.Invoke(check, 0), shown, SetVisible(header, false));
+			header.AddComponent<cOnEnable>().m_OnEnableEvent = Scene.Button(header, "OnShown", Scene.Invoke(check, 0), shown, Scene.SetVisible(header, false));
 		}
 
 		static cTutorialContainer Tutorial(GameObject parent, string name, int id, params cEvent[] steps)
@@ -142,14 +142,6 @@ namespace Host
 			cEventField field = new cEventField();
 			field.m_Events.AddRange(events);
 			container.m_EventField.Add(field);
-		}
-
-		public static cEvent SetVisible(GameObject target, bool show)
-		{
-			cEvent e = Scene.Event(eEventType.Visual_SetVisibility, 0);
-			e.m_Target = new GameObject[] { target };
-			e.m_Switch = (int)(show ? cBaseManager.VisibilityState.Show : cBaseManager.VisibilityState.Hide);
-			return e;
 		}
 
 		static cEvent LockScreen(cBaseManager.VisibilityState state)
