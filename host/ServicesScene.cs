@@ -44,9 +44,13 @@ namespace Host
 			cVoiceOverVisualRoot voiceOver = audio.AddComponent<cVoiceOverVisualRoot>();
 			voiceOver.m_VoiceOverClips = new List<cSfxAudioClip>();
 			voiceOver.m_VoiceOverClips.Add(Sound("vo_well_done"));
+			// the level's music is picked each time the puzzle shows
 			GameObject music = Scene.Add("Music", root);
 			music.AddComponent<AudioSource>().loop = true;
 			cLevelMusicSetter setter = music.AddComponent<cLevelMusicSetter>();
+			cContextMap inPuzzle = music.AddComponent<cContextMap>();
+			inPuzzle.m_Context = 1 << Scene.PUZZLE;
+			inPuzzle.m_HideWhenInactive = true;
 			string[] tracks = { "music_normal", "music_ingredient", "music_boss", "music_bonus" };
 			for (int i = 0; i < tracks.Length; ++i)
 			{

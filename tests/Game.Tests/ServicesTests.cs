@@ -178,14 +178,15 @@ namespace Game.Tests
 			Assert.Contains("Analytics (Countly): Social Interaction count=1 sum=2 Facebook Interaction=gift_lives Location=Map Time=< 15 seconds", social);
 		}
 
-		[Theory]
-		[InlineData(1, "music_normal")]
-		[InlineData(7, "music_ingredient")]
-		public void ALevelStartPicksTheTrackForItsObjectives(int level, string track)
+		[Fact]
+		public void EachLevelStartPicksTheTrackForItsObjectives()
 		{
-			Main.Get<cBackupManager>().BackupHighLevel(level - 1);
-			m_Shell.Execute("level " + level);
-			Assert.Equal(track, Played());
+			m_Shell.Execute("level 1");
+			Assert.Equal("music_normal", Played());
+			m_Shell.Execute("press QuitButton");
+			Main.Get<cBackupManager>().BackupHighLevel(6);
+			m_Shell.Execute("level 7");
+			Assert.Equal("music_ingredient", Played());
 		}
 
 		[Fact]
