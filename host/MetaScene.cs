@@ -64,6 +64,11 @@ namespace Host
 			Scene.Button(map, "RewardButton", Scene.Show(REWARD, true));
 			map.GetComponent<cMapVisualRoot>().m_StickerBookButton.m_EventContainer = Scene.Button(map, "OpenStickerBook", Scene.Show(STICKER_BOOK, true));
 			Scene.Button(map, "PetsButton", Scene.Show(PETS, true));
+			// the time-limited pet's offer, counting down to its end
+			GameObject offer = Scene.Button(map, "LimitedTimePetButton", Scene.Show(PETS, true)).gameObject;
+			offer.AddComponent<cRegisterAsLimitedTimePetButton>().m_LimitedTimePetButton = offer;
+			cLimitedTimePetTimer timer = Scene.Add("Timer", offer).AddComponent<cLimitedTimePetTimer>();
+			timer.m_TimerDisplay = timer.gameObject.AddComponent<TextMeshProUGUI>();
 			PuzzleScene.Label(map, "Stars", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = STARS;
 			PuzzleScene.Label(map, "HighlightedStickers", cDynamicLabel.eDynamicVariable.HighlightedStickerCount);
 		}

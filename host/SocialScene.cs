@@ -68,7 +68,8 @@ namespace Host
 			Scene.Button(map, "AskForHelpButton", ask);
 			cEvent like = Scene.Event(eEventType.Social_LikePage, 0);
 			like.m_StringValue = "https://www.facebook.com/elnerexgames";
-			Scene.Button(map, "LikeButton", like);
+			GameObject likeButton = Scene.Button(map, "LikeButton", like).gameObject;
+			likeButton.AddComponent<cRegisterAsFacebookLikeButton>().m_FacebookLikeButton = likeButton;
 			Scene.Button(map, "ElneRexFacebook", Scene.Event(eEventType.General_OpenElneRexFacebook, 0));
 			Scene.Button(map, "ElneRexTwitter", Scene.Event(eEventType.General_OpenElneRexTwitter, 0));
 			Scene.Button(map, "SaveLeaderboardPosition", Scene.Event(eEventType.General_SaveLeaderboardPosition, 0));

@@ -56,6 +56,7 @@ public class cMapManager : cBaseManager
 		}
 
 		PlaceFriendAvatars(root, nodes);
+		RefreshRegisteredButtons();
 
 		if (snapAvatar)
 		{
@@ -93,6 +94,24 @@ public class cMapManager : cBaseManager
 	public void SetLimitedTimePetButton(GameObject button)
 	{
 		m_LimitedTimePetButton = button;
+	}
+
+	// The buttons registered with the map: the like button until the page is liked, the limited-time pet's while its offer runs.
+	void RefreshRegisteredButtons()
+	{
+		if (m_FacebookLikeButton != null)
+		{
+			m_FacebookLikeButton.SetActive(!cSaveDataComponent_Player.GetInstance().GetSaveData().m_LikedFBPage);
+		}
+		if (m_LimitedTimePetButton != null)
+		{
+			cPet offer = System.Array.Find(Main.Get<cPetManager>().m_PetList, x => x.IsPetTimeLimited() && x.IsPetWithinTimeRange());
+			m_LimitedTimePetButton.SetActive(offer != null);
+			if (offer != null)
+			{
+				m_LimitedTimePetButton.GetComponentInChildren<cLimitedTimePetTimer>(true).SetTimeRemaining(offer.GetEndDate());
+			}
+		}
 	}
 
 	// Friends' avatars stand on the node of their highest level; those without a node are hidden.

@@ -185,6 +185,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheTimeLimitedPetsButtonCountsDownWhileItsOfferRunsAndGoesWhenItEnds()
+		{
+			m_Shell = TestScene.Start(m_Output);
+			cPet offer = Main.Get<cPetManager>().m_PetList[2];
+			System.DateTime end = System.DateTime.Now.AddDays(3);
+			offer.m_EndYear = end.Year;
+			offer.m_EndMonth = end.Month;
+			offer.m_EndDay = end.Day;
+			m_Shell.Execute("press RefreshMapNodes");
+			Assert.Matches("^0[23]d:[0-9]{2}h:[0-9]{2}m:[0-9]{2}s$", Label("Timer"));
+			offer.m_EndYear = System.DateTime.Now.Year - 1;
+			m_Shell.Execute("press RefreshMapNodes");
+			Assert.Null(Shell.FindActive("LimitedTimePetButton"));
+		}
+
+		[Fact]
 		public void TheEquippedPetsExtraMovesStartTheLevel()
 		{
 			m_Shell = TestScene.Start(m_Output);

@@ -126,6 +126,8 @@ namespace Game.Tests
 			Assert.Equal("OpenURL: https://www.facebook.com/elnerexgames|OpenURL: https://www.facebook.com/elnerexgames|OpenURL: https://twitter.com/ElneRexGames",
 				Run(shell, "press LikeButton;press ElneRexFacebook;press ElneRexTwitter", "OpenURL"));
 			Assert.True(cSaveDataComponent_Player.GetInstance().GetSaveData().m_LikedFBPage);
+			// once liked, the map no longer shows the like button
+			Assert.Equal("no button shown named LikeButton", Run(shell, "press RefreshMapNodes;press LikeButton", "no button"));
 		}
 
 		[Fact]
