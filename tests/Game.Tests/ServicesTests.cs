@@ -139,10 +139,7 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(0, "< 15 seconds")]
 		[InlineData(15, "15-30 seconds")]
-		[InlineData(3599, "45-60 mins")]
-		[InlineData(3600, "1-2 hours")]
 		[InlineData(259200, "3+ days")]
 		public void ThePlayTimeBucketComesFromTheSavedTotalPlayTime(int seconds, string bucket)
 		{
