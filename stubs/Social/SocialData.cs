@@ -28,7 +28,6 @@ namespace Social
 			public string Type;
 		}
 
-		static JsonElement s_Root;
 		static bool s_Loaded;
 		static bool s_SignedIn;
 		static bool s_GooglePlay;
@@ -47,29 +46,21 @@ namespace Social
 			}
 		}
 
-		// The whole file, read once (again after Reload).
-		public static JsonElement Root
-		{
-			get
-			{
-				Load();
-				return s_Root;
-			}
-		}
-
+		// Reads the file again; the answers below read it on first use.
 		public static void Reload()
 		{
-			s_Root = File.Exists(FilePath) ? JsonDocument.Parse(File.ReadAllText(FilePath)).RootElement.Clone() : JsonDocument.Parse("{}").RootElement.Clone();
-			s_SignedIn = Flag("signedIn");
-			s_GooglePlay = Flag("googlePlay");
-			s_GameCenter = Flag("gameCenter");
+			string path = FilePath;
+			JsonElement root = JsonDocument.Parse(File.Exists(path) ? File.ReadAllText(path) : "{}").RootElement;
+			s_SignedIn = Flag(root, "signedIn");
+			s_GooglePlay = Flag(root, "googlePlay");
+			s_GameCenter = Flag(root, "gameCenter");
 			JsonElement player;
-			s_Player = s_Root.TryGetProperty("player", out player) ? ReadPerson(player) : new Person();
-			s_Friends = ReadPeople("friends");
-			s_Invitable = ReadPeople("invitable");
+			s_Player = root.TryGetProperty("player", out player) ? ReadPerson(player) : new Person();
+			s_Friends = ReadPeople(root, "friends");
+			s_Invitable = ReadPeople(root, "invitable");
 			s_Received = new List<Request>();
 			JsonElement received;
-			if (s_Root.TryGetProperty("received", out received))
+			if (root.TryGetProperty("received", out received))
 			{
 				foreach (JsonElement r in received.EnumerateArray())
 				{
@@ -96,10 +87,10 @@ namespace Social
 			}
 		}
 
-		static bool Flag(string name)
+		static bool Flag(JsonElement root, string name)
 		{
 			JsonElement value;
-			return s_Root.TryGetProperty(name, out value) && value.GetBoolean();
+			return root.TryGetProperty(name, out value) && value.GetBoolean();
 		}
 
 		static string Text(JsonElement e, string name)
@@ -128,11 +119,11 @@ namespace Social
 			return person;
 		}
 
-		static List<Person> ReadPeople(string name)
+		static List<Person> ReadPeople(JsonElement root, string name)
 		{
 			List<Person> people = new List<Person>();
 			JsonElement list;
-			if (s_Root.TryGetProperty(name, out list))
+			if (root.TryGetProperty(name, out list))
 			{
 				foreach (JsonElement e in list.EnumerateArray())
 				{

@@ -54,7 +54,7 @@ namespace Soomla.Sync
 			JSONObject balances = new JSONObject();
 			foreach (VirtualItem item in StoreInfo.GetAllItems())
 			{
-				if (!(item is VirtualCurrencyPack) && !(item is SingleUsePackVG))
+				if (HasBalance(item))
 				{
 					JSONObject balance = new JSONObject();
 					balance.AddField("balance", StoreInventory.GetItemBalance(item.ItemId));
@@ -84,7 +84,7 @@ namespace Soomla.Sync
 			{
 				int oldBalance = StoreInventory.GetItemBalance(item.ItemId);
 				int balance = Number(balances, item.ItemId, "balance");
-				if (!(item is VirtualCurrencyPack) && !(item is SingleUsePackVG) && balance != oldBalance)
+				if (HasBalance(item) && balance != oldBalance)
 				{
 					StoreInventory.SetBalance(item, balance);
 					Debug.Log("Soomla sync stand-in: " + item.ItemId + " " + oldBalance + " -> " + balance);
@@ -111,6 +111,12 @@ namespace Soomla.Sync
 				}
 			}
 			return changed;
+		}
+
+		// a pack holds no balance of its own: buying it gives its contents
+		static bool HasBalance(VirtualItem item)
+		{
+			return !(item is VirtualCurrencyPack) && !(item is SingleUsePackVG);
 		}
 
 		// <parent>.<name>.<field> as a number, 0 if the state does not hold it

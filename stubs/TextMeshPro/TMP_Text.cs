@@ -11,20 +11,9 @@ namespace TMPro
 		public bool enableWordWrapping = true;
 		public VertexGradient colorGradient;
 		public Color32 faceColor = new Color32(255, 255, 255, 255);
-		string m_Text = string.Empty;
+		public string text = string.Empty;
 
-		public virtual string text
-		{
-			get { return m_Text; }
-			set { m_Text = value; }
-		}
-
-		public TMP_TextInfo textInfo { get { return GetTextInfo(m_Text); } }
-
-		public void SetText(string text)
-		{
-			this.text = text;
-		}
+		public TMP_TextInfo textInfo { get { return GetTextInfo(text); } }
 
 		public void SetText(string text, float arg0)
 		{
