@@ -116,13 +116,19 @@ namespace ElneRex.Gifting
 			int now = Now();
 			foreach (cSocialPlayer friend in cSocialPlayerManager.GetInstance().GetFriends())
 			{
-				string key = m_SentKey + giftItemId + "_" + giftType + "_" + friend.GetId(eSocialType.SOCIAL_FACEBOOK);
+				string key = GetSentKey(giftItemId, giftType, friend.GetId(eSocialType.SOCIAL_FACEBOOK));
 				if (excludeAlreadySent == false || PlayerPrefs.HasKey(key) == false || now - PlayerPrefs.GetInt(key) >= m_ResendDelay)
 				{
 					friends.Add(friend);
 				}
 			}
 			return friends;
+		}
+
+		// When this gift was last sent to this player is saved under this key.
+		static string GetSentKey(string giftItemId, eGiftType giftType, string playerId)
+		{
+			return m_SentKey + giftItemId + "_" + giftType + "_" + playerId;
 		}
 
 		public void SendGift(List<string> playerIds, string giftItemId, int amount, string title, string body, eGiftType giftType)
@@ -135,7 +141,7 @@ namespace ElneRex.Gifting
 			int now = Now();
 			for (int i = 0; i < playerIds.Count; ++i)
 			{
-				PlayerPrefs.SetInt(m_SentKey + giftItemId + "_" + giftType + "_" + playerIds[i], now);
+				PlayerPrefs.SetInt(GetSentKey(giftItemId, giftType, playerIds[i]), now);
 			}
 
 			if (OnGiftSentSocialInteraction != null)

@@ -1,6 +1,7 @@
 // Stand-in: the game's backend database is not in this build; the players' game data (highest level, scores) is read
 // from the social stand-in's data file (Social.SocialData), and the friend data counts as downloaded at start.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Social;
 using ElneRex.ZendeNor;
@@ -45,7 +46,7 @@ namespace ElneRex.Sync
 				return;
 			}
 			player.GetPlayerGameData().UpdateHighestLevel(person.HighestLevel, cSocialPlayerGameData.eUpdateDataRules.ALWAYS);
-			foreach (System.Collections.Generic.KeyValuePair<string, int> score in person.Scores)
+			foreach (KeyValuePair<string, int> score in person.Scores)
 			{
 				player.SetScoreFromExternalSource(score.Value, score.Key);
 			}

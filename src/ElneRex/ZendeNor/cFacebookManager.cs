@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using ElneRex.EasyEvent;
 using Soomla.Highway;
-using Soomla.Profile;
 using Social;
 using UnityEngine;
 
@@ -17,16 +16,11 @@ namespace ElneRex.ZendeNor
 			public string m_Id;
 			public string m_Name;
 			public bool m_AvatarDirty;
-			public Texture2D m_Avatar;
 
+			// No pictures are downloaded: the avatar is never given.
 			public bool GetAvatar(eSocialType socialType, ref Texture2D avatar)
 			{
-				if (m_Avatar == null)
-				{
-					return false;
-				}
-				avatar = m_Avatar;
-				return true;
+				return false;
 			}
 		}
 
@@ -160,7 +154,7 @@ namespace ElneRex.ZendeNor
 		// a sync of a signed-in player may bring another device's progress: the player is asked if it replaced the local one
 		void onStateSyncStarted()
 		{
-			if (SoomlaProfile.IsLoggedIn(Provider.FACEBOOK))
+			if (IsLoggedIn())
 			{
 				m_WaitingForConflictResolution = true;
 			}
@@ -168,7 +162,7 @@ namespace ElneRex.ZendeNor
 
 		void onStateSyncFinished(IList<string> changed, IList<string> failed)
 		{
-			if (!SoomlaProfile.IsLoggedIn(Provider.FACEBOOK))
+			if (!IsLoggedIn())
 			{
 				// a cancelled conflict's local state was given back by this sync
 				m_ConflictWasCancelled = false;
@@ -211,7 +205,7 @@ namespace ElneRex.ZendeNor
 			m_WaitingForConflictResolution = false;
 			m_ConflictAcceptRemoteData = false;
 			m_ConflictWasCancelled = true;
-			Social.SocialData.SignedIn = false;
+			SocialData.SignedIn = false;
 			Debug.Log("Facebook: the player kept the local progress and signed out");
 		}
 	}
