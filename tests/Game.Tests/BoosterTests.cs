@@ -34,7 +34,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector2(103f, 100f), icon.GetComponent<RectTransform>().sizeDelta);
 			shell.Execute("press BuyButton");
 			Assert.Equal(80, Show(shell, output, "Map(Clone)/Coins"));
-			Assert.Equal("screens: Map", TestScene.Lines(output, "screens").Split('|').Last());
+			Assert.Equal("screens: Map", TestScene.Screens(shell, output));
 			shell.Execute("level 1");
 			Assert.Equal(3, Show(shell, output, "RowClear/Count"));
 			Assert.Equal(0, Show(shell, output, "ColumnClear/Count"));
@@ -73,10 +73,10 @@ namespace Game.Tests
 			Assert.True(Main.Get<cBoosterManager>().IsBoosterSelected());
 			shell.Execute("press DeselectButton");
 			Assert.False(Main.Get<cBoosterManager>().IsBoosterSelected());
-			string board = Board();
+			string board = TestScene.Board().ToUpper();
 			shell.Execute("tap 4 0");
 			shell.Execute("settle");
-			Assert.Equal(board, Board());
+			Assert.Equal(board, TestScene.Board().ToUpper());
 			Assert.Equal(3, Show(shell, output, "RowClear/Count"));
 			Assert.Equal(0, Show(shell, output, "Puzzle(Clone)/Score"));
 		}
@@ -98,7 +98,7 @@ namespace Game.Tests
 			shell.Execute("press ChooseRowClear");
 			shell.Execute("press BuyButton");
 			Assert.Equal(20, Show(shell, output, "Map(Clone)/Coins"));
-			Assert.Equal("screens: Map BuyBooster NotEnoughCoins", TestScene.Lines(output, "screens").Split('|').Last());
+			Assert.Equal("screens: Map BuyBooster NotEnoughCoins", TestScene.Screens(shell, output));
 			Assert.True(Main.Get<cCurrencyManager>().m_OutOfMoney);
 			shell.Execute("press OkButton");
 			Assert.False(Main.Get<cCurrencyManager>().m_OutOfMoney);
@@ -111,12 +111,12 @@ namespace Game.Tests
 		{
 			StringWriter output = new StringWriter();
 			Shell shell = OutOfMoves(output);
-			Assert.Equal("screens: Puzzle OutOfMoves", TestScene.Lines(output, "screens").Split('|').Last());
+			Assert.Equal("screens: Puzzle OutOfMoves", TestScene.Screens(shell, output));
 			shell.Execute("press BuyLifeline");
 			shell.Execute("settle");
 			Assert.Equal(Host.BoosterScene.LIFELINE_MOVES, Show(shell, output, "Puzzle(Clone)/Moves"));
 			Assert.Equal(20 - 6, Show(shell, output, "Puzzle(Clone)/Coins"));
-			Assert.Equal("screens: Puzzle", TestScene.Lines(output, "screens").Split('|').Last());
+			Assert.Equal("screens: Puzzle", TestScene.Screens(shell, output));
 			Move(shell);
 			Assert.Equal(Host.BoosterScene.LIFELINE_MOVES - 1, Show(shell, output, "Puzzle(Clone)/Moves"));
 		}
@@ -208,8 +208,7 @@ namespace Game.Tests
 		private static Shell OutOfMoves(StringWriter output)
 		{
 			Shell shell = TestScene.Start(output);
-			Main.Get<cBackupManager>().BackupHighLevel(1);
-			shell.Execute("level 2");
+			TestScene.Level(shell, 2);
 			for (int i = 0; i < 8; ++i)
 			{
 				Move(shell);
@@ -289,20 +288,6 @@ namespace Game.Tests
 			}
 			cTile tile = board.GetTile(row, column);
 			return tile != null && !tile.IsABlankTile() ? tile.GetGem() : null;
-		}
-
-		private static string Board()
-		{
-			cGameBoard board = Main.Get<cGameBoard>();
-			string cells = string.Empty;
-			for (int r = 0; r < board.m_Rows; ++r)
-			{
-				for (int c = 0; c < board.m_Columns; ++c)
-				{
-					cells += Shell.Cell(board.GetTile(r, c));
-				}
-			}
-			return cells.ToUpper();
 		}
 
 		// Runs show and reads the number on the label line that starts with the prefix.

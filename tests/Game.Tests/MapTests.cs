@@ -21,13 +21,6 @@ namespace Game.Tests
 			m_Shell = TestScene.Start(m_Output);
 		}
 
-		// A second start of the host on the same saved data.
-		private void Restart()
-		{
-			PlayerPrefs.Reload();
-			m_Shell = new Shell(m_Output);
-		}
-
 		private static cMapNode Node(int level)
 		{
 			return UnityEngine.Object.FindObjectsOfType<cMapNode>().First(n => n.m_LevelNum == level);
@@ -49,12 +42,6 @@ namespace Game.Tests
 			return Vector3.Distance(avatar.transform.position, Node(level).m_EasyButtonContainer.transform.position) < 0.01f;
 		}
 
-		private static string Label(string name)
-		{
-			GameObject label = Shell.FindActive(name);
-			return label != null ? label.GetComponent<TMPro.TextMeshProUGUI>().text : null;
-		}
-
 		private static int Context()
 		{
 			return Main.Get<cContextManager>().GetContext();
@@ -65,7 +52,7 @@ namespace Game.Tests
 		{
 			Main.Get<cBackupManager>().BackupStars(1, 2);
 			Main.Get<cBackupManager>().BackupHighLevel(1);
-			Restart();
+			m_Shell = TestScene.Restart(m_Output);
 			Assert.True(Open(1) && Open(2));
 			Assert.False(Open(3));
 			Assert.Equal(2, Stars(1));
@@ -75,14 +62,13 @@ namespace Game.Tests
 			Assert.Equal(Scene.MAP, Context());
 			m_Shell.Execute("level 2");
 			Assert.Equal(Scene.PUZZLE, Context());
-			Assert.Equal("Level 2", Label("Level"));
+			Assert.Equal("Level 2", TestScene.Label("Level"));
 		}
 
 		[Fact]
 		public void AWinShowsItsStarsOnItsNodeOpensTheNextAndTheAvatarWalksThere()
 		{
-			Main.Get<cBackupManager>().BackupHighLevel(88);
-			m_Shell.Execute("level 89");
+			TestScene.Level(m_Shell, 89);
 			m_Shell.Execute("swipe 0 1 down");
 			m_Shell.Execute("settle");
 			m_Shell.Execute("frames 200");
@@ -114,13 +100,13 @@ namespace Game.Tests
 		{
 			m_Shell.Execute("level 1");
 			m_Shell.Execute("press MapButton");
-			Assert.Equal("4", Label("Lives"));
-			Assert.Matches("^00:0[0-5]$", Label("LivesTimer"));
+			Assert.Equal("4", TestScene.Label("Lives"));
+			Assert.Matches("^00:0[0-5]$", TestScene.Label("LivesTimer"));
 			int increased = 0;
 			UnityEngine.Object.FindObjectOfType<cLivesIncreasedEvent>().RegisterListener(delegate { increased++; });
 			m_Shell.Execute("wait " + (MapScene.LIVES_SPAN + 1.5f).ToString(System.Globalization.CultureInfo.InvariantCulture));
-			Assert.Equal("5", Label("Lives"));
-			Assert.Equal("Full", Label("LivesTimer"));
+			Assert.Equal("5", TestScene.Label("Lives"));
+			Assert.Equal("Full", TestScene.Label("LivesTimer"));
 			Assert.Equal(1, increased);
 		}
 
@@ -129,10 +115,10 @@ namespace Game.Tests
 		{
 			m_Shell.Execute("level 1");
 			m_Shell.Execute("press MapButton");
-			Assert.Equal("4", Label("Lives"));
+			Assert.Equal("4", TestScene.Label("Lives"));
 			m_Shell.Execute("press RefillLives");
 			m_Shell.Execute("frames 20");
-			Assert.Equal("5", Label("Lives"));
+			Assert.Equal("5", TestScene.Label("Lives"));
 		}
 
 		[Fact]
@@ -141,12 +127,12 @@ namespace Game.Tests
 			long now = Main.Get<cCurrencyManager>().GetSecondTotal();
 			Main.Get<cBackupManager>().BackupCurrencyValue("Lives", 2);
 			Main.Get<cBackupManager>().BackupCurrencyTimerLastTime("Lives", now - 10 * MapScene.LIVES_SPAN);
-			Restart();
+			m_Shell = TestScene.Restart(m_Output);
 			m_Shell.Execute("frames 30");
-			Assert.Equal("5", Label("Lives"));
+			Assert.Equal("5", TestScene.Label("Lives"));
 			Assert.Equal(now - 7 * MapScene.LIVES_SPAN, Main.Get<cBackupManager>().RestoreCurrencyTimerLastTime("Lives"));
 			Assert.Equal(-1f, Main.Get<cCurrencyManager>().GetTimer(MapScene.LIVES));
-			Assert.Equal("Full", Label("LivesTimer"));
+			Assert.Equal("Full", TestScene.Label("LivesTimer"));
 		}
 
 		[Fact]
@@ -155,15 +141,15 @@ namespace Game.Tests
 			m_Shell.Execute("press UnlockAllLevels");
 			Assert.True(UnityEngine.Object.FindObjectsOfType<cMapNode>().All(n => n.m_EasyButtonContainer.IsInteractable()));
 			m_Shell.Execute("level 5");
-			Assert.Equal("Level 5", Label("Level"));
+			Assert.Equal("Level 5", TestScene.Label("Level"));
 		}
 
 		[Fact]
 		public void GiveCoinsGivesThemThroughTheStoreAndTheyAreKept()
 		{
 			m_Shell.Execute("press GiveCoins");
-			Assert.Equal("1020", Label("Coins"));
-			Restart();
+			Assert.Equal("1020", TestScene.Label("Coins"));
+			m_Shell = TestScene.Restart(m_Output);
 			Assert.Equal(1020, cFatStoreManager.GetInstance().GetItemBalance(FatStore.COINS_CURRENCY_ITEM_ID));
 		}
 
@@ -182,12 +168,12 @@ namespace Game.Tests
 			Assert.False(Open(2));
 			Assert.Equal(0, Stars(1));
 			Assert.True(AvatarAt(1));
-			Assert.Equal("5", Label("Lives"));
-			Assert.Equal("0", Label("Coins"));
+			Assert.Equal("5", TestScene.Label("Lives"));
+			Assert.Equal("0", TestScene.Label("Coins"));
 			Assert.False(Main.Get<cBackupManager>().GetAudioTrack(1));
 			Assert.True(Main.Get<cBackupManager>().GetAudioTrack(0));
-			Restart();
-			Assert.Equal("20", Label("Coins"));
+			m_Shell = TestScene.Restart(m_Output);
+			Assert.Equal("20", TestScene.Label("Coins"));
 			Assert.False(Open(2));
 		}
 
@@ -195,23 +181,22 @@ namespace Game.Tests
 		public void TheAreaUnlockedPopupShowsOncePerUnlockPoint()
 		{
 			Main.Get<cBackupManager>().SetLastLevelPlayed(MapScene.UnlockPoints[0] - 1);
-			Restart();
+			m_Shell = TestScene.Restart(m_Output);
 			Assert.NotNull(Shell.FindActive("AreaUnlocked(Clone)"));
 			m_Shell.Execute("press OkButton");
 			Assert.Null(Shell.FindActive("AreaUnlocked(Clone)"));
-			Restart();
+			m_Shell = TestScene.Restart(m_Output);
 			Assert.Null(Shell.FindActive("AreaUnlocked(Clone)"));
 		}
 
 		[Fact]
 		public void ThePreLevelScreenDescribesThePreparedLevel()
 		{
-			Main.Get<cBackupManager>().BackupHighLevel(9);
-			m_Shell.Execute("level 10");
-			Assert.Equal("Defeat the dragon", Label("Description"));
+			TestScene.Level(m_Shell, 10);
+			Assert.Equal("Defeat the dragon", TestScene.Label("Description"));
 			m_Shell.Execute("press MapButton");
 			m_Shell.Execute("level 2");
-			Assert.Equal("Collect the objectives", Label("Description"));
+			Assert.Equal("Collect the objectives", TestScene.Label("Description"));
 		}
 	}
 }

@@ -15,12 +15,6 @@ namespace Game.Tests
 		private StringWriter m_Output = new StringWriter();
 		private Shell m_Shell;
 
-		private static string Label(string name)
-		{
-			GameObject label = Shell.FindActive(name);
-			return label != null ? label.GetComponent<TMPro.TextMeshProUGUI>().text : null;
-		}
-
 		private static int Balance(string itemID)
 		{
 			return cFatStoreManager.GetInstance().GetItemBalance(itemID);
@@ -52,20 +46,19 @@ namespace Game.Tests
 		public void TheStarsOfAWonLevelAreBankedForTheBubbleScreen()
 		{
 			m_Shell = TestScene.Start(m_Output);
-			Main.Get<cBackupManager>().BackupHighLevel(95);
-			m_Shell.Execute("level 96");
+			TestScene.Level(m_Shell, 96);
 			m_Shell.Execute("swipe 1 1 up");
 			m_Shell.Execute("settle");
 			m_Shell.Execute("frames 200");
 			Assert.NotNull(Shell.FindActive("LevelComplete(Clone)"));
 			Assert.Equal(2, Main.Get<cBackupManager>().RestoreStars(96));
 			m_Shell.Execute("press MapButton");
-			Assert.Equal("2", Label("Stars"));
+			Assert.Equal("2", TestScene.Label("Stars"));
 			m_Shell.Execute("press RewardButton");
 			m_Shell.Execute("press RewardContainer0");
 			m_Shell.Execute("frames 20");
-			Assert.Equal("1", Label("Stars"));
-			Assert.Equal("1", Label("FlaskLevel"));
+			Assert.Equal("1", TestScene.Label("Stars"));
+			Assert.Equal("1", TestScene.Label("FlaskLevel"));
 		}
 
 		[Fact]
@@ -75,7 +68,7 @@ namespace Game.Tests
 			Main.Get<cBackupManager>().BackupFixedRewards(99);
 			int coins = Balance(FatStore.COINS_CURRENCY_ITEM_ID);
 			PopBubbles(MetaScene.METER_CAP - 1);
-			Assert.Equal("4", Label("FlaskLevel"));
+			Assert.Equal("4", TestScene.Label("FlaskLevel"));
 			Assert.Equal(cRewardManager.eRewardGroup.Count, Main.Get<cRewardManager>().m_LastReward);
 			PopBubbles(1);
 
@@ -85,7 +78,7 @@ namespace Game.Tests
 			bool currency = Balance(FatStore.COINS_CURRENCY_ITEM_ID) > coins || Balance(FatStore.BOOST_REMOVE_ROW_01_ITEM_ID) + Balance(FatStore.BOOST_REMOVE_COLUMN_01_ITEM_ID) + Balance(FatStore.BOOST_REMOVE_COLOUR_01_ITEM_ID) + Balance(FatStore.BOOST_REMOVE_SINGLE_01_ITEM_ID) > 0;
 			Assert.Equal(reward == cRewardManager.eRewardGroup.Currency, currency);
 			Assert.Equal(reward != cRewardManager.eRewardGroup.Currency, sticker);
-			Assert.Equal("0", Label("FlaskLevel"));
+			Assert.Equal("0", TestScene.Label("FlaskLevel"));
 			Assert.NotNull(Shell.FindActive("Rewards").transform.GetChild(0).GetComponent<cRewardBase>());
 			Assert.True(PlayerPrefs.GetInt("FlaskIndex", -1) >= 0 && PlayerPrefs.GetInt("FlaskGroup", -1) >= 0);
 		}
@@ -98,7 +91,7 @@ namespace Game.Tests
 			PopBubbles(MetaScene.METER_CAP);
 			Assert.Equal(1, Main.Get<cBackupManager>().RestoreFixedRewards());
 			Assert.True(Main.Get<cBackupManager>().RestoreSticker(1, 0));
-			Assert.Equal("Lillith sticker", Label("PackName"));
+			Assert.Equal("Lillith sticker", TestScene.Label("PackName"));
 		}
 
 		[Fact]
@@ -134,16 +127,16 @@ namespace Game.Tests
 			Assert.True(Main.Get<cStickerManager>().HasFirstSticker());
 			Assert.Equal(1, PlayerPrefs.GetInt("FirstStickerObtained", 0));
 			m_Shell.Execute("press StickerBookButton");
-			Assert.Equal("3", Label("HighlightedStickers"));
+			Assert.Equal("3", TestScene.Label("HighlightedStickers"));
 			m_Shell.Execute("press NextPage");
 			m_Shell.Execute("press Stickers_pet_02(Clone)");
-			Assert.Equal("2", Label("HighlightedStickers"));
-			Assert.Equal("2", Label("StickersToGo"));
+			Assert.Equal("2", TestScene.Label("HighlightedStickers"));
+			Assert.Equal("2", TestScene.Label("StickersToGo"));
 			Assert.False(Main.Get<cBackupManager>().RestoreStickerHighlighted(Main.Get<cStickerManager>().m_StickerList[1], 0));
 			Assert.Equal(0, Balance(FatStore.PET_02_ITEM_ID));
 			m_Shell.Execute("press Stickers_pet_02(Clone)");
 			m_Shell.Execute("press Stickers_pet_02(Clone)");
-			Assert.Equal("0", Label("StickersToGo"));
+			Assert.Equal("0", TestScene.Label("StickersToGo"));
 			Assert.Equal(1, Balance(FatStore.PET_02_ITEM_ID));
 			Assert.True(Shell.FindActive("Stickers_pet_02(Clone)").GetComponent<cRewardStickerBundle>().IsPetAlive());
 		}
@@ -194,7 +187,7 @@ namespace Game.Tests
 			offer.m_EndMonth = end.Month;
 			offer.m_EndDay = end.Day;
 			m_Shell.Execute("press RefreshMapNodes");
-			Assert.Matches("^0[23]d:[0-9]{2}h:[0-9]{2}m:[0-9]{2}s$", Label("Timer"));
+			Assert.Matches("^0[23]d:[0-9]{2}h:[0-9]{2}m:[0-9]{2}s$", TestScene.Label("Timer"));
 			offer.m_EndYear = System.DateTime.Now.Year - 1;
 			m_Shell.Execute("press RefreshMapNodes");
 			Assert.Null(Shell.FindActive("LimitedTimePetButton"));
@@ -212,10 +205,10 @@ namespace Game.Tests
 			m_Shell.Execute("press EquipPet");
 			Assert.True(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_02_ITEM_ID));
 			Assert.False(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_01_ITEM_ID));
-			Assert.Equal("Extra Moves", Label("Description"));
+			Assert.Equal("Extra Moves", TestScene.Label("Description"));
 			m_Shell.Execute("press ClosePets");
 			m_Shell.Execute("level 1");
-			Assert.Equal("25", Label("Moves"));
+			Assert.Equal("25", TestScene.Label("Moves"));
 		}
 
 		[Fact]
@@ -237,7 +230,7 @@ namespace Game.Tests
 			Assert.True(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_01_ITEM_ID));
 			m_Shell.Execute("press ClosePets");
 			m_Shell.Execute("level 1");
-			Assert.Equal("20", Label("Moves"));
+			Assert.Equal("20", TestScene.Label("Moves"));
 		}
 	}
 }

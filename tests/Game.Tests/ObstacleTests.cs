@@ -18,8 +18,7 @@ namespace Game.Tests
 		{
 			m_Shell = TestScene.Start(m_Output);
 			UnityEngine.Random.InitState(level);
-			Main.Get<cBackupManager>().BackupHighLevel(level - 1);
-			m_Shell.Execute("level " + level);
+			TestScene.Level(m_Shell, level);
 		}
 
 		// A swipe, the board settling, and time for collected pieces to reach the objectives.
@@ -53,21 +52,6 @@ namespace Game.Tests
 		{
 			cObjectiveText text = Object.FindObjectsOfType<cObjectiveText>().FirstOrDefault(t => t.m_objective == type);
 			return text != null ? text.m_Text.text : "done";
-		}
-
-		private static int Count(System.Func<cGem, bool> test)
-		{
-			cGameBoard board = Main.Get<cGameBoard>();
-			int count = 0;
-			for (int r = 0; r < board.m_Rows; ++r)
-			{
-				for (int c = 0; c < board.m_Columns; ++c)
-				{
-					cGem gem = board.GetTile(r, c).GetGem();
-					count += gem != null && test(gem) ? 1 : 0;
-				}
-			}
-			return count;
 		}
 
 		[Fact]
@@ -136,10 +120,10 @@ namespace Game.Tests
 		{
 			Level(6);
 			Assert.Equal(". M", Cell(5, 5));
-			Assert.Equal(0, Count(g => g.m_GemColour == cGem.eGemColour.Yellow));
+			Assert.Equal(0, TestScene.Count(g => g.m_GemColour == cGem.eGemColour.Yellow));
 			Move("3 5 down");
 			// Four random picks; a gem picked twice before it is replaced turns once.
-			Assert.InRange(Count(g => g.m_GemColour == cGem.eGemColour.Yellow), 3, 4);
+			Assert.InRange(TestScene.Count(g => g.m_GemColour == cGem.eGemColour.Yellow), 3, 4);
 		}
 
 		[Fact]
@@ -149,10 +133,10 @@ namespace Game.Tests
 			Assert.Equal("I1 |Bu ", Cells(4, 2, 4));
 			Assert.Equal("2|2", Objective(eLevelObjective.Ingredient1) + "|" + Objective(eLevelObjective.BlueGem));
 			Move("5 2 left");
-			Assert.Equal(0, Count(g => g.IsAnIngredient() || g.IsAnEmptyBottle()));
+			Assert.Equal(0, TestScene.Count(g => g.IsAnIngredient() || g.IsAnEmptyBottle()));
 			Assert.Equal("1|1", Objective(eLevelObjective.Ingredient1) + "|" + Objective(eLevelObjective.BlueGem));
 			Move("3 4 left");
-			Assert.Equal(1, Count(g => g.IsAnIngredient()));
+			Assert.Equal(1, TestScene.Count(g => g.IsAnIngredient()));
 		}
 
 		[Fact]
@@ -163,7 +147,7 @@ namespace Game.Tests
 			Move("5 4 right");
 			Assert.Equal("Ri |P  ", Cell(3, 1) + "|" + Cell(4, 1));
 			Move("2 3 down");
-			Assert.Equal(0, Count(g => g.IsANaughtyImp()));
+			Assert.Equal(0, TestScene.Count(g => g.IsANaughtyImp()));
 			Move("4 1 right");
 			Assert.Equal("Ri ", Cell(4, 1));
 		}
@@ -176,7 +160,7 @@ namespace Game.Tests
 			Move("3 3 down");
 			Assert.Equal("L1 ", Cell(5, 2));
 			Move("4 1 right");
-			Assert.Equal(0, Count(g => g.IsALavaImp()));
+			Assert.Equal(0, TestScene.Count(g => g.IsALavaImp()));
 			Assert.NotEqual(". ", Shell.Cell(Main.Get<cGameBoard>().GetTile(5, 2)));
 		}
 
@@ -186,7 +170,7 @@ namespace Game.Tests
 			Level(9);
 			Move("1 3 left");
 			Assert.NotEqual("L  ", Cell(5, 2));
-			Assert.Equal(1, Count(g => g.IsALavaImp()));
+			Assert.Equal(1, TestScene.Count(g => g.IsALavaImp()));
 			Assert.True(Cell(4, 2) == "L  " || Cell(5, 1) == "L  " || Cell(5, 3) == "L  ");
 		}
 
@@ -195,13 +179,13 @@ namespace Game.Tests
 		{
 			Level(10);
 			Assert.NotNull(Object.FindObjectOfType<cBoss>());
-			Assert.Equal("6", PuzzleLabel("BossHealth"));
-			Assert.Equal(0, Count(g => g.IsARuneStone()));
+			Assert.Equal("6", TestScene.Label("BossHealth"));
+			Assert.Equal(0, TestScene.Count(g => g.IsARuneStone()));
 			Move("4 2 down");
-			Assert.Equal("3", PuzzleLabel("BossHealth"));
+			Assert.Equal("3", TestScene.Label("BossHealth"));
 			Assert.Equal("Z2 ", Cell(0, 0));
 			Move("2 5 down");
-			Assert.Equal("0", PuzzleLabel("BossHealth"));
+			Assert.Equal("0", TestScene.Label("BossHealth"));
 			m_Shell.Frames(900);
 			Assert.NotNull(Shell.FindActive("LevelComplete(Clone)"));
 		}
@@ -281,12 +265,6 @@ namespace Game.Tests
 			Assert.True(chests.TryCollectChest(chest.m_ChestTiles[1]));
 			Assert.True(chest.m_bOpened);
 			Assert.Equal(0, Main.Get<cLevelObjective>().GetRemainingObjective(eLevelObjective.TreasureChest));
-		}
-
-		private static string PuzzleLabel(string name)
-		{
-			GameObject label = Shell.FindActive(name);
-			return label != null ? label.GetComponent<TMPro.TextMeshProUGUI>().text : null;
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace Game.Tests
 		{
 			Shell shell = RateMeShown();
 			Assert.True(PlayerPrefs.GetInt("RateMeLastAsked") > 0);
-			string log = TutorialTests.Console(shell, "press RateButton");
+			string log = TestScene.Console(shell, "press RateButton");
 			Assert.Contains("OpenURL: market://details?id=" + RalsaTro.GetInstance().m_AndroidPackage, log);
 			Assert.Contains("Analytics: Rate Me Action=Rate", log);
 			Assert.False(Shown("RateMePopup"));
@@ -84,7 +84,7 @@ namespace Game.Tests
 			Assert.True(Shown("NotificationRequest(Clone)"));
 			Assert.Equal(0, PlayerPrefs.GetInt("playerpref_notif_giftcounter"));
 			Assert.Equal(1, PlayerPrefs.GetInt("playerpref_notif_giftindex"));
-			string log = TutorialTests.Console(shell, "press AllowButton");
+			string log = TestScene.Console(shell, "press AllowButton");
 			Assert.Contains("Analytics: LocalNotification Action=Accepted", log);
 			Assert.False(Shown("NotificationRequest(Clone)"));
 			Assert.True(cUserNotificationManager.GetInstance().ArePermissionsGranted());
@@ -101,7 +101,7 @@ namespace Game.Tests
 			Shell shell = TestScene.Start(new StringWriter());
 			shell.Execute("press FreeGift");
 			shell.Execute("press FreeGift");
-			string log = TutorialTests.Console(shell, "press DenyButton");
+			string log = TestScene.Console(shell, "press DenyButton");
 			Assert.Contains("Analytics: LocalNotification Action=Declined", log);
 			Assert.False(cUserNotificationManager.GetInstance().ArePermissionsGranted());
 			for (int i = 0; i < 3; ++i)

@@ -16,8 +16,7 @@ namespace Game.Tests
 		private void Level(int level)
 		{
 			m_Shell = TestScene.Start(m_Output);
-			Main.Get<cBackupManager>().BackupHighLevel(level - 1);
-			m_Shell.Execute("level " + level);
+			TestScene.Level(m_Shell, level);
 		}
 
 		private static char[,] Grid()
@@ -45,17 +44,6 @@ namespace Game.Tests
 			return text;
 		}
 
-		private static string Board()
-		{
-			return string.Join("/", Enumerable.Range(0, Main.Get<cGameBoard>().m_Rows).Select(Row));
-		}
-
-		private static string Label(string name)
-		{
-			GameObject label = Shell.FindActive(name);
-			return label != null ? label.GetComponent<TMPro.TextMeshProUGUI>().text : null;
-		}
-
 		private static int Run(char[,] g, int r, int c, int dr, int dc)
 		{
 			int n = 0;
@@ -69,7 +57,7 @@ namespace Game.Tests
 
 		private static bool Lines(char[,] g, int r, int c)
 		{
-			return "BGOPRY".IndexOf(char.ToUpper(g[r, c])) >= 0 && (Run(g, r, c, 0, 1) + Run(g, r, c, 0, -1) >= 2 || Run(g, r, c, 1, 0) + Run(g, r, c, -1, 0) >= 2);
+			return Shell.COLOURS.IndexOf(char.ToUpper(g[r, c])) >= 0 && (Run(g, r, c, 0, 1) + Run(g, r, c, 0, -1) >= 2 || Run(g, r, c, 1, 0) + Run(g, r, c, -1, 0) >= 2);
 		}
 
 		// A swap (row, column, "right"|"down") that makes a line of the wanted colour, or of another when none.
@@ -109,7 +97,7 @@ namespace Game.Tests
 
 		private void Play(int moves, bool wanted, char colour)
 		{
-			for (int i = 0; i < moves && Shell.FindActive("LevelComplete(Clone)") == null && Label("Moves") != "0"; ++i)
+			for (int i = 0; i < moves && Shell.FindActive("LevelComplete(Clone)") == null && TestScene.Label("Moves") != "0"; ++i)
 			{
 				m_Shell.Execute("swipe " + FindSwap(wanted, colour));
 				m_Shell.Execute("settle");
@@ -121,8 +109,8 @@ namespace Game.Tests
 		public void StartingALevelImportsItsBoardMovesObjectivesAndColours()
 		{
 			Level(2);
-			Assert.Equal("Level 2", Label("Level"));
-			Assert.Equal("8", Label("Moves"));
+			Assert.Equal("Level 2", TestScene.Label("Level"));
+			Assert.Equal("8", TestScene.Label("Moves"));
 			Assert.Equal("25", Object.FindObjectOfType<cObjectiveText>().m_Text.text);
 			Assert.Equal(7, Grid().GetLength(0));
 			Assert.Equal("  ", Row(6).Substring(0, 2));
@@ -142,13 +130,13 @@ namespace Game.Tests
 		public void ASwipeThatMatchesClearsRefillsScoresAndCostsAMove()
 		{
 			Level(1);
-			string before = Board();
+			string before = TestScene.Board();
 			m_Shell.Execute("swipe 2 4 down");
 			m_Shell.Execute("settle");
-			Assert.Equal("19", Label("Moves"));
-			Assert.Equal("450", Label("Score"));
-			Assert.NotEqual(before, Board());
-			Assert.DoesNotContain('.', Board());
+			Assert.Equal("19", TestScene.Label("Moves"));
+			Assert.Equal("450", TestScene.Label("Score"));
+			Assert.NotEqual(before, TestScene.Board());
+			Assert.DoesNotContain('.', TestScene.Board());
 		}
 
 		[Fact]
@@ -159,19 +147,19 @@ namespace Game.Tests
 			Assert.Equal(eGemStates.Pressed, Main.Get<cGameBoard>().GetTile(2, 4).GetGem().m_State);
 			m_Shell.Execute("tap 3 4");
 			m_Shell.Execute("settle");
-			Assert.Equal("19", Label("Moves"));
+			Assert.Equal("19", TestScene.Label("Moves"));
 		}
 
 		[Fact]
 		public void ASwapThatMakesNoMatchIsRefusedAndChangesNothing()
 		{
 			Level(1);
-			string before = Board();
+			string before = TestScene.Board();
 			m_Shell.Execute("swipe 0 0 right");
 			m_Shell.Execute("settle");
-			Assert.Equal(before, Board());
-			Assert.Equal("20", Label("Moves"));
-			Assert.Equal("0", Label("Score"));
+			Assert.Equal(before, TestScene.Board());
+			Assert.Equal("20", TestScene.Label("Moves"));
+			Assert.Equal("0", TestScene.Label("Score"));
 		}
 
 		[Fact]
@@ -184,7 +172,7 @@ namespace Game.Tests
 				Level(90 + i);
 				m_Shell.Execute("swipe " + swaps[i]);
 				m_Shell.Execute("settle");
-				Assert.Contains(specials[i], Board());
+				Assert.Contains(specials[i], TestScene.Board());
 			}
 		}
 
@@ -194,9 +182,9 @@ namespace Game.Tests
 			Level(94);
 			m_Shell.Execute("swipe 1 1 down");
 			m_Shell.Execute("settle");
-			Assert.DoesNotContain("B-", Board());
-			Assert.True(Board().Count(ch => ch == '.') >= 5);
-			Assert.Equal("9", Label("Moves"));
+			Assert.DoesNotContain("B-", TestScene.Board());
+			Assert.True(TestScene.Board().Count(ch => ch == '.') >= 5);
+			Assert.Equal("9", TestScene.Label("Moves"));
 		}
 
 		[Fact]
@@ -222,7 +210,7 @@ namespace Game.Tests
 			m_Shell.Execute("press RetryButton");
 			m_Shell.Execute("settle");
 			Assert.Null(Shell.FindActive("OutOfMoves(Clone)"));
-			Assert.Equal("8", Label("Moves"));
+			Assert.Equal("8", TestScene.Label("Moves"));
 			Assert.Equal("25", Object.FindObjectOfType<cObjectiveText>().m_Text.text);
 		}
 
@@ -231,7 +219,7 @@ namespace Game.Tests
 		{
 			Level(1);
 			m_Shell.Execute("frames 45");
-			string hinted = new string(Board().Where(char.IsLower).ToArray());
+			string hinted = new string(TestScene.Board().Where(char.IsLower).ToArray());
 			Assert.True(hinted.Length >= 3);
 			Assert.Single(hinted.Distinct());
 
@@ -239,18 +227,18 @@ namespace Game.Tests
 			m_Shell = new Shell(m_Output);
 			m_Shell.Execute("level 1");
 			m_Shell.Execute("frames 45");
-			Assert.DoesNotContain(Board(), char.IsLower);
+			Assert.DoesNotContain(TestScene.Board(), char.IsLower);
 		}
 
 		[Fact]
 		public void ABoardWithNoPossibleMoveIsShuffled()
 		{
 			Level(95);
-			string before = Board();
+			string before = TestScene.Board();
 			Assert.Null(FindSwap(true, 'B'));
 			m_Shell.Execute("settle");
-			Assert.NotEqual(before, Board());
-			Assert.Equal(before.Where(char.IsLetter).OrderBy(ch => ch), Board().Where(char.IsLetter).OrderBy(ch => ch));
+			Assert.NotEqual(before, TestScene.Board());
+			Assert.Equal(before.Where(char.IsLetter).OrderBy(ch => ch), TestScene.Board().Where(char.IsLetter).OrderBy(ch => ch));
 		}
 	}
 }

@@ -64,8 +64,7 @@ namespace Game.Tests
 		// Level 87 (tests/Game.Tests/Resources): one swap lines up the three blue gems it asks for.
 		private void WinLevel87()
 		{
-			Main.Get<cBackupManager>().BackupHighLevel(86);
-			m_Shell.Execute("level 87");
+			TestScene.Level(m_Shell, 87);
 			m_Shell.Execute("swipe 0 2 right");
 			m_Shell.Execute("settle");
 			m_Shell.Execute("frames 200");
@@ -92,10 +91,7 @@ namespace Game.Tests
 		{
 			WinLevel87();
 			m_Shell.Execute("press CollectButton");
-			m_Shell.Execute("level 87");
-			m_Shell.Execute("swipe 0 2 right");
-			m_Shell.Execute("settle");
-			m_Shell.Execute("frames 200");
+			WinLevel87();
 			string[] results = Lines("Analytics: Results - 087").Split('|');
 			Assert.Equal(2, results.Length);
 			Assert.DoesNotContain("Attempts=", results[1]);
@@ -123,8 +119,7 @@ namespace Game.Tests
 		[Fact]
 		public void ALostLevelGivenUpLogsResultsWithTheObjectivesLeftAndNoStars()
 		{
-			Main.Get<cBackupManager>().BackupHighLevel(86);
-			m_Shell.Execute("level 87");
+			TestScene.Level(m_Shell, 87);
 			Main.Get<cLevelObjective>().m_MovesRemaining = 1;
 			m_Shell.Execute("swipe 2 2 down");
 			m_Shell.Execute("settle");
@@ -181,8 +176,7 @@ namespace Game.Tests
 			m_Shell.Execute("level 1");
 			Assert.Equal("music_normal", Played());
 			m_Shell.Execute("press QuitButton");
-			Main.Get<cBackupManager>().BackupHighLevel(6);
-			m_Shell.Execute("level 7");
+			TestScene.Level(m_Shell, 7);
 			Assert.Equal("music_ingredient", Played());
 		}
 
@@ -193,9 +187,8 @@ namespace Game.Tests
 			m_Shell.Execute("press MusicToggle");
 			Assert.Equal("Off", Label("MusicToggle"));
 			m_Shell.Execute("press CloseButton");
-			Main.Get<cBackupManager>().BackupHighLevel(9);
 			Played();
-			m_Shell.Execute("level 10");
+			TestScene.Level(m_Shell, 10);
 			Assert.Equal("music_boss", Music().clip.name);
 			Assert.True(Music().mute);
 			Assert.Equal(string.Empty, Played());
@@ -214,8 +207,7 @@ namespace Game.Tests
 			Assert.Equal("Off", Label("SoundToggle"));
 			Assert.False(Main.Get<cBackupManager>().GetAudioTrack((int)cAudioToggleController.Type.Sound));
 
-			PlayerPrefs.Reload();
-			m_Shell = new Shell(m_Output);
+			m_Shell = TestScene.Restart(m_Output);
 			m_Shell.Execute("press SettingsButton");
 			Assert.Equal(string.Empty, Played());
 			Assert.Equal("Off", Label("SoundToggle"));

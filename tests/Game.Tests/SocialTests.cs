@@ -4,7 +4,6 @@ using ElneRex;
 using ElneRex.Gifting;
 using ElneRex.Store;
 using Host;
-using Social;
 using UnityEngine;
 using Xunit;
 
@@ -30,10 +29,7 @@ namespace Game.Tests
 
 		Shell Start(string json)
 		{
-			string path = Path.Combine(Path.GetTempPath(), "match3-social-" + Environment.ProcessId + ".json");
-			File.WriteAllText(path, json.Replace('\'', '"'));
-			Environment.SetEnvironmentVariable("SOCIAL_DATA", path);
-			SocialData.Reload();
+			TestScene.SetSocialData(json);
 			m_Console = Console.Out;
 			Console.SetOut(m_Output);
 			Shell shell = TestScene.Start(m_Output);
@@ -47,8 +43,7 @@ namespace Game.Tests
 			{
 				Console.SetOut(m_Console);
 			}
-			Environment.SetEnvironmentVariable("SOCIAL_DATA", null);
-			SocialData.Reload();
+			TestScene.ResetSocialData();
 		}
 
 		// What the commands printed (the shell's and the game's lines) that start with one of the prefixes.
@@ -191,8 +186,7 @@ namespace Game.Tests
 				Run(shell, "press MailButton;show;press AcceptTokens;social;show", "TokensTile(Clone)/Text", "sticker", "Map(Clone)/PetNineTokens"));
 
 			// New tokens: Bea's is dropped at once (one was taken from her), Fay's too once pet 9 is owned.
-			File.WriteAllText(SocialData.FilePath, ("{'signedIn':true,'received':[" + TOKEN + "'t4','sender':'201'}," + TOKEN + "'t5','sender':'205'}]}").Replace('\'', '"'));
-			SocialData.Reload();
+			TestScene.SetSocialData("{'signedIn':true,'received':[" + TOKEN + "'t4','sender':'201'}," + TOKEN + "'t5','sender':'205'}]}");
 			gifts.DownloadGifts();
 			Assert.Equal("t5", gifts.GetGiftIdAtIndex(0, cGiftManager.eGiftType.SEND));
 			Assert.Equal(1, gifts.GetNumberOfUnprocessedGifts(cGiftManager.eGiftType.SEND, null));

@@ -31,27 +31,17 @@ namespace Game.Tests
 		{
 			Console.SetOut(m_Console);
 			SoomlaStore.StandInMarketPays = false;
-			Environment.SetEnvironmentVariable("SOCIAL_DATA", null);
-			Social.SocialData.Reload();
+			TestScene.ResetSocialData();
 		}
 
 		void SignIn(bool signedIn)
 		{
-			string file = Path.Combine(m_Dir, "social.json");
-			File.WriteAllText(file, "{ \"signedIn\": " + (signedIn ? "true" : "false") + " }");
-			Environment.SetEnvironmentVariable("SOCIAL_DATA", file);
-			Social.SocialData.Reload();
+			TestScene.SetSocialData("{ \"signedIn\": " + (signedIn ? "true" : "false") + " }");
 		}
 
 		int Coins()
 		{
 			return cFatStoreManager.GetInstance().GetItemBalance(FatStore.COINS_CURRENCY_ITEM_ID);
-		}
-
-		string Screens()
-		{
-			m_Shell.Execute("show");
-			return TestScene.Lines(m_Output, "screens").Split('|').Last();
 		}
 
 		// Plays the level as the level objective reports it to the store manager.
@@ -77,7 +67,7 @@ namespace Game.Tests
 		public void ACoinPackIsRefusedUnpaidAndChangesNothing()
 		{
 			m_Shell.Execute("press StoreButton");
-			Assert.Equal("screens: Map Store", Screens());
+			Assert.Equal("screens: Map Store", TestScene.Screens(m_Shell, m_Output));
 			m_Shell.Execute("press iap_coin_pack_small");
 			Assert.Equal(20, Coins());
 			Assert.Contains("Analytics: Soomla Validation Type=STARTED STARTED=iap_coin_pack_small", m_Log.ToString());
@@ -138,7 +128,7 @@ namespace Game.Tests
 			Assert.Equal(500, Coins());
 			Assert.Equal(2, Level.Get("00001").TimesPlayed);
 			Assert.Equal(1, Level.Get("00003").TimesPlayed);
-			Assert.Equal("screens: Map FacebookConflict", Screens());
+			Assert.Equal("screens: Map FacebookConflict", TestScene.Screens(m_Shell, m_Output));
 			Assert.True(cFacebookManager.GetInstance().IsWaitingForConflictResolution());
 		}
 
@@ -151,7 +141,7 @@ namespace Game.Tests
 			Assert.Equal("current", Sync(500, 3));
 			Assert.Equal(20, Coins());
 			Assert.Equal(1, Level.Get("00001").TimesPlayed);
-			Assert.Equal("screens: Map", Screens());
+			Assert.Equal("screens: Map", TestScene.Screens(m_Shell, m_Output));
 			Assert.False(cFacebookManager.GetInstance().IsWaitingForConflictResolution());
 		}
 
@@ -161,7 +151,7 @@ namespace Game.Tests
 			Assert.Equal("current", Sync(500, 2, 1, 1));
 			Assert.Equal(20, Coins());
 			Assert.Equal(0, Level.Get("00001").TimesPlayed);
-			Assert.Equal("screens: Map", Screens());
+			Assert.Equal("screens: Map", TestScene.Screens(m_Shell, m_Output));
 		}
 
 		// Levels played alike: the times played, then coins (if the remote bought anything) decide.
@@ -192,7 +182,7 @@ namespace Game.Tests
 			SignIn(true);
 			Sync(500, 2, 1, 1);
 			m_Shell.Execute("press ContinueButton");
-			Assert.Equal("screens: Map", Screens());
+			Assert.Equal("screens: Map", TestScene.Screens(m_Shell, m_Output));
 			cFacebookManager facebook = cFacebookManager.GetInstance();
 			Assert.False(facebook.IsWaitingForConflictResolution());
 			Assert.True(facebook.ShouldConflictAcceptRemoteData());
@@ -210,7 +200,7 @@ namespace Game.Tests
 			Sync(500, 2, 1, 1);
 			m_Shell.Execute("press CancelButton");
 			Assert.False(Social.SocialData.SignedIn);
-			Assert.Equal("screens: Map", Screens());
+			Assert.Equal("screens: Map", TestScene.Screens(m_Shell, m_Output));
 			cFacebookManager facebook = cFacebookManager.GetInstance();
 			Assert.True(facebook.ConflictWasCancelled() && !facebook.ShouldConflictAcceptRemoteData());
 			Assert.Equal("earlier", Sync(500, 2, 1, 1));

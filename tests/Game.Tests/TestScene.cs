@@ -38,10 +38,96 @@ namespace Game.Tests
 			return shell;
 		}
 
+		// A second start of the host on the same saved data.
+		public static Shell Restart(TextWriter output)
+		{
+			PlayerPrefs.Reload();
+			return new Shell(output);
+		}
+
+		// Opens level N from the map as a player who has reached it.
+		public static void Level(Shell shell, int level)
+		{
+			Main.Get<cBackupManager>().BackupHighLevel(level - 1);
+			shell.Execute("level " + level);
+		}
+
+		// The social services' answers from the JSON given (single quotes stand for double ones), until ResetSocialData.
+		public static void SetSocialData(string json)
+		{
+			string path = Path.Combine(Path.GetTempPath(), "match3-social-" + Environment.ProcessId + ".json");
+			File.WriteAllText(path, json.Replace('\'', '"'));
+			Environment.SetEnvironmentVariable("SOCIAL_DATA", path);
+			Social.SocialData.Reload();
+		}
+
+		public static void ResetSocialData()
+		{
+			Environment.SetEnvironmentVariable("SOCIAL_DATA", null);
+			Social.SocialData.Reload();
+		}
+
 		// The lines a shell printed that start with one of the prefixes, joined with '|'.
 		public static string Lines(StringWriter output, params string[] prefixes)
 		{
 			return string.Join("|", output.ToString().Split('\n').Select(l => l.Trim()).Where(l => prefixes.Any(p => l.StartsWith(p))));
+		}
+
+		// The screens shown, as show prints them.
+		public static string Screens(Shell shell, StringWriter output)
+		{
+			shell.Execute("show");
+			return Lines(output, "screens").Split('|').Last();
+		}
+
+		// Runs the commands with the console (the game's Debug lines) caught; returns what it printed.
+		public static string Console(Shell shell, params string[] commands)
+		{
+			TextWriter console = System.Console.Out;
+			StringWriter caught = new StringWriter();
+			System.Console.SetOut(caught);
+			try
+			{
+				foreach (string command in commands)
+				{
+					shell.Execute(command);
+				}
+			}
+			finally
+			{
+				System.Console.SetOut(console);
+			}
+			return caught.ToString();
+		}
+
+		// The text of the shown label of that name, null when none is shown.
+		public static string Label(string name)
+		{
+			GameObject label = Shell.FindActive(name);
+			return label != null ? label.GetComponent<TMPro.TextMeshProUGUI>().text : null;
+		}
+
+		// The board's rows as the host shows their cells, joined with '/'.
+		public static string Board()
+		{
+			cGameBoard board = Main.Get<cGameBoard>();
+			return string.Join("/", Enumerable.Range(0, board.m_Rows).Select(r => string.Concat(Enumerable.Range(0, board.m_Columns).Select(c => Shell.Cell(board.GetTile(r, c))))));
+		}
+
+		// The gems on the board that pass the test.
+		public static int Count(Func<cGem, bool> test)
+		{
+			cGameBoard board = Main.Get<cGameBoard>();
+			int count = 0;
+			for (int r = 0; r < board.m_Rows; ++r)
+			{
+				for (int c = 0; c < board.m_Columns; ++c)
+				{
+					cGem gem = board.GetTile(r, c).GetGem();
+					count += gem != null && test(gem) ? 1 : 0;
+				}
+			}
+			return count;
 		}
 	}
 }

@@ -1,10 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using ElneRex;
 using Host;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -18,12 +15,6 @@ namespace Game.Tests
 		// 1  G  O  O  G  B  P
 		// 2  B  B  P  P  O  G
 		// 3  P  G  O  O  P  B
-		private static string Board()
-		{
-			cGameBoard board = Main.Get<cGameBoard>();
-			return string.Join("/", Enumerable.Range(0, board.m_Rows).Select(r => string.Concat(Enumerable.Range(0, board.m_Columns).Select(c => Shell.Cell(board.GetTile(r, c))))));
-		}
-
 		private static string Highlighted()
 		{
 			List<string> gems = new List<string>();
@@ -42,65 +33,39 @@ namespace Game.Tests
 			return string.Join(" ", gems);
 		}
 
-		private static string Text(string name)
-		{
-			GameObject label = Shell.FindActive(name);
-			return label != null ? label.GetComponent<TMPro.TextMeshProUGUI>().text : null;
-		}
-
 		private static int Active()
 		{
 			cTutorialManager tutorials = Main.Get<cTutorialManager>();
 			return tutorials.IsAnyTutorialActive() ? tutorials.m_ActiveTutorial.m_TutorialID : 0;
 		}
 
-		// Runs the commands with the console (the game's Debug lines) caught; returns what it printed.
-		internal static string Console(Shell shell, params string[] commands)
-		{
-			TextWriter console = System.Console.Out;
-			StringWriter caught = new StringWriter();
-			System.Console.SetOut(caught);
-			try
-			{
-				foreach (string command in commands)
-				{
-					shell.Execute(command);
-				}
-			}
-			finally
-			{
-				System.Console.SetOut(console);
-			}
-			return caught.ToString();
-		}
-
 		[Fact]
 		public void Level1TutorialRunsOnceAndLetsOnlyTheHighlightedGemsSwap()
 		{
 			Shell shell = TestScene.StartFirstTime(new StringWriter());
-			string log = Console(shell, "level 1");
+			string log = TestScene.Console(shell, "level 1");
 			Assert.Equal(TutorialScene.LEVEL_1, Active());
 			Assert.NotNull(Shell.FindActive("LockControllers"));
 			Assert.NotNull(Shell.FindActive("HelpingHand"));
-			Assert.Equal("Swap the orange gem down to line up three of a kind!", Text("Description"));
+			Assert.Equal("Swap the orange gem down to line up three of a kind!", TestScene.Label("Description"));
 			Assert.Equal("2,4 3,2 3,3 3,4", Highlighted());
 
 			// A swap away from the highlighted gems meets the overlay: nothing moves.
-			string board = Board();
+			string board = TestScene.Board();
 			shell.Execute("swipe 0 0 right");
 			shell.Execute("settle");
-			Assert.Equal(board, Board());
-			Assert.Equal("20", Text("Moves"));
+			Assert.Equal(board, TestScene.Board());
+			Assert.Equal("20", TestScene.Label("Moves"));
 			Assert.Equal(TutorialScene.LEVEL_1, Active());
 
 			// The taught swap matches; the overlay and hand go, the popup says well done, its OK ends the tutorial.
 			shell.Execute("swipe 2 4 down");
 			shell.Execute("settle");
-			Assert.Equal("19", Text("Moves"));
+			Assert.Equal("19", TestScene.Label("Moves"));
 			Assert.Equal("", Highlighted());
 			Assert.Null(Shell.FindActive("LockControllers"));
 			Assert.Null(Shell.FindActive("HelpingHand"));
-			Assert.Equal("Well done! Collect 10 blue gems to win the level.", Text("TutorialPopup(Clone)"));
+			Assert.Equal("Well done! Collect 10 blue gems to win the level.", TestScene.Label("TutorialPopup(Clone)"));
 			Assert.False(Main.Get<cBackupManager>().RestoreTutorial(TutorialScene.LEVEL_1));
 			shell.Execute("press TutorialOkButton");
 			Assert.Equal(0, Active());
@@ -108,12 +73,12 @@ namespace Game.Tests
 			Assert.True(Main.Get<cBackupManager>().RestoreTutorial(TutorialScene.LEVEL_1));
 
 			// Played again: no tutorial, any swap goes, and the FTUE stage was logged the first time only.
-			log += Console(shell, "press MapButton", "level 1");
+			log += TestScene.Console(shell, "press MapButton", "level 1");
 			Assert.Equal(0, Active());
 			Assert.Null(Shell.FindActive("LockControllers"));
 			shell.Execute("swipe 2 4 down");
 			shell.Execute("settle");
-			Assert.Equal("19", Text("Moves"));
+			Assert.Equal("19", TestScene.Label("Moves"));
 			Assert.Single(log.Split('\n'), l => l.Trim() == "Analytics: FTUE Stage=lvl1 - start");
 		}
 
@@ -126,7 +91,7 @@ namespace Game.Tests
 			Assert.Equal(0, Active());
 			shell.Execute("press RowClearButton");
 			Assert.Equal(TutorialScene.ROW_CLEAR, Active());
-			Assert.Equal("Tap a gem: the broom sweeps its whole row.", Text("Description"));
+			Assert.Equal("Tap a gem: the broom sweeps its whole row.", TestScene.Label("Description"));
 			Assert.NotNull(Shell.FindActive("HelpingHand"));
 			shell.Execute("tap 4 0");
 			Assert.Equal(0, Active());
@@ -146,27 +111,12 @@ namespace Game.Tests
 			Assert.Equal(0, Main.Get<cPetManager>().GetActivePetIndex());
 
 			shell.Execute("level 1");
-			Assert.Equal(0, Specials());
+			Assert.Equal(0, TestScene.Count(g => g.m_Type != cGem.eGemTypes.Standard));
 			shell.Execute("swipe 2 4 down");
 			shell.Execute("settle");
 			shell.Execute("press TutorialOkButton");
 			shell.Execute("settle");
-			Assert.Equal(2, Specials());
-		}
-
-		private static int Specials()
-		{
-			cGameBoard board = Main.Get<cGameBoard>();
-			int specials = 0;
-			for (int r = 0; r < board.m_Rows; ++r)
-			{
-				for (int c = 0; c < board.m_Columns; ++c)
-				{
-					cGem gem = board.GetTile(r, c).GetGem();
-					specials += gem != null && gem.m_Type != cGem.eGemTypes.Standard ? 1 : 0;
-				}
-			}
-			return specials;
+			Assert.Equal(2, TestScene.Count(g => g.m_Type != cGem.eGemTypes.Standard));
 		}
 	}
 }
