@@ -12,12 +12,11 @@ public class cAvatarDisplay : MonoBehaviour
 	public string m_MyName = string.Empty;
 
 	protected cSocialPlayer m_SocialPlayer;
-	protected eSocialType m_SocialType = eSocialType.SOCIAL_FACEBOOK;
 	protected Texture2D m_Texture;
 
+	// the social type is passed to each update, so nothing is kept
 	public void ChangeSocialType(eSocialType socialType)
 	{
-		m_SocialType = socialType;
 	}
 
 	public void ResetToDefault()
@@ -43,24 +42,9 @@ public class cAvatarDisplay : MonoBehaviour
 		}
 	}
 
+	// each display writes its own name text
 	public virtual void UpdateName(eSocialType socialType)
 	{
-		if (m_SocialPlayer == null || m_PlayerName == null)
-		{
-			return;
-		}
-		switch (m_NameType)
-		{
-			case eNameType.FIRST_NAME:
-				m_PlayerName.text = m_SocialPlayer.GetFirstName(socialType);
-				break;
-			case eNameType.LAST_NAME:
-				m_PlayerName.text = m_SocialPlayer.GetLastName(socialType);
-				break;
-			case eNameType.FULL_NAME:
-				m_PlayerName.text = m_SocialPlayer.GetFullName(socialType);
-				break;
-		}
 	}
 
 	void SetAvatarSprite()

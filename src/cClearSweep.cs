@@ -9,7 +9,7 @@ public abstract class cClearSweep : cPuzzleBehaviour
 	protected cGem m_Gem;
 	protected Vector3 m_StartPosition;
 	protected List<cGem> m_Gems = new List<cGem>();
-	protected bool m_Active = false;
+	private bool m_Active = false;
 	private float m_NextGemTimer;
 
 	protected void StartSweep(cGem gem, Transform startTransform, System.Predicate<cGem> include)
@@ -55,7 +55,7 @@ public abstract class cClearSweep : cPuzzleBehaviour
 		}
 
 		m_NextGemTimer -= Time.deltaTime;
-		while (m_NextGemTimer <= 0.0f && m_Active)
+		while (m_NextGemTimer <= 0.0f)
 		{
 			if (m_Gems.Count <= 0)
 			{

@@ -28,7 +28,7 @@ public class cGemChange : MonoBehaviour
 		m_Count = m_Gems.Count;
 	}
 
-	public void StartRandomGemChange(int count, List<cGem.eGemTypes> types, float delay = 0.0f)
+	public void StartRandomGemChange(int count, List<cGem.eGemTypes> types, float delay)
 	{
 		m_RandomGems = true;
 		m_Types.AddRange(types);
