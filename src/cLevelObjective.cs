@@ -37,7 +37,7 @@ public class cLevelObjective : cBaseListenerManager
     public InvokableListenerBehaviour m_OnFirstMove;
     public int m_OnFirstMoveFieldIndex;
     public InvokableListenerBehaviour m_OnObjectiveCompleted;
-    public int m_OnObjectiveCompletedFieldIndex;
+    public int m_OnObjectiveCopmletedFieldIndex;
 
     private bool m_LevelEnded = false;
 
@@ -238,7 +238,7 @@ public class cLevelObjective : cBaseListenerManager
                                 TriggerCauldronWin();
                                 SetState(ObjectiveState.ObjectiveFullfiled);
 
-                                m_OnObjectiveCompleted.Invoke(m_OnObjectiveCompletedFieldIndex);
+                                m_OnObjectiveCompleted.Invoke(m_OnObjectiveCopmletedFieldIndex);
 
                                 m_EndLevelBonuses.TriggerEndLevelBonuses();
                             }

@@ -5,7 +5,7 @@ using ElneRex.Store;
 using TMPro;
 
 // a booster visual: shows how many the player owns, and as a store item buys its good with coins
-public class cRewardBooster : cRewardBase, iStoreItem, IInvokable
+public class cRewardBooster : cRewardBase, IInvokable
 {
 	public eBoosterType m_Type;
 	// the good bought; empty: the pack of the booster chosen to buy (cBoosterManager.GetBoosterToBuy)
@@ -13,10 +13,6 @@ public class cRewardBooster : cRewardBase, iStoreItem, IInvokable
 	public TextMeshProUGUI m_Count;
 	public InvokableListenerBehaviour m_OnPurchaseSuccessEvent;
 	public InvokableListenerBehaviour m_OnPurchaseFailedEvent;
-
-	public string m_UniqueName { get { return cFatStoreManager.GetInstance().GetItemName(GetItemID(), false); } }
-	public string m_Description { get { return cFatStoreManager.GetInstance().GetItemDescription(GetItemID(), false); } }
-	public string m_Price { get { return cFatStoreManager.GetInstance().GetItemCost(GetItemID(), string.Empty); } }
 
 	private string GetItemID()
 	{

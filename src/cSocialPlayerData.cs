@@ -7,7 +7,6 @@ public class cSocialPlayerData
 	string m_FirstName;
 	string m_LastName;
 	Texture2D m_Avatar;
-	bool m_AvatarDirty;
 	List<string> m_AdditionalIDs = new List<string>();
 	List<string> m_SoomlaUIDs = new List<string>();
 
@@ -17,7 +16,6 @@ public class cSocialPlayerData
 		m_FirstName = firstName;
 		m_LastName = lastName;
 		m_Avatar = avatar;
-		m_AvatarDirty = avatarDirty;
 	}
 
 	public string ID

@@ -1,5 +1,0 @@
-public enum eTutorialHighlight
-{
-	None = 0,
-	Highlighted,
-}
