@@ -24,13 +24,10 @@ namespace Host
 			Currency(root);
 
 			// Coins: the label on both screens, a reward button on the map that awards them.
-			PuzzleScene.Label(map, "Coins", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = COINS;
-			PuzzleScene.Label(puzzleScreen, "Coins", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = COINS;
-			cEvent award = Scene.Event(eEventType.General_ModifyCurrencyValue, COINS);
-			cEventContainer collect = Scene.Button(map, "CollectCoins", award);
-			RewardValue value = collect.gameObject.AddComponent<RewardValue>();
-			value.m_Value = COINS_REWARD;
-			award.m_TargetComponent = new Component[] { value };
+			Scene.Label(map, "Coins", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = COINS;
+			Scene.Label(puzzleScreen, "Coins", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = COINS;
+			GameObject collect = Scene.Button(map, "CollectCoins").gameObject;
+			Scene.AddEvents(collect.transform, Scene.ModifyCurrency(COINS, collect, COINS_REWARD));
 
 			// In-game boosters: a button that selects it, its visual showing how many are owned.
 			Booster(puzzleScreen, "RowClear", eBoosterType.ToggleInGameClearRow, eEventType.Boost_RowClear);
@@ -92,8 +89,9 @@ namespace Host
 			GameObject visual = Scene.Add(name, screen);
 			Scene.Button(visual, name + "Button", Scene.Event(select, 0));
 			GameObject count = Scene.Add("Count", visual);
-			visual.AddComponent<cRewardBooster>().m_Type = type;
-			visual.GetComponent<cRewardBooster>().m_Count = count.AddComponent<TextMeshProUGUI>();
+			cRewardBooster owned = visual.AddComponent<cRewardBooster>();
+			owned.m_Type = type;
+			owned.m_Count = count.AddComponent<TextMeshProUGUI>();
 		}
 
 		static void Choose(GameObject screen, string name, eBoosterType type)
@@ -141,7 +139,7 @@ namespace Host
 			handler.m_LifelineDiscount = discount.transform;
 
 			// Declining quits the level: it ends lost.
-			Scene.Button(outOfMoves, "DeclineButton", Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.QuitLevel), Scene.Show(PuzzleScene.LOSE_POPUP, false), Scene.SetContext(Scene.MAP));
+			Scene.Button(outOfMoves, "DeclineButton", Scene.Log(eLogEvent.QuitLevel), Scene.Show(PuzzleScene.LOSE_POPUP, false), Scene.SetContext(Scene.MAP));
 		}
 	}
 

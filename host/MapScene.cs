@@ -35,14 +35,11 @@ namespace Host
 			stars.m_StarCountType = cStarContainer.ScoreType.HighScore;
 			stars.m_StarTemplate = Scene.Template("MapStar");
 			GameObject button = Scene.Add("Button", node);
-			RewardValue life = button.AddComponent<RewardValue>();
-			life.m_Value = -1;
-			cEvent spend = Scene.Event(eEventType.General_ModifyCurrencyValue, LIVES);
-			spend.m_TargetComponent = new Component[] { life };
+			cEvent spend = Scene.ModifyCurrency(LIVES, button, -1f);
 			cEasyButtonContainer nodeButton = button.AddComponent<cEasyButtonContainer>();
 			nodeButton.m_ContentTemplate = Scene.Template("NodeButton");
 			nodeButton.m_ContentTemplate.AddComponent<Button>();
-			PuzzleScene.Label(nodeButton.m_ContentTemplate, "Label", cDynamicLabel.eDynamicVariable.None).m_AlwaysUpdate = false;
+			Scene.Label(nodeButton.m_ContentTemplate, "Label", cDynamicLabel.eDynamicVariable.None).m_AlwaysUpdate = false;
 			nodeButton.m_EventContainer = Scene.Button(node, "OnPress", Scene.Invoke(stars, 0), spend, Scene.SetContext(Scene.PUZZLE), Scene.Event(eEventType.General_ResetLevelProgress, 0));
 			for (int level = 1; level < 100; ++level)
 			{
@@ -66,11 +63,12 @@ namespace Host
 			// area-unlocked popup shows once per unlock point.
 			GameObject area = Scene.Template("AreaUnlocked");
 			Scene.Button(area, "OkButton", Scene.Show(AREA_POPUP, false));
-			Scene.Popup(root, "AreaUnlockedPopup", AREA_POPUP, area, 1 << Scene.MAP);
+			cElementContainer areaPopup = Scene.Popup(root, "AreaUnlockedPopup", AREA_POPUP, area, 1 << Scene.MAP);
 			cAreaUnlockedPopupCondition unlocked = map.AddComponent<cAreaUnlockedPopupCondition>();
 			unlocked.m_UnlockPoints = UnlockPoints;
-			cEvent walk = Wait(visual.m_PlayerPosition, Scene.Button(map, "AnimateAvatar", Scene.Invoke(visual.m_PlayerPosition, 0), Timed(visual.m_PlayerPosition, 1), Scene.Invoke(visual.m_PlayerPosition, 2)), Scene.Button(map, "NoWalk"));
-			cEventContainer shown = Scene.Button(map, "OnMapShown", Scene.Event(eEventType.General_RefreshMapNodes, 0), Delay(), walk, Scene.Condition(unlocked, root.transform.Find("AreaUnlockedPopup").GetComponent<cElementContainer>()));
+			cEvent walk = Wait(visual.m_PlayerPosition, Scene.Button(map, "AnimateAvatar", Scene.Invoke(visual.m_PlayerPosition, 0), Scene.InvokeAndWait(visual.m_PlayerPosition, 1), Scene.Invoke(visual.m_PlayerPosition, 2)), Scene.Button(map, "NoWalk"));
+			// (the short wait lets the dirty lock refresh run in cMapManager's next Update)
+			cEventContainer shown = Scene.Button(map, "OnMapShown", Scene.Event(eEventType.General_RefreshMapNodes, 0), Scene.Delay(0.1f), walk, Scene.Condition(unlocked, areaPopup));
 			shown.gameObject.AddComponent<cOnEnable>().m_OnEnableEvent = shown;
 
 			// The debug panel: each button invokes its tool; after a refresh of the locks the avatar walks as when the map shows.
@@ -79,7 +77,7 @@ namespace Host
 			Scene.Add("ResetProgress", debug).AddComponent<cResetProgress>();
 			cUnlockAllLevels unlockAll = Scene.Add("UnlockAll", debug).AddComponent<cUnlockAllLevels>();
 			Scene.Button(debug, "UnlockAllLevels", Scene.Invoke(unlockAll, 0), walk);
-			Scene.Button(debug, "RefreshMapNodes", Scene.Event(eEventType.General_RefreshMapNodes, 0), Delay(), walk);
+			Scene.Button(debug, "RefreshMapNodes", Scene.Event(eEventType.General_RefreshMapNodes, 0), Scene.Delay(0.1f), walk);
 			Scene.Button(debug, "RefillLives", Scene.Event(eEventType.General_ResetCurrencyValue, LIVES));
 
 			// The pre-level description on the puzzle screen, for the level being prepared.
@@ -103,11 +101,11 @@ namespace Host
 			lives.m_MaxValueAmount = LIVES_CAP;
 			lives.m_MinRewardSpanSecs = LIVES_SPAN;
 			lives.m_MaxRewardSpanSecs = LIVES_SPAN;
-			cDynamicLabel label = PuzzleScene.Label(map, "Lives", cDynamicLabel.eDynamicVariable.CurrencyValue);
+			cDynamicLabel label = Scene.Label(map, "Lives", cDynamicLabel.eDynamicVariable.CurrencyValue);
 			label._VariableIndex = LIVES;
 			cLivesIncreasedEvent increased = label.gameObject.AddComponent<cLivesIncreasedEvent>();
 			increased.m_EventContainer_LivesChanged = Scene.Button(map, "OnLivesIncreased");
-			cDynamicLabel timer = PuzzleScene.Label(map, "LivesTimer", cDynamicLabel.eDynamicVariable.CurrencyTimer);
+			cDynamicLabel timer = Scene.Label(map, "LivesTimer", cDynamicLabel.eDynamicVariable.CurrencyTimer);
 			timer._VariableIndex = LIVES;
 			timer._Caption = "Full";
 		}
@@ -121,21 +119,6 @@ namespace Host
 			button.m_ContentTemplate.AddComponent<Animator>();
 			button.m_ContentTemplate.AddComponent<cDynamicObject>()._TargetObject = Scene.Add("Badge", button.m_ContentTemplate).transform;
 			return button;
-		}
-
-		// A short wait: the dirty lock refresh runs in cMapManager's next Update.
-		static cEvent Delay()
-		{
-			cEvent e = Scene.Event(eEventType.Visual_Delay, 0);
-			e.m_DeltaTime = 0.1f;
-			return e;
-		}
-
-		static cEvent Timed(Component target, int index)
-		{
-			cEvent e = Scene.Invoke(target, index);
-			e.m_Type = eEventType.Visual_InvokeAndWait;
-			return e;
 		}
 
 		// A fork that waits: the first or the second target runs, and the sequence goes on when it is done.

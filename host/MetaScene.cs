@@ -23,6 +23,8 @@ namespace Host
 		public static readonly string[] Pets = { FatStore.PET_01_ITEM_ID, FatStore.PET_02_ITEM_ID, FatStore.PET_09_ITEM_ID };
 		public static readonly string[] PetNames = { "Phantom", "Lillith", "Lucky" };
 		public static readonly string[] BoosterItems = { FatStore.BOOST_REMOVE_ROW_01_ITEM_ID, FatStore.BOOST_REMOVE_COLUMN_01_ITEM_ID, FatStore.BOOST_REMOVE_COLOUR_01_ITEM_ID, null, FatStore.BOOST_REMOVE_SINGLE_01_ITEM_ID };
+		// the pets' perks, in the order of Pets
+		static readonly eBoosterType[] s_Perks = { eBoosterType.PetFreeGiftTimerReducePercent, eBoosterType.PetExtraMoves, eBoosterType.PetExtraMoveLucky };
 
 		public static void Build(GameObject root, GameObject map)
 		{
@@ -31,10 +33,8 @@ namespace Host
 			GameObject meta = Scene.Add("Meta", root);
 
 			// Stars won at the end of a level are banked as bubbles to pop.
-			cEventContainer won = root.transform.Find("OnLevelSuccess").GetComponent<cEventContainer>();
-			cEvent bank = Scene.Event(eEventType.General_ModifyCurrencyValue, STARS);
-			bank.m_TargetComponent = new Component[] { won.gameObject.AddComponent<StarsWon>() };
-			won.m_EventField[0].m_Events.Add(bank);
+			Transform won = root.transform.Find("OnLevelSuccess");
+			Scene.AddEvents(won, Scene.ModifyCurrency(STARS, won.gameObject.AddComponent<StarsWon>()));
 
 			cStickerManager stickers = Scene.Add("StickerManager", meta).AddComponent<cStickerManager>();
 			cPetManager pets = Scene.Add("PetManager", meta).AddComponent<cPetManager>();
@@ -53,9 +53,8 @@ namespace Host
 			pets.m_PetSelectionContainer = PetSelection();
 			PerkVisuals(root.transform.Find("BoosterManager").GetComponent<cBoosterManager>());
 
-			Scene.Popup(root, "StickerBookPopup", STICKER_BOOK, StickerBook(), mapOnly);
 			// the book is made (hidden) before the map shows, which asks it for the first sticker
-			root.transform.Find("StickerBookPopup").SetSiblingIndex(0);
+			Scene.Popup(root, "StickerBookPopup", STICKER_BOOK, StickerBook(), mapOnly).transform.SetSiblingIndex(0);
 			Scene.Popup(root, "PetsPopup", PETS, PetCarousel(), mapOnly);
 			cRewardManager rewards = Scene.Add("RewardManager", meta).AddComponent<cRewardManager>();
 			Rewards(rewards);
@@ -69,8 +68,8 @@ namespace Host
 			offer.AddComponent<cRegisterAsLimitedTimePetButton>().m_LimitedTimePetButton = offer;
 			cLimitedTimePetTimer timer = Scene.Add("Timer", offer).AddComponent<cLimitedTimePetTimer>();
 			timer.m_TimerDisplay = timer.gameObject.AddComponent<TextMeshProUGUI>();
-			PuzzleScene.Label(map, "Stars", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = STARS;
-			PuzzleScene.Label(map, "HighlightedStickers", cDynamicLabel.eDynamicVariable.HighlightedStickerCount);
+			Scene.Label(map, "Stars", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = STARS;
+			Scene.Label(map, "HighlightedStickers", cDynamicLabel.eDynamicVariable.HighlightedStickerCount);
 		}
 
 		// Boosters 3-7 are Soomla goods; the reward meter (9) is capped.
@@ -128,7 +127,7 @@ namespace Host
 				bundle.m_Stickers.Add(sticker);
 			}
 			bundle.m_SaveIndex = pet;
-			// The pet's buy button, a uGUI button whose click buys this pet (`click BuyPetButton`).
+			// The pet's buy button, a uGUI button whose click buys this pet (`press BuyPetButton`).
 			GameObject buy = Child(go, "BuyPetButton");
 			buy.AddComponent<Button>();
 			return bundle;
@@ -142,9 +141,8 @@ namespace Host
 			cPet pet = go.AddComponent<cPet>();
 			pet.m_SoomlaItemID = Pets[index];
 			cBooster perk = new cBooster();
-			eBoosterType[] perks = { eBoosterType.PetFreeGiftTimerReducePercent, eBoosterType.PetExtraMoves, eBoosterType.PetExtraMoveLucky };
 			int[] values = { 1, 5, 3 };
-			perk.m_Type = perks[index];
+			perk.m_Type = s_Perks[index];
 			perk.m_Index = values[index];
 			perk.m_Switch = 10;
 			go.AddComponent<cBoosterContainer>().m_Events.Add(perk);
@@ -158,14 +156,13 @@ namespace Host
 		static void PerkVisuals(cBoosterManager boosters)
 		{
 			boosters.m_BoosterVisuals = new List<cRewardBase>(new cRewardBase[(int)eBoosterType.PetExtraRainbowPiece + 1]);
-			eBoosterType[] perks = { eBoosterType.PetFreeGiftTimerReducePercent, eBoosterType.PetExtraMoves, eBoosterType.PetExtraMoveLucky };
 			string[] texts = { "Free Gifts Refill Faster", "Extra Moves", "Lucky Extra Moves" };
-			for (int i = 0; i < perks.Length; ++i)
+			for (int i = 0; i < s_Perks.Length; ++i)
 			{
-				GameObject visual = Scene.Template(perks[i].ToString());
+				GameObject visual = Scene.Template(s_Perks[i].ToString());
 				visual.AddComponent<RectTransform>();
 				Text(visual, "Description", texts[i]);
-				boosters.m_BoosterVisuals[(int)perks[i]] = visual.AddComponent<cRewardBase>();
+				boosters.m_BoosterVisuals[(int)s_Perks[i]] = visual.AddComponent<cRewardBase>();
 			}
 		}
 
@@ -202,7 +199,7 @@ namespace Host
 			}
 			root.m_OnStickerPlacedEvent = Scene.Button(book, "OnStickerPlaced");
 			root.m_OnLastStickerPlacedEvent = Scene.Button(book, "OnLastStickerPlaced");
-			PuzzleScene.Label(book, "HighlightedStickers", cDynamicLabel.eDynamicVariable.HighlightedStickerCount);
+			Scene.Label(book, "HighlightedStickers", cDynamicLabel.eDynamicVariable.HighlightedStickerCount);
 			Child(book, "NextPage").AddComponent<cStickerBookPageHandler>().m_Action = cStickerBookPageHandler.PageAction.NextPage;
 			Child(book, "PreviousPage").AddComponent<cStickerBookPageHandler>().m_Action = cStickerBookPageHandler.PageAction.PreviousPage;
 			Scene.Button(book, "CloseBook", Scene.Show(STICKER_BOOK, false));
@@ -227,24 +224,9 @@ namespace Host
 			active.m_DisplayActivePet = true;
 			active.m_BoosterVisualContainers = new List<Transform>();
 			active.m_BoosterVisualContainers.Add(Child(active.gameObject, "Perk").transform);
-			Scene.Button(screen, "EquipPet", Call(equip, 0), Call(active, 0));
+			Scene.Button(screen, "EquipPet", Scene.Invoke(equip, 0), Scene.Invoke(active, 0));
 			Scene.Button(screen, "ClosePets", Scene.Show(PETS, false));
 			return screen;
-		}
-
-		static cEvent Call(eEventType type, params Component[] targets)
-		{
-			cEvent e = Scene.Event(type, 0);
-			e.m_TargetComponent = targets;
-			e.m_TargetFieldIndex = new int[targets.Length];
-			return e;
-		}
-
-		static cEvent Call(Component target, int index)
-		{
-			cEvent e = Call(eEventType.General_Invoke, target);
-			e.m_TargetFieldIndex[0] = index;
-			return e;
 		}
 
 		// A reward the flask can give: its award event adds the amount to a currency.
@@ -253,11 +235,7 @@ namespace Host
 			GameObject go = Scene.Template(name);
 			go.AddComponent<RectTransform>();
 			cRewardBooster reward = go.AddComponent<cRewardBooster>();
-			RewardValue value = go.AddComponent<RewardValue>();
-			value.m_Value = amount;
-			cEvent give = Scene.Event(eEventType.General_ModifyCurrencyValue, currency);
-			give.m_TargetComponent = new Component[] { value };
-			reward.m_OnAwardEvent = Scene.Button(go, "OnAward", give);
+			reward.m_OnAwardEvent = Scene.Button(go, "OnAward", Scene.ModifyCurrency(currency, go, amount));
 			Text(go, "Amount", amount + " " + BoosterScene.Currencies[currency]);
 			return reward;
 		}
@@ -336,8 +314,8 @@ namespace Host
 				container.m_ContentTemplate = fill;
 				container.m_VisibleOnStart = true;
 			}
-			PuzzleScene.Label(screen, "Stars", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = STARS;
-			PuzzleScene.Label(screen, "FlaskLevel", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = METER;
+			Scene.Label(screen, "Stars", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = STARS;
+			Scene.Label(screen, "FlaskLevel", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = METER;
 
 			// the star paid for a popped bubble
 			GameObject mask = Child(screen, "StarContainers");
@@ -350,26 +328,17 @@ namespace Host
 			root.m_RewardAnimatedContainer.m_AnimatedContainer = Child(root.m_RewardAnimatedContainer.gameObject, "Rewards").transform;
 			root.m_RewardAnimatedContainer.m_AnimateInEvent = Scene.Button(root.m_RewardAnimatedContainer.gameObject, "AnimateIn");
 			// the screen's opening animation, then the flask shown and filled to the meter
-			cEvent open = Scene.Event(eEventType.Visual_Delay, 0);
-			open.m_DeltaTime = 0.1f;
-			root.m_OnEnableEvent = Scene.Button(screen, "OnEnable", open, Call(flask, 0), Call(flask, 1));
+			root.m_OnEnableEvent = Scene.Button(screen, "OnEnable", Scene.Delay(0.1f), Scene.Invoke(flask, 0), Scene.Invoke(flask, 1));
 
 			// a full flask: its reward, the meter emptied, a new flask
-			cEventContainer full = Scene.Button(screen, "OnFlaskFull", Call(flask, 2), Scene.Event(eEventType.General_ResetCurrencyValue, METER), Call(root, 2), Call(flask, 0));
+			cEventContainer full = Scene.Button(screen, "OnFlaskFull", Scene.Invoke(flask, 2), Scene.Event(eEventType.General_ResetCurrencyValue, METER), Scene.Invoke(root, 2), Scene.Invoke(flask, 0));
 			GameObject templates = Child(screen, "Templates");
 			templates.SetActive(false);
 			GameObject bubble = Child(templates, "Bubble");
 			root.m_RewardContainer = bubble.AddComponent<cRewardContainer>();
-			RewardValue one = bubble.AddComponent<RewardValue>();
-			one.m_Value = 1f;
-			cEvent fill1 = Scene.Event(eEventType.General_ModifyCurrencyValue, METER);
-			fill1.m_TargetComponent = new Component[] { one };
-			cEvent isFull = Call(eEventType.General_Condition, flask, full, null);
-			cEvent animate = Call(eEventType.Visual_InvokeAndWait, flask);
-			animate.m_TargetFieldIndex[0] = 1;
+			cEvent fill1 = Scene.ModifyCurrency(METER, bubble, 1f);
 			cEventContainer pop = bubble.AddComponent<cEventContainer>();
-			pop.m_EventField.Add(new cEventField());
-			pop.m_EventField[0].m_Events.AddRange(new cEvent[] { Call(pay, 0), fill1, animate, isFull });
+			Scene.Field(pop, Scene.Invoke(pay, 0), fill1, Scene.InvokeAndWait(flask, 1), Scene.Condition(flask, full));
 			root.m_RewardContainer.m_OnBubblePopEvent = pop;
 			root.m_RewardContainerSizes = new List<float>(new float[] { 128f, 96f, 64f });
 

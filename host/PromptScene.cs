@@ -1,6 +1,5 @@
 using ElneRex;
 using ElneRex.EasyEvent;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,8 +14,6 @@ namespace Host
 
 		public static void Build(GameObject root)
 		{
-			// The app's services object; its version XML (issue 13) is what a new version is told by.
-
 			// Rate-me: queued, then shown only when the manager's rules pass; Rate opens the store page, Not Now denies.
 			GameObject rateMe = Scene.Add("RateMe", root);
 			rateMe.AddComponent<cRateMeRules_MMU>();
@@ -25,10 +22,10 @@ namespace Host
 			Scene.Button(root, "QueueRateMe", Scene.Event(eEventType.Social_QueueRateMe, 1));
 			// The popup is a scene object (its buttons' click listeners are the scene's own), shown and hidden by event lists.
 			GameObject popup = Scene.Inactive("RateMePopup", root);
-			Scene.Add("Text", popup).AddComponent<TextMeshProUGUI>().text = "Enjoying the game? Please rate it!";
+			Scene.Text(popup, "Text", "Enjoying the game? Please rate it!");
 			Scene.Button(root, "ShowRateMe", Scene.Condition(rateMe.AddComponent<cShowRateMeForkable>(), Scene.Button(rateMe, "OpenRateMe", Scene.SetVisible(popup, true))));
-			Click(popup, "RateButton", responder.DoRateMe, Scene.Button(rateMe, "OnRated", Scene.SetVisible(popup, false), Log(eLogEvent.RateMe, "Rate")));
-			Click(popup, "NotNowButton", responder.DontRateMe, Scene.Button(rateMe, "OnNotNow", Scene.SetVisible(popup, false), Log(eLogEvent.RateMe, "Not Now")));
+			Click(popup, "RateButton", responder.DoRateMe, Scene.Button(rateMe, "OnRated", Scene.SetVisible(popup, false), Scene.Log(eLogEvent.RateMe, "Rate")));
+			Click(popup, "NotNowButton", responder.DontRateMe, Scene.Button(rateMe, "OnNotNow", Scene.SetVisible(popup, false), Scene.Log(eLogEvent.RateMe, "Not Now")));
 
 			// Notifications: the free gift marks the bubble screen as entered from it, then the request shows when its fork passes.
 			GameObject notifications = Scene.Add("UserNotifications", root);
@@ -38,21 +35,13 @@ namespace Host
 			request.m_GiftsBetweenRequests = new int[] { 1, 3 };
 			Scene.Button(root, "FreeGift", Scene.Show(MetaScene.REWARD, true), Scene.Event(eEventType.General_EnteredBubbleScreenForFreeGift, 0), Scene.Condition(request, Scene.Button(notifications, "OpenRequest", Scene.Show(NOTIFICATION_POPUP, true))));
 			cNotificationResponse response = notifications.AddComponent<cNotificationResponse>();
-			response.m_EventContainer_NotificationDeclined = Scene.Button(notifications, "OnDeclined", Log(eLogEvent.AcceptNotifications, "Declined"));
-			response.m_EventContainer_NotificationAccepted = Scene.Button(notifications, "OnAccepted", Log(eLogEvent.AcceptNotifications, "Accepted"));
+			response.m_EventContainer_NotificationDeclined = Scene.Button(notifications, "OnDeclined", Scene.Log(eLogEvent.AcceptNotifications, "Declined"));
+			response.m_EventContainer_NotificationAccepted = Scene.Button(notifications, "OnAccepted", Scene.Log(eLogEvent.AcceptNotifications, "Accepted"));
 			popup = Scene.Template("NotificationRequest");
-			Scene.Add("Text", popup).AddComponent<TextMeshProUGUI>().text = "Turn on notifications to hear when your lives are full?";
+			Scene.Text(popup, "Text", "Turn on notifications to hear when your lives are full?");
 			Scene.Button(popup, "AllowButton", Scene.Invoke(response, 1), Scene.Show(NOTIFICATION_POPUP, false));
 			Scene.Button(popup, "DenyButton", Scene.Invoke(response, 0), Scene.Show(NOTIFICATION_POPUP, false));
 			Scene.Popup(root, "NotificationRequestScreen", NOTIFICATION_POPUP, popup, 1 << Scene.MAP);
-		}
-
-
-		static cEvent Log(eLogEvent log, string action)
-		{
-			cEvent e = Scene.Event(eEventType.General_LogEvent, (int)log);
-			e.m_StringValue = action;
-			return e;
 		}
 
 		// A uGUI button whose click calls the responder, then runs the popup's own event list.

@@ -99,14 +99,14 @@ namespace Host
 				combo.m_Text = comboTexts[i];
 				pm.GameTextManager.m_ComboLimits.Add(combo);
 			}
-			Label(puzzleScreen, "Level", cDynamicLabel.eDynamicVariable.PreparedLevelTitleAndID);
-			Label(puzzleScreen, "Score", cDynamicLabel.eDynamicVariable.Score);
-			Label(puzzleScreen, "Moves", cDynamicLabel.eDynamicVariable.Moves);
+			Scene.Label(puzzleScreen, "Level", cDynamicLabel.eDynamicVariable.PreparedLevelTitleAndID);
+			Scene.Label(puzzleScreen, "Score", cDynamicLabel.eDynamicVariable.Score);
+			Scene.Label(puzzleScreen, "Moves", cDynamicLabel.eDynamicVariable.Moves);
 			Objectives(puzzleScreen);
 
 			// Result popups, shown by the level's own events.
 			GameObject win = Scene.Template("LevelComplete");
-			Label(win, "FinalScore", cDynamicLabel.eDynamicVariable.Score);
+			Scene.Label(win, "FinalScore", cDynamicLabel.eDynamicVariable.Score);
 			cStarContainer stars = Scene.Add("Stars", win).AddComponent<cStarContainer>();
 			stars.m_StarTemplate = Scene.Template("Star");
 			Scene.Button(win, "RetryButton", Scene.Show(WIN_POPUP, false), Scene.Event(eEventType.General_ResetLevelProgress, 0));
@@ -131,17 +131,6 @@ namespace Host
 			go.AddComponent<cContextMap>().m_Context = 1 << Scene.PUZZLE;
 		}
 
-		public static cDynamicLabel Label(GameObject parent, string name, cDynamicLabel.eDynamicVariable variable)
-		{
-			GameObject go = Scene.Add(name, parent);
-			cDynamicLabel label = go.AddComponent<cDynamicLabel>();
-			label._TargetTMProTextObject = go.AddComponent<TextMeshProUGUI>();
-			label._Variable = variable;
-			label._Caption = string.Empty;
-			label.m_AlwaysUpdate = true;
-			return label;
-		}
-
 		static void Objectives(GameObject parent)
 		{
 			cObjectiveVisualContainer container = Scene.Add("Objectives", parent).AddComponent<cObjectiveVisualContainer>();
@@ -153,7 +142,7 @@ namespace Host
 			container.m_ObjectiveTemplate = template.AddComponent<cObjectiveVisual>();
 			GameObject boss = Scene.Template("BossObjective");
 			boss.AddComponent<RectTransform>();
-			Label(boss, "BossHealth", cDynamicLabel.eDynamicVariable.BossHealth);
+			Scene.Label(boss, "BossHealth", cDynamicLabel.eDynamicVariable.BossHealth);
 			container.m_ObjectiveBossTemplate = boss.AddComponent<cObjectiveVisual>();
 			for (int i = 0; i < (int)eLevelObjective.Count; ++i)
 			{

@@ -1,8 +1,8 @@
-using System.Collections.Generic;
 using ElneRex;
 using ElneRex.EasyEvent;
 using ElneRex.EasyUI;
 using ElneRex.Store;
+using TMPro;
 using UnityEngine;
 
 namespace Host
@@ -99,11 +99,57 @@ namespace Host
 		{
 			GameObject button = Add(name, parent);
 			cEventContainer container = button.AddComponent<cEventContainer>();
+			Field(container, events).m_Name = "On Press";
+			return container;
+		}
+
+		// A further event list of the container (its field index is the count before).
+		public static cEventField Field(cEventContainer container, params cEvent[] events)
+		{
 			cEventField field = new cEventField();
-			field.m_Name = "On Press";
 			field.m_Events.AddRange(events);
 			container.m_EventField.Add(field);
-			return container;
+			return field;
+		}
+
+		// More events at the end of a button's event list.
+		public static void AddEvents(Transform button, params cEvent[] events)
+		{
+			button.GetComponent<cEventContainer>().m_EventField[0].m_Events.AddRange(events);
+		}
+
+		// A button whose own component T runs when pressed (T needs the cEasyButtonContainer that presses it).
+		public static T PressedBy<T>(GameObject parent, string name) where T : InvokableListenerBehaviour
+		{
+			T pressed = Add(name, parent).AddComponent<T>();
+			pressed.GetComponent<cEasyButtonContainer>().m_EventContainer = pressed;
+			return pressed;
+		}
+
+		// A label the game keeps showing the variable.
+		public static cDynamicLabel Label(GameObject parent, string name, cDynamicLabel.eDynamicVariable variable)
+		{
+			cDynamicLabel label = DynamicLabel(Add(name, parent));
+			label._Variable = variable;
+			label.m_AlwaysUpdate = true;
+			return label;
+		}
+
+		// A dynamic label on the object itself, with no caption until the game gives it one.
+		public static cDynamicLabel DynamicLabel(GameObject go)
+		{
+			cDynamicLabel label = go.AddComponent<cDynamicLabel>();
+			label._TargetTMProTextObject = go.AddComponent<TextMeshProUGUI>();
+			label._Caption = string.Empty;
+			return label;
+		}
+
+		// A label with fixed text, as the art would show it.
+		public static GameObject Text(GameObject parent, string name, string text)
+		{
+			GameObject go = Add(name, parent);
+			go.AddComponent<TextMeshProUGUI>().text = text;
+			return go;
 		}
 
 		public static cEvent Event(eEventType type, int index)
@@ -127,12 +173,13 @@ namespace Host
 		}
 
 		// A popup element, hidden until an event shows it, in the contexts of the mask.
-		public static void Popup(GameObject root, string name, int element, GameObject template, int contextMask)
+		public static cElementContainer Popup(GameObject root, string name, int element, GameObject template, int contextMask)
 		{
 			cElementContainer popup = AddScreen(root, name, MAP, template);
 			popup.m_ContextMask = contextMask;
 			popup.m_ElementIndex = element;
 			popup.m_VisibleOnStart = false;
+			return popup;
 		}
 
 		// A gem material with blank art.
@@ -161,6 +208,15 @@ namespace Host
 			return e;
 		}
 
+		// A Visual_InvokeAndWait event: the target's Invoke(index), the sequence going on when it is done.
+		public static cEvent InvokeAndWait(Component target, int index)
+		{
+			cEvent e = Event(eEventType.Visual_InvokeAndWait, 0);
+			e.m_TargetComponent = new Component[] { target };
+			e.m_TargetFieldIndex = new int[] { index };
+			return e;
+		}
+
 		// A fork: when the condition holds, the target is invoked.
 		public static cEvent Condition(Component fork, Component target)
 		{
@@ -173,6 +229,44 @@ namespace Host
 		public static cEvent SetContext(int context)
 		{
 			return Event(eEventType.General_SetContext, context);
+		}
+
+		// A Visual_Delay event: the sequence waits the seconds.
+		public static cEvent Delay(float seconds)
+		{
+			cEvent e = Event(eEventType.Visual_Delay, 0);
+			e.m_DeltaTime = seconds;
+			return e;
+		}
+
+		// A General_ModifyCurrencyValue event: the currency changes by what the value component (an IValuable) gives.
+		public static cEvent ModifyCurrency(int currency, Component value)
+		{
+			cEvent e = Event(eEventType.General_ModifyCurrencyValue, currency);
+			e.m_TargetComponent = new Component[] { value };
+			return e;
+		}
+
+		// The currency changes by a fixed amount, held by a RewardValue added to the object.
+		public static cEvent ModifyCurrency(int currency, GameObject holder, float amount)
+		{
+			RewardValue value = holder.AddComponent<RewardValue>();
+			value.m_Value = amount;
+			return ModifyCurrency(currency, value);
+		}
+
+		// A General_LogEvent event for the analytics.
+		public static cEvent Log(eLogEvent log)
+		{
+			return Event(eEventType.General_LogEvent, (int)log);
+		}
+
+		// A General_LogEvent event with the action logged beside it.
+		public static cEvent Log(eLogEvent log, string action)
+		{
+			cEvent e = Log(log);
+			e.m_StringValue = action;
+			return e;
 		}
 	}
 }

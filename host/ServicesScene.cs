@@ -70,17 +70,17 @@ namespace Host
 			// The level's events: results and a voice-over on a win, results when the out-of-moves popup is left (retry, map or
 			// declining the lifeline), bonus music once the objectives are met; a collect button on the win popup and a quit
 			// button on the puzzle screen, both back to the map.
-			AddEvents(root.transform.Find("OnLevelSuccess"), Log(eLogEvent.Results), Scene.Event(eEventType.Audio_PlayVoiceOver, 0));
+			Scene.AddEvents(root.transform.Find("OnLevelSuccess"), Scene.Log(eLogEvent.Results), Scene.Event(eEventType.Audio_PlayVoiceOver, 0));
 			Transform lose = root.transform.Find("LosePopup").GetComponent<cElementContainer>().m_ContentTemplate.transform;
 			string[] giveUp = { "RetryButton", "MapButton", "DeclineButton" };
 			for (int i = 0; i < giveUp.Length; ++i)
 			{
-				AddEvents(lose.Find(giveUp[i]), Log(eLogEvent.Results));
+				Scene.AddEvents(lose.Find(giveUp[i]), Scene.Log(eLogEvent.Results));
 			}
-			AddEvents(root.transform.Find("OnObjectiveCompleted"), Scene.Event(eEventType.Audio_SwitchToBonusMusic, 0));
+			Scene.AddEvents(root.transform.Find("OnObjectiveCompleted"), Scene.Event(eEventType.Audio_SwitchToBonusMusic, 0));
 			GameObject win = root.transform.Find("WinPopup").GetComponent<cElementContainer>().m_ContentTemplate;
-			Scene.Button(win, "CollectButton", Scene.Show(PuzzleScene.WIN_POPUP, false), Log(eLogEvent.CollectClicked), Scene.SetContext(Scene.MAP));
-			Scene.Button(puzzleScreen, "QuitButton", Log(eLogEvent.QuitLevel), Scene.SetContext(Scene.MAP));
+			Scene.Button(win, "CollectButton", Scene.Show(PuzzleScene.WIN_POPUP, false), Scene.Log(eLogEvent.CollectClicked), Scene.SetContext(Scene.MAP));
+			Scene.Button(puzzleScreen, "QuitButton", Scene.Log(eLogEvent.QuitLevel), Scene.SetContext(Scene.MAP));
 
 			Settings(root, map);
 		}
@@ -96,7 +96,7 @@ namespace Host
 			background.m_ResourcePath = BACKGROUND_SPRITE;
 			Toggle(settings, "MusicToggle", cAudioToggleController.Type.Music, cDynamicLabel.eDynamicVariable.MusicToggle);
 			Toggle(settings, "SoundToggle", cAudioToggleController.Type.Sound, cDynamicLabel.eDynamicVariable.SoundToggle);
-			PuzzleScene.Label(settings, "Version", cDynamicLabel.eDynamicVariable.PerforceVersion);
+			Scene.Label(settings, "Version", cDynamicLabel.eDynamicVariable.PerforceVersion);
 			Scene.Add("ReplayButton", settings).AddComponent<cDisableOnDevice>().m_DisableOnAndroid = true;
 			Scene.Button(settings, "CloseButton", Scene.Show(SETTINGS_POPUP, false), Scene.Event(eEventType.Audio_PlaySound, CLICK_SOUND));
 			Scene.Popup(root, "SettingsPopup", SETTINGS_POPUP, settings, 1 << Scene.MAP);
@@ -107,7 +107,7 @@ namespace Host
 		{
 			GameObject toggle = Scene.Add(name, parent);
 			toggle.AddComponent<cAudioToggleController>().m_Type = type;
-			PuzzleScene.Label(toggle, "Label", variable);
+			Scene.Label(toggle, "Label", variable);
 		}
 
 		// A canvas scaled for the screen, and a layout with a portrait and a landscape part sharing the logo.
@@ -162,16 +162,6 @@ namespace Host
 			effect.m_ContentTemplate = Scene.Template(name + "Particles");
 			effect.m_ContentTemplate.AddComponent<ParticleSystem>();
 			return effect;
-		}
-
-		static cEvent Log(eLogEvent logEvent)
-		{
-			return Scene.Event(eEventType.General_LogEvent, (int)logEvent);
-		}
-
-		static void AddEvents(Transform button, params cEvent[] events)
-		{
-			button.GetComponent<cEventContainer>().m_EventField[0].m_Events.AddRange(events);
 		}
 
 		// Turns the device: width and height swap.

@@ -128,19 +128,21 @@ namespace Host
 			{
 				target = components[i] as IInvokable;
 			}
-			// a uGUI button: its OnClick
-			if (target == null && button.GetComponent<UnityEngine.UI.Button>() != null)
+			UnityEngine.UI.Button uGUI = button.GetComponent<UnityEngine.UI.Button>();
+			if (target != null)
 			{
-				button.GetComponent<UnityEngine.UI.Button>().OnPointerClick(null);
-				Frames(10);
-				return;
+				target.Invoke(0);
 			}
-			if (target == null)
+			else if (uGUI != null)
+			{
+				// a uGUI button: its OnClick
+				uGUI.OnPointerClick(null);
+			}
+			else
 			{
 				m_Out.WriteLine(name + " is not a button");
 				return;
 			}
-			target.Invoke(0);
 			Frames(10);
 		}
 
@@ -237,19 +239,6 @@ namespace Host
 					m_Out.WriteLine(Path(stars[i].transform) + ": " + new string('*', stars[i].m_CurrentStarsCount));
 				}
 			}
-		}
-
-		// A click on the shown uGUI button called NAME (its onClick listeners run), then 10 frames.
-		public void Click(string name)
-		{
-			GameObject button = FindActive(name);
-			if (button == null || button.GetComponent<UnityEngine.UI.Button>() == null)
-			{
-				m_Out.WriteLine("no uGUI button shown named " + name);
-				return;
-			}
-			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-			Frames(10);
 		}
 
 		// A finger dragging the shown scroll view called NAME by DX points sideways, then 30 frames while it settles.
@@ -437,8 +426,8 @@ namespace Host
 		// The map's nodes shown: open or locked (a disabled button), the stars saved for the level, where the avatar stands.
 		private void ShowMap()
 		{
-			cMapVisualRoot map = UnityEngine.Object.FindObjectOfType<cMapVisualRoot>();
-			if (map == null || !map.gameObject.activeInHierarchy)
+			cMapVisualRoot map = ShownMap();
+			if (map == null)
 			{
 				return;
 			}
@@ -451,12 +440,19 @@ namespace Host
 			}
 		}
 
+		// The map's root while the map shows, else null.
+		static cMapVisualRoot ShownMap()
+		{
+			cMapVisualRoot map = UnityEngine.Object.FindObjectOfType<cMapVisualRoot>();
+			return map != null && map.gameObject.activeInHierarchy ? map : null;
+		}
+
 		// level N: the map comes up again (its on-show events run: locks from the saved progress, the avatar walks to a
 		// newly opened node), then node N's button is clicked; a locked node's disabled button does nothing.
 		public void Level(int level)
 		{
-			cMapVisualRoot map = UnityEngine.Object.FindObjectOfType<cMapVisualRoot>();
-			if (map == null || !map.gameObject.activeInHierarchy)
+			cMapVisualRoot map = ShownMap();
+			if (map == null)
 			{
 				m_Out.WriteLine("no map shown");
 				return;

@@ -56,10 +56,10 @@ namespace Host
 			currencies.m_CurrencyData.Add(tokens);
 
 			// On the map: lives, tokens, the Facebook state, the social buttons.
-			PuzzleScene.Label(map, "PetNineTokens", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = s_Tokens;
+			Scene.Label(map, "PetNineTokens", cDynamicLabel.eDynamicVariable.CurrencyValue)._VariableIndex = s_Tokens;
 			cFacebookLoginToggle toggle = Scene.Add("FacebookState", map).AddComponent<cFacebookLoginToggle>();
-			toggle.m_LoggedInObject = Text(toggle.gameObject, "LoggedIn", "Facebook: logged in");
-			toggle.m_LoggedOutObject = Text(toggle.gameObject, "LoggedOut", "Facebook: log in");
+			toggle.m_LoggedInObject = Scene.Text(toggle.gameObject, "LoggedIn", "Facebook: logged in");
+			toggle.m_LoggedOutObject = Scene.Text(toggle.gameObject, "LoggedOut", "Facebook: log in");
 			toggle.m_InviteFriendsObject = Scene.Button(map, "InviteButton", Scene.Show(INVITE_POPUP, true)).gameObject;
 			Scene.Button(map, "SendLivesButton", Scene.Show(SEND_LIVES_POPUP, true));
 			cEvent ask = Scene.Event(eEventType.Social_SendFBAppRequest, 0);
@@ -87,28 +87,16 @@ namespace Host
 			Invite(root);
 		}
 
-		// A label with fixed text, as the art would show it.
-		static GameObject Text(GameObject parent, string name, string text)
-		{
-			GameObject go = Scene.Add(name, parent);
-			go.AddComponent<TextMeshProUGUI>().text = text;
-			return go;
-		}
-
 		// A button (with its art, a template, labelled by the game when asked) that runs the component T.
 		static T PressedBy<T>(GameObject parent, string name, bool labelled) where T : InvokableListenerBehaviour
 		{
 			GameObject art = Scene.Template(name + "Art");
 			if (labelled)
 			{
-				cDynamicLabel label = art.AddComponent<cDynamicLabel>();
-				label._TargetTMProTextObject = art.AddComponent<TextMeshProUGUI>();
-				label._Caption = string.Empty;
+				Scene.DynamicLabel(art);
 			}
-			GameObject button = Scene.Add(name, parent);
-			T pressed = button.AddComponent<T>();
-			button.GetComponent<cEasyButtonContainer>().m_ContentTemplate = art;
-			button.GetComponent<cEasyButtonContainer>().m_EventContainer = pressed;
+			T pressed = Scene.PressedBy<T>(parent, name);
+			pressed.GetComponent<cEasyButtonContainer>().m_ContentTemplate = art;
 			return pressed;
 		}
 
@@ -134,7 +122,7 @@ namespace Host
 			avatar.m_PlayerName = row.transform.Find("Name").GetComponent<TextMeshProUGUI>();
 			controller.m_ItemTemplate = row;
 			controller.m_AddItemsToObject = Scene.Add("List", screen).transform;
-			controller.m_NoFriendsTemplate = Text(screen, "NoFriends", "No friends to send lives to");
+			controller.m_NoFriendsTemplate = Scene.Text(screen, "NoFriends", "No friends to send lives to");
 			cEventContainer sent = Scene.Button(screen, "OnSent", Scene.Event(eEventType.Achievement_GiftLife, 0), Scene.Show(SEND_LIVES_POPUP, false));
 			cSendLivesButtonComponent send = PressedBy<cSendLivesButtonComponent>(screen, "SendButton", false);
 			send.m_SendGiftsController = controller;
@@ -151,7 +139,7 @@ namespace Host
 			GameObject screen = Scene.Inactive("Mailbox", map);
 			cGiftDisplayContainer container = screen.AddComponent<cGiftDisplayContainer>();
 			container.m_Container = Scene.Add("Tiles", screen);
-			container.m_FacebookLoginItem = Text(screen, "LoginItem", "Log in to Facebook to get lives from friends");
+			container.m_FacebookLoginItem = Scene.Text(screen, "LoginItem", "Log in to Facebook to get lives from friends");
 			container.m_InviteFriendsItem = Scene.Button(screen, "InviteFriendsItem", Scene.SetVisible(screen, false), Scene.Show(INVITE_POPUP, true)).gameObject;
 			container.m_GiftTypesToProcess = new cGiftDisplaySettings[] { Tiles(LIVES_GIFT, "Lives", MapScene.LIVES), Tiles(TOKEN_GIFT, "Tokens", s_Tokens) };
 			mapRoot.m_MailButton.m_EventContainer = Scene.Button(map, "OpenMailbox", Scene.SetVisible(screen, true));
@@ -189,9 +177,7 @@ namespace Host
 			accept.Add(Scene.Invoke(display, 0));
 			if (currency >= 0)
 			{
-				cEvent add = Scene.Event(eEventType.General_ModifyCurrencyValue, currency);
-				add.m_TargetComponent = new Component[] { display };
-				accept.Add(add);
+				accept.Add(Scene.ModifyCurrency(currency, display));
 			}
 			accept.Add(Scene.Invoke(display, 1));
 			accept.Add(Scene.SetVisible(tile, false));
@@ -210,12 +196,10 @@ namespace Host
 			avatar.m_NameType = eNameType.FULL_NAME;
 			controller.m_ItemTemplate = row;
 			controller.m_AddItemsToObject = Scene.Add("List", screen).transform;
-			controller.m_NoFriendsTemplate = Text(screen, "NoFriends", "No friends to invite");
+			controller.m_NoFriendsTemplate = Scene.Text(screen, "NoFriends", "No friends to invite");
 			controller.m_TickAllBox = Scene.Add("TickAll", screen);
 			controller.m_TickAllIcon = Scene.Add("Tick", controller.m_TickAllBox);
-			cEvent logged = Scene.Event(eEventType.General_LogEvent, (int)eLogEvent.InviteFriends);
-			logged.m_StringValue = "Sent";
-			cEventContainer sent = Scene.Button(screen, "OnInvited", logged, Scene.Show(INVITE_POPUP, false));
+			cEventContainer sent = Scene.Button(screen, "OnInvited", Scene.Log(eLogEvent.InviteFriends, "Sent"), Scene.Show(INVITE_POPUP, false));
 			cInviteFriendsButtonComponent send = PressedBy<cInviteFriendsButtonComponent>(screen, "InviteSendButton", false);
 			send.m_InviteFriendsController = controller;
 			send.m_EventContainer_InviteFriends = sent;
@@ -238,7 +222,7 @@ namespace Host
 			GameObject mailArt = mapRoot.m_MailButton.m_ContentTemplate;
 			mailArt.AddComponent<Animation>().clip.isLooping = true;
 			mailArt.AddComponent<cMailButtonAnimation>();
-			PuzzleScene.Label(mailArt.GetComponent<cDynamicObject>()._TargetObject.gameObject, "MailCount", cDynamicLabel.eDynamicVariable.HighlightedMailCount);
+			Scene.Label(mailArt.GetComponent<cDynamicObject>()._TargetObject.gameObject, "MailCount", cDynamicLabel.eDynamicVariable.HighlightedMailCount);
 			return mapRoot;
 		}
 
@@ -247,6 +231,5 @@ namespace Host
 			go.AddComponent<cMapAvatar>();
 			return go.AddComponent<cPlayerPosition>();
 		}
-
 	}
 }

@@ -28,30 +28,23 @@ namespace Host
 				// a store item buying its good, as the booster shop's buy button does
 				button.AddComponent<cRewardBooster>().m_SoomlaItemID = pack.ItemId;
 			}
-			UiButton<cRestorePurchases>(store, "RestoreButton", "StartResorePurchases");
+			// uGUI buttons (here and the upload button) whose OnClick, as the scene saves it, calls their component's method
+			cRestorePurchases restore = Scene.Add("RestoreButton", store).AddComponent<cRestorePurchases>();
+			restore.gameObject.AddComponent<Button>().onClick.AddPersistentListener(restore.StartResorePurchases);
 			Scene.Button(store, "RalsaTroStoreButton", Scene.Event(eEventType.General_OpenRalsaTroStore, 0));
 			Scene.Button(store, "CloseStoreButton", Scene.Show(STORE_POPUP, false));
 			Scene.Popup(root, "StorePopup", STORE_POPUP, store, 1 << Scene.MAP);
 
 			// The conflict popup, shown by the Facebook manager when a signed-in sync replaced the local progress.
 			GameObject conflict = Scene.Template("FacebookConflict");
-			cFacebookConflictResponse_Continue accept = Scene.Add("ContinueButton", conflict).AddComponent<cFacebookConflictResponse_Continue>();
-			accept.GetComponent<cEasyButtonContainer>().m_EventContainer = accept;
+			cFacebookConflictResponse_Continue accept = Scene.PressedBy<cFacebookConflictResponse_Continue>(conflict, "ContinueButton");
 			accept.m_EventContainer_Continue = Scene.Button(conflict, "OnContinue", Scene.Show(CONFLICT_POPUP, false));
-			cFacebookConflictResponse_Cancel decline = Scene.Add("CancelButton", conflict).AddComponent<cFacebookConflictResponse_Cancel>();
-			decline.GetComponent<cEasyButtonContainer>().m_EventContainer = decline;
+			cFacebookConflictResponse_Cancel decline = Scene.PressedBy<cFacebookConflictResponse_Cancel>(conflict, "CancelButton");
 			decline.m_EventContainer_Cancelled = Scene.Button(conflict, "OnCancel", Scene.Show(CONFLICT_POPUP, false));
 			Scene.Popup(root, "FacebookConflictPopup", CONFLICT_POPUP, conflict, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
 			root.GetComponentInChildren<cFacebookManager>(true).m_OnPlayerConflict = Scene.Button(root, "OnPlayerConflict", Scene.Show(CONFLICT_POPUP, true));
-			UiButton<cDatabaseUpload>(map, "UploadButton", "TriggerDatabaseUpload");
-		}
-
-		// a uGUI button whose OnClick, as the scene saves it, calls the method of the component T on it
-		static void UiButton<T>(GameObject parent, string name, string method) where T : Component
-		{
-			GameObject button = Scene.Add(name, parent);
-			T target = button.AddComponent<T>();
-			button.AddComponent<Button>().onClick.AddPersistentListener((UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method));
+			cDatabaseUpload upload = Scene.Add("UploadButton", map).AddComponent<cDatabaseUpload>();
+			upload.gameObject.AddComponent<Button>().onClick.AddPersistentListener(upload.TriggerDatabaseUpload);
 		}
 	}
 }

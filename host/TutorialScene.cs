@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ElneRex;
 using ElneRex.EasyEvent;
 using ElneRex.EasyUI;
-using TMPro;
 using UnityEngine;
 
 namespace Host
@@ -48,20 +47,20 @@ namespace Host
 			{
 				for (int i = 0; i < backgrounds.Length; ++i)
 				{
-					Field(switches, Scene.SetVisible(backgrounds[i], show == 1));
+					Scene.Field(switches, Scene.SetVisible(backgrounds[i], show == 1));
 				}
 			}
 
 			// The description frame with its label (and Luna's), shown and hidden by its own event list.
 			GameObject frame = Scene.Add("DescriptionFrame", tutorial);
 			visual.m_DescriptionFrame = frame.AddComponent<RectTransform>();
-			visual.m_DescriptionLabel = PuzzleScene.Label(frame, "Description", cDynamicLabel.eDynamicVariable.None);
+			visual.m_DescriptionLabel = Scene.Label(frame, "Description", cDynamicLabel.eDynamicVariable.None);
 			visual.m_Luna = Scene.Add("Luna", frame).transform;
-			visual.m_LunaDescriptionLabel = PuzzleScene.Label(visual.m_Luna.gameObject, "LunaDescription", cDynamicLabel.eDynamicVariable.None);
+			visual.m_LunaDescriptionLabel = Scene.Label(visual.m_Luna.gameObject, "LunaDescription", cDynamicLabel.eDynamicVariable.None);
 			visual.m_DescriptionButton = Scene.Add("DescriptionButton", frame).AddComponent<cEasyButtonContainer>();
 			visual.m_DescriptionButton.m_ContentTemplate = Scene.Template("DescriptionButtonContent");
 			cEventContainer description = Scene.Button(tutorial, "DescriptionEvents", Scene.SetVisible(frame, true));
-			Field(description, Scene.SetVisible(frame, false));
+			Scene.Field(description, Scene.SetVisible(frame, false));
 			visual.m_OnDescriptionEnable = description;
 			visual.m_OnDescriptionDisable = description;
 			visual.m_OnDescriptionDisableFieldIndex = 1;
@@ -73,13 +72,10 @@ namespace Host
 
 			// The tutorial popup: its caption, and an OK button that hides it and tells the tutorial manager it is finished.
 			GameObject popup = Scene.Template("TutorialPopup");
-			cDynamicLabel caption = popup.AddComponent<cDynamicLabel>();
-			caption._TargetTMProTextObject = popup.AddComponent<TextMeshProUGUI>();
-			caption._Caption = string.Empty;
+			Scene.DynamicLabel(popup);
 			cTutorialPopupNotification finished = popup.AddComponent<cTutorialPopupNotification>();
 			Scene.Button(popup, "TutorialOkButton", Scene.Show(POPUP, false), Scene.Invoke(finished, 0));
-			Scene.Popup(root, "TutorialPopupScreen", POPUP, popup, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
-			visual.m_PopupContainer = root.transform.Find("TutorialPopupScreen").GetComponent<cElementContainer>();
+			visual.m_PopupContainer = Scene.Popup(root, "TutorialPopupScreen", POPUP, popup, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
 
 			// Level 1: once the board has spawned and settled, the overlay, the highlighted gems, the hand and the description
 			// show until the taught match is made; then a popup, and the tutorial is saved as done.
@@ -117,9 +113,7 @@ namespace Host
 			level1.Key = 1;
 			level1.Value = LEVEL_1;
 			check.m_LevelSpecificTutorials.Add(level1);
-			cEvent shown = Scene.Event(eEventType.Visual_Delay, 0);
-			shown.m_DeltaTime = 1f;
-			header.AddComponent<cOnEnable>().m_OnEnableEvent = Scene.Button(header, "OnShown", Scene.Invoke(check, 0), shown, Scene.SetVisible(header, false));
+			header.AddComponent<cOnEnable>().m_OnEnableEvent = Scene.Button(header, "OnShown", Scene.Invoke(check, 0), Scene.Delay(1f), Scene.SetVisible(header, false));
 		}
 
 		static cTutorialContainer Tutorial(GameObject parent, string name, int id, params cEvent[] steps)
@@ -135,13 +129,6 @@ namespace Host
 				container.m_Events.Add(step);
 			}
 			return container;
-		}
-
-		static void Field(cEventContainer container, params cEvent[] events)
-		{
-			cEventField field = new cEventField();
-			field.m_Events.AddRange(events);
-			container.m_EventField.Add(field);
 		}
 
 		static cEvent LockScreen(cBaseManager.VisibilityState state)
