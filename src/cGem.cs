@@ -1074,7 +1074,7 @@ public class cGem : MonoBehaviour, ITouchListener
             SkinnedMeshRenderer renderer = rainbow.m_MeshRenderer;
             if (renderer)
             {
-                renderer.sharedMaterial.SetFloat("_ScreenMaskSwitch", bMasked ? 0 : 1);
+                renderer.sharedMaterial.SetFloat("_Screen_Mask_Switch", bMasked ? 0 : 1);
             }
         }
     }
