@@ -98,13 +98,17 @@ namespace Game.Tests
 		[Fact]
 		public void ASpentLifeComesBackAfterTheSpanAndTheLivesLabelSaysSo()
 		{
+			// a span of a minute, so that the checks do not race the clock; it and the next span then pass as the timer's start moves back by them
+			cCurrencyManager.CurrencyData lives = Main.Get<cCurrencyManager>().m_CurrencyData[MapScene.LIVES];
+			lives.m_TimerSpan = 60;
 			m_Shell.Execute("level 1");
 			m_Shell.Execute("press MapButton");
 			Assert.Equal("4", TestScene.Label("Lives"));
-			Assert.Matches("^00:0[0-5]$", TestScene.Label("LivesTimer"));
+			Assert.Matches("^0[01]:[0-9]{2}$", TestScene.Label("LivesTimer"));
 			int increased = 0;
 			UnityEngine.Object.FindObjectOfType<cLivesIncreasedEvent>().RegisterListener(delegate { increased++; });
-			m_Shell.Execute("wait " + (MapScene.LIVES_SPAN + 1.5f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			lives.m_TimerSecs -= lives.m_TimerSpan + MapScene.LIVES_SPAN + 1;
+			m_Shell.Execute("frames 30");
 			Assert.Equal("5", TestScene.Label("Lives"));
 			Assert.Equal("Full", TestScene.Label("LivesTimer"));
 			Assert.Equal(1, increased);

@@ -15,7 +15,6 @@ namespace ElneRex.Gifting
 		{
 			SEND,
 			REQUEST,
-			Request = REQUEST,
 		}
 
 		class cReceivedGift
