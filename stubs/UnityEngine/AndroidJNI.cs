@@ -3,6 +3,9 @@ namespace UnityEngine
 {
 	public static class AndroidJNI
 	{
-		public static int AttachCurrentThread() { return 0; }
+		public static int AttachCurrentThread()
+		{
+			return 0;
+		}
 	}
 }

@@ -3,6 +3,8 @@ namespace UnityEngine
 {
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className) { }
+		public AndroidJavaClass(string className) : base(className)
+		{
+		}
 	}
 }

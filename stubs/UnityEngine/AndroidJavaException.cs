@@ -5,6 +5,8 @@ namespace UnityEngine
 {
 	public class AndroidJavaException : Exception
 	{
-		public AndroidJavaException(string message) : base(message) { }
+		public AndroidJavaException(string message) : base(message)
+		{
+		}
 	}
 }

@@ -23,6 +23,9 @@ namespace UnityEngine
 			Console.WriteLine(m_ClassName + "." + methodName + "(" + string.Join(", ", args) + ")");
 		}
 
-		public ReturnType GetStatic<ReturnType>(string fieldName) { return default(ReturnType); }
+		public ReturnType GetStatic<ReturnType>(string fieldName)
+		{
+			return default(ReturnType);
+		}
 	}
 }

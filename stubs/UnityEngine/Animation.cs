@@ -11,9 +11,21 @@ namespace UnityEngine
 		bool m_Playing;
 
 		// A looping clip plays until stopped; any other counts as finished at once.
-		public bool isPlaying { get { return m_Playing && clip != null && clip.isLooping; } }
-		public bool Play() { m_Playing = true; return true; }
-		public void Stop() { m_Playing = false; }
+		public bool isPlaying
+		{
+			get { return m_Playing && clip != null && clip.isLooping; }
+		}
+
+		public bool Play()
+		{
+			m_Playing = true;
+			return true;
+		}
+
+		public void Stop()
+		{
+			m_Playing = false;
+		}
 
 		public AnimationState this[string name]
 		{

@@ -58,26 +58,6 @@ namespace UnityEngine
 			get { return m_Keys[index]; }
 		}
 
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while (i < m_Keys.Count && m_Keys[i].time < key.time)
-			{
-				i++;
-			}
-			if (i < m_Keys.Count && m_Keys[i].time == key.time)
-			{
-				return -1;
-			}
-			m_Keys.Insert(i, key);
-			return i;
-		}
-
 		public float Evaluate(float time)
 		{
 			int n = m_Keys.Count;

@@ -5,7 +5,14 @@ namespace UnityEngine
 	{
 		string m_Name;
 
-		public AnimatorStateInfo(string name) { m_Name = name; }
-		public bool IsName(string name) { return m_Name == name; }
+		public AnimatorStateInfo(string name)
+		{
+			m_Name = name;
+		}
+
+		public bool IsName(string name)
+		{
+			return m_Name == name;
+		}
 	}
 }

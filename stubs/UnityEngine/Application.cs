@@ -19,10 +19,7 @@ namespace UnityEngine
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
-			AsyncOperation op = new AsyncOperation();
-			op.m_IsDone = true;
-			op.m_Progress = 1f;
-			return op;
+			return new AsyncOperation();
 		}
 	}
 }

@@ -3,6 +3,9 @@ namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
-		public Object[] LoadAllAssets() { return new Object[0]; }
+		public Object[] LoadAllAssets()
+		{
+			return new Object[0];
+		}
 	}
 }

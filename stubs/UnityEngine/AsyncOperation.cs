@@ -1,24 +1,12 @@
-// Stand-in for Unity's AsyncOperation (UnityEngine is not in this build); see README.
+// Stand-in for Unity's AsyncOperation (UnityEngine is not in this build); see README. Nothing loads, so each operation is done at once.
 
 namespace UnityEngine
 {
 	public class AsyncOperation : YieldInstruction
 	{
-		internal bool m_IsDone;
-		internal float m_Progress;
-
 		public bool isDone
 		{
-			get { return m_IsDone; }
+			get { return true; }
 		}
-
-		public float progress
-		{
-			get { return m_Progress; }
-		}
-
-		public bool allowSceneActivation { get; set; } = true;
-
-		public int priority { get; set; }
 	}
 }

@@ -9,19 +9,28 @@ namespace UnityEngine
 		public float volume = 1f;
 		public bool loop;
 		public bool mute;
-		public AudioClip lastPlayed;
 		public List<AudioClip> played = new List<AudioClip>();
 
 		public bool isPlaying { get { return false; } }
-		public void Play() { Record(clip); }
-		public void Stop() { }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { Record(oneShot); }
+
+		public void Play()
+		{
+			Record(clip);
+		}
+
+		public void Stop()
+		{
+		}
+
+		public void PlayOneShot(AudioClip oneShot, float volumeScale)
+		{
+			Record(oneShot);
+		}
 
 		void Record(AudioClip audioClip)
 		{
 			if (!mute && audioClip != null)
 			{
-				lastPlayed = audioClip;
 				played.Add(audioClip);
 			}
 		}

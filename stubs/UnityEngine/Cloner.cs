@@ -12,7 +12,7 @@ namespace UnityEngine
 		static Dictionary<Type, List<FieldInfo>> s_Fields = new Dictionary<Type, List<FieldInfo>>();
 		static Dictionary<Type, bool> s_Serializable = new Dictionary<Type, bool>();
 
-		internal static Object Clone(Object original, Transform parent, bool worldSpace, bool hasPose, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original)
 		{
 			if ((object)original == null)
 			{
@@ -37,29 +37,8 @@ namespace UnityEngine
 				CopyFields(src, map[src], map, 0);
 			}
 			root.m_Name = srcGo.m_Name + "(Clone)";
-			Transform rt = root.m_Transform;
-			if (hasPose)
-			{
-				rt.SetParentSilently(parent);
-				rt.position = position;
-				rt.rotation = rotation;
-			}
-			else if ((object)parent == null || worldSpace)
-			{
-				Transform st = srcGo.m_Transform;
-				rt.m_LocalPosition = st.position;
-				rt.m_LocalRotation = st.rotation;
-				if ((object)parent != null)
-				{
-					rt.SetParentSilently(parent);
-					rt.position = st.position;
-					rt.rotation = st.rotation;
-				}
-			}
-			else
-			{
-				rt.SetParentSilently(parent);
-			}
+			root.m_Transform.m_LocalPosition = srcGo.m_Transform.position;
+			root.m_Transform.m_LocalRotation = srcGo.m_Transform.rotation;
 			if (root.activeInHierarchy)
 			{
 				Engine.RefreshTree(root);

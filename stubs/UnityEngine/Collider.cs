@@ -4,13 +4,12 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
+		public bool enabled = true;
 	}
 
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
 	}
 }

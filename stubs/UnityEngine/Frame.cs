@@ -21,7 +21,6 @@ namespace UnityEngine
 			Engine.s_EndOfFrame = true;
 			Engine.RunCoroutines(true);
 			Engine.RunDestroys();
-			Input.EndFrame();
 			Engine.s_InFrame = false;
 			Engine.s_EndOfFrame = false;
 		}
@@ -31,7 +30,7 @@ namespace UnityEngine
 			// the scene is unloaded as in Unity: its objects get OnDisable and OnDestroy
 			foreach (GameObject go in Engine.s_GameObjects.ToArray())
 			{
-				if (go.m_Transform.m_Parent == null)
+				if ((object)go.m_Transform.m_Parent == null)
 				{
 					Engine.DestroyNow(go);
 				}
@@ -83,7 +82,7 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
 		internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
 		internal static List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-		internal static List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
+		internal static List<Object> s_Destroys = new List<Object>();
 		internal static bool s_InFrame;
 		internal static bool s_EndOfFrame;
 		static Dictionary<Type, Dictionary<string, MethodInfo>> s_Methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
@@ -202,11 +201,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in pending)
 				{
 					mb.m_StartQueued = false;
-					if (mb.m_Destroyed || mb.m_Started)
-					{
-						continue;
-					}
-					if (!mb.m_Live)
+					if (mb.m_Destroyed || mb.m_Started || !mb.m_Live)
 					{
 						continue;
 					}
@@ -269,28 +264,12 @@ namespace UnityEngine
 			s_Coroutines.RemoveAll(co => co.m_Done);
 		}
 
-		internal static void QueueDestroy(Object obj, float t)
-		{
-			s_Destroys.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + t));
-		}
-
 		internal static void RunDestroys()
 		{
-			while (true)
+			while (s_Destroys.Count > 0)
 			{
-				List<Object> due = new List<Object>();
-				for (int i = s_Destroys.Count - 1; i >= 0; i--)
-				{
-					if (s_Destroys[i].Value <= Time.s_Time + 1e-5)
-					{
-						due.Insert(0, s_Destroys[i].Key);
-						s_Destroys.RemoveAt(i);
-					}
-				}
-				if (due.Count == 0)
-				{
-					break;
-				}
+				Object[] due = s_Destroys.ToArray();
+				s_Destroys.Clear();
 				foreach (Object o in due)
 				{
 					DestroyNow(o);

@@ -98,11 +98,6 @@ namespace UnityEngine
 			set { m_Tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return m_Tag == tag;
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -125,12 +120,9 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type t in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+				if (!rc.m_Type0.IsAbstract && GetComponent(rc.m_Type0) == null)
 				{
-					if (t != null && !t.IsAbstract && GetComponent(t) == null)
-					{
-						AddComponent(t);
-					}
+					AddComponent(rc.m_Type0);
 				}
 			}
 			Component c = AddBare(componentType);
@@ -170,17 +162,6 @@ namespace UnityEngine
 			return Cast<T>(GetComponents(typeof(T)));
 		}
 
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponents<T>());
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
-		}
-
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			List<Component> result = new List<Component>();
@@ -196,11 +177,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
 		}
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -220,17 +196,6 @@ namespace UnityEngine
 			return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
 		}
 
-		public void GetComponentsInChildren<T>(List<T> results)
-		{
-			GetComponentsInChildren<T>(false, results);
-		}
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponentsInChildren<T>(includeInactive));
-		}
-
 		public Component GetComponentInParent(Type type)
 		{
 			Component[] all = GetComponentsInParent(type, false);
@@ -242,11 +207,6 @@ namespace UnityEngine
 			return (T)(object)GetComponentInParent(typeof(T));
 		}
 
-		public Component[] GetComponentsInParent(Type type)
-		{
-			return GetComponentsInParent(type, false);
-		}
-
 		public Component[] GetComponentsInParent(Type type, bool includeInactive)
 		{
 			List<Component> result = new List<Component>();
@@ -255,11 +215,6 @@ namespace UnityEngine
 				t.m_GameObject.Collect(type, false, includeInactive, false, result);
 			}
 			return result.ToArray();
-		}
-
-		public T[] GetComponentsInParent<T>()
-		{
-			return Cast<T>(GetComponentsInParent(typeof(T), false));
 		}
 
 		public T[] GetComponentsInParent<T>(bool includeInactive)
@@ -329,11 +284,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)

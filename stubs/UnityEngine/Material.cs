@@ -5,11 +5,25 @@ namespace UnityEngine
 	{
 		public Texture mainTexture;
 
-		public Material(Shader shader) { }
+		public Material(Shader shader)
+		{
+		}
 
-		public bool HasProperty(string propertyName) { return true; }
-		public void SetColor(string propertyName, Color color) { }
-		public void SetFloat(string propertyName, float value) { }
-		public void SetTexture(string propertyName, Texture texture) { }
+		public bool HasProperty(string propertyName)
+		{
+			return true;
+		}
+
+		public void SetColor(string propertyName, Color color)
+		{
+		}
+
+		public void SetFloat(string propertyName, float value)
+		{
+		}
+
+		public void SetTexture(string propertyName, Texture texture)
+		{
+		}
 	}
 }

@@ -23,25 +23,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == this)
-			{
-				routine.m_Done = true;
-			}
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in Engine.s_Coroutines)
-			{
-				if (co.m_Owner == this && co.m_Routine == routine)
-				{
-					co.m_Done = true;
-				}
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in Engine.s_Coroutines)
@@ -70,40 +51,13 @@ namespace UnityEngine
 
 		public void CancelInvoke()
 		{
-			CancelInvoke(null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
 			foreach (Engine.InvokeEntry e in Engine.s_Invokes)
 			{
-				if (e.m_Owner == this && (methodName == null || e.m_Method == methodName))
+				if (e.m_Owner == this)
 				{
 					e.m_Cancelled = true;
 				}
 			}
-		}
-
-		public bool IsInvoking()
-		{
-			return IsInvoking(null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			foreach (Engine.InvokeEntry e in Engine.s_Invokes)
-			{
-				if (!e.m_Cancelled && e.m_Owner == this && (methodName == null || e.m_Method == methodName))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

@@ -7,11 +7,27 @@ namespace UnityEngine
 		public int maxParticles = 1000;
 		public float startSize = 1f;
 
-		public bool IsAlive() { return false; }
-		public void Play() { }
-		public void Stop() { }
-		public int GetParticles(Particle[] particles) { return 0; }
-		public void SetParticles(Particle[] particles, int size) { }
+		public bool IsAlive()
+		{
+			return false;
+		}
+
+		public void Play()
+		{
+		}
+
+		public void Stop()
+		{
+		}
+
+		public int GetParticles(Particle[] particles)
+		{
+			return 0;
+		}
+
+		public void SetParticles(Particle[] particles, int size)
+		{
+		}
 
 		public struct Particle
 		{

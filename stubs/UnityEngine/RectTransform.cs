@@ -4,10 +4,10 @@ namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
+		public Vector2 sizeDelta = new Vector2(100f, 100f);
 
 		RectTransform()
 		{
@@ -30,12 +30,6 @@ namespace UnityEngine
 		{
 			get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
 			set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
-		}
-
-		public Vector3 anchoredPosition3D
-		{
-			get { return m_LocalPosition; }
-			set { m_LocalPosition = value; }
 		}
 
 		public Vector2 offsetMin
@@ -72,15 +66,6 @@ namespace UnityEngine
 				}
 				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
 			}
-		}
-
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-		{
-			Vector2 s = sizeDelta;
-			RectTransform p = m_Parent as RectTransform;
-			Vector2 parentSize = (object)p != null ? Vector2.Scale(p.rect.size, anchorMax - anchorMin) : Vector2.zero;
-			s[(int)axis] = size - parentSize[(int)axis];
-			sizeDelta = s;
 		}
 
 		public enum Axis

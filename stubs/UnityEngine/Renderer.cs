@@ -9,13 +9,22 @@ namespace UnityEngine
 		public Material sharedMaterial
 		{
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
+			set
+			{
+				if (m_Materials.Length == 0)
+				{
+					m_Materials = new Material[1];
+				}
+				m_Materials[0] = value;
+			}
 		}
+
 		public Material material
 		{
 			get { return sharedMaterial; }
 			set { sharedMaterial = value; }
 		}
+
 		public Material[] materials
 		{
 			get { return m_Materials; }

@@ -67,11 +67,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			Object[] all = LoadAll(path, typeof(T));
@@ -113,10 +108,7 @@ namespace UnityEngine
 
 		public static AsyncOperation UnloadUnusedAssets()
 		{
-			AsyncOperation op = new AsyncOperation();
-			op.m_IsDone = true;
-			op.m_Progress = 1f;
-			return op;
+			return new AsyncOperation();
 		}
 	}
 }

@@ -17,12 +17,7 @@ namespace UnityEngine
 			get { return s_Height; }
 		}
 
-		public static float dpi
-		{
-			get { return 320f; }
-		}
-
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{

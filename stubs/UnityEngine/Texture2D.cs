@@ -3,10 +3,22 @@ namespace UnityEngine
 {
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
 
-		public void Apply() { }
-		public void ReadPixels(Rect source, int destX, int destY) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
+		{
+		}
+
+		public void Apply()
+		{
+		}
+
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+		}
 	}
 }

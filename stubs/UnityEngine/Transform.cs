@@ -1,16 +1,9 @@
 // Stand-in for Unity's Transform (UnityEngine is not in this build); see README.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World,
-		Self
-	}
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal List<Transform> m_Children = new List<Transform>();
@@ -22,7 +15,7 @@ namespace UnityEngine
 		{
 		}
 
-		internal virtual void TakeOver(Transform old)
+		internal void TakeOver(Transform old)
 		{
 			m_Parent = old.m_Parent;
 			if ((object)m_Parent != null)
@@ -34,9 +27,7 @@ namespace UnityEngine
 			{
 				c.m_Parent = this;
 			}
-			m_LocalPosition = old.m_LocalPosition;
-			m_LocalRotation = old.m_LocalRotation;
-			m_LocalScale = old.m_LocalScale;
+			CopyFrom(old);
 			old.m_Destroyed = true;
 		}
 
@@ -64,11 +55,6 @@ namespace UnityEngine
 		{
 			get { return m_Parent; }
 			set { SetParent(value, true); }
-		}
-
-		public Transform root
-		{
-			get { return (object)m_Parent == null ? this : m_Parent.root; }
 		}
 
 		public void SetParent(Transform parent)
@@ -134,23 +120,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string name)
-		{
-			return Find(name);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_Parent)
-			{
-				if ((object)t == (object)parent)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		public int GetSiblingIndex()
 		{
 			if ((object)m_Parent != null)
@@ -181,32 +150,6 @@ namespace UnityEngine
 			List<Transform> list = m_Parent.m_Children;
 			list.Remove(this);
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_Children.ToArray())
-			{
-				c.SetParent(null, true);
-			}
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			for (int i = 0; i < m_Children.Count; i++)
-			{
-				yield return m_Children[i];
-			}
 		}
 
 		public Vector3 localPosition
@@ -245,12 +188,6 @@ namespace UnityEngine
 			set { m_LocalRotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
@@ -259,28 +196,12 @@ namespace UnityEngine
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 v = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
 			return (object)m_Parent == null ? v : m_Parent.TransformPoint(v);
-		}
-
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 point)
@@ -290,69 +211,11 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
 		}
 
-		public Vector3 InverseTransformPoint(float x, float y, float z)
-		{
-			return InverseTransformPoint(new Vector3(x, y, z));
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-
-		public void Rotate(Vector3 eulerAngles)
-		{
-			Rotate(eulerAngles, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self)
-			{
-				m_LocalRotation = m_LocalRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-		}
-
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			rotation = Quaternion.LookRotation(worldPosition - position);
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
 		}
 	}
 }

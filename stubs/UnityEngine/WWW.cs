@@ -3,7 +3,9 @@ namespace UnityEngine
 {
 	public class WWW
 	{
-		public WWW(string url) { }
+		public WWW(string url)
+		{
+		}
 
 		public bool isDone { get { return true; } }
 		public int bytesDownloaded { get { return 0; } }

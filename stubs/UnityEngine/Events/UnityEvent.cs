@@ -19,7 +19,10 @@ namespace UnityEngine.Events
 		[SerializeField]
 		List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-		public void AddListener(UnityAction call) { m_Listeners.Add(call); }
+		public void AddListener(UnityAction call)
+		{
+			m_Listeners.Add(call);
+		}
 
 		// Stand-in-only: what UnityEditor.Events.UnityEventTools.AddPersistentListener sets up in the scene.
 		public void AddPersistentListener(UnityAction call)

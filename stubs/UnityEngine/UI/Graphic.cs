@@ -27,8 +27,13 @@ namespace UnityEngine.UI
 			set { m_Material = value; }
 		}
 
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
+		public RectTransform rectTransform
+		{
+			get { return transform as RectTransform; }
+		}
 
-		public virtual void SetAllDirty() { }
+		public virtual void SetAllDirty()
+		{
+		}
 	}
 }

@@ -10,8 +10,16 @@ namespace UnityEngine.UI
 		public bool vertical = true;
 		public Vector2 velocity;
 
-		public virtual void OnBeginDrag(PointerEventData eventData) { }
-		public virtual void OnEndDrag(PointerEventData eventData) { }
-		protected virtual void LateUpdate() { }
+		public virtual void OnBeginDrag(PointerEventData eventData)
+		{
+		}
+
+		public virtual void OnEndDrag(PointerEventData eventData)
+		{
+		}
+
+		protected virtual void LateUpdate()
+		{
+		}
 	}
 }

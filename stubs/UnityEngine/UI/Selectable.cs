@@ -7,7 +7,10 @@ namespace UnityEngine.UI
 	{
 		public bool interactable = true;
 
-		protected bool IsInteractable() { return interactable && isActiveAndEnabled; }
+		protected bool IsInteractable()
+		{
+			return interactable && isActiveAndEnabled;
+		}
 
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{
@@ -22,7 +25,9 @@ namespace UnityEngine.UI
 			DoStateTransition(IsInteractable() ? SelectionState.Normal : SelectionState.Disabled, false);
 		}
 
-		protected virtual void DoStateTransition(SelectionState state, bool instant) { }
+		protected virtual void DoStateTransition(SelectionState state, bool instant)
+		{
+		}
 
 		protected enum SelectionState
 		{
