@@ -178,10 +178,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.m_Components.ToArray())
 			{
-				if ((object)c.m_GameObject == (object)go)
-				{
-					Refresh(c);
-				}
+				Refresh(c);
 			}
 			foreach (Transform child in go.m_Transform.m_Children.ToArray())
 			{

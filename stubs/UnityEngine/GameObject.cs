@@ -16,11 +16,8 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name)
+		public GameObject(string name) : this(name, typeof(Transform))
 		{
-			m_Name = name;
-			Engine.s_GameObjects.Add(this);
-			AddBare(typeof(Transform));
 		}
 
 		public GameObject(string name, params Type[] components) : this(name)

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public TextAsset(string text)
 		{
 			m_Text = text;
-			m_Bytes = Encoding.UTF8.GetBytes(text);
 		}
 
 		public string text
