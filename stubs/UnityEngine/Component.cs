@@ -1,6 +1,5 @@
 // Stand-in for Unity's Component (UnityEngine is not in this build); see README.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Vector3 (UnityEngine is not in this build); see README.
-using System;
 using System.Globalization;
 
 namespace UnityEngine
