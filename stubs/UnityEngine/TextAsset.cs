@@ -15,7 +15,6 @@ namespace UnityEngine
 		public TextAsset(string text)
 		{
 			m_Text = text;
-			m_Bytes = Encoding.UTF8.GetBytes(text);
 		}
 
 		public string text
@@ -28,11 +27,6 @@ namespace UnityEngine
 				}
 				return m_Text;
 			}
-		}
-
-		public byte[] bytes
-		{
-			get { return m_Bytes; }
 		}
 
 		public override string ToString()
