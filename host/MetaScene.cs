@@ -118,7 +118,8 @@ namespace Host
 			bundle.m_BackgroundShape = Child(go, "Background");
 			bundle.m_MagicalNumbers = new List<float>();
 			bundle.m_Stickers = new List<cRewardStickerBundle.cStickerInfo>();
-			for (int i = 0; i < 3; ++i)
+			// only a pet with sticker goods in the catalogue (FatStore) has stickers
+			for (int i = 0; Pets[pet] == FatStore.PET_02_ITEM_ID && i < 3; ++i)
 			{
 				cRewardStickerBundle.cStickerInfo sticker = new cRewardStickerBundle.cStickerInfo();
 				sticker.m_Rarity = (cStickerManager.Rarity)i;
@@ -126,6 +127,8 @@ namespace Host
 				sticker.m_RelativeRotation = Quaternion.identity;
 				bundle.m_Stickers.Add(sticker);
 			}
+			// a pet without stickers is not unlocked by collecting them
+			bundle.m_CollectingAllStickersUnlocksPet = bundle.m_Stickers.Count > 0;
 			bundle.m_SaveIndex = pet;
 			// The pet's buy button, a uGUI button whose click buys this pet (`press BuyPetButton`).
 			GameObject buy = Child(go, "BuyPetButton");
@@ -337,7 +340,9 @@ namespace Host
 			GameObject bubble = Child(templates, "Bubble");
 			root.m_RewardContainer = bubble.AddComponent<cRewardContainer>();
 			cEvent fill1 = Scene.ModifyCurrency(METER, bubble, 1f);
-			cEventContainer pop = bubble.AddComponent<cEventContainer>();
+			// a tap on the bubble (its uGUI button) pops it: its event list pays, fills the flask, gives a full flask's reward
+			bubble.AddComponent<Button>().onClick.AddPersistentListener(root.m_RewardContainer.BubblePop);
+			cEventContainer pop = Child(bubble, "OnPop").AddComponent<cEventContainer>();
 			Scene.Field(pop, Scene.Invoke(pay, 0), fill1, Scene.InvokeAndWait(flask, 1), Scene.Condition(flask, full));
 			root.m_RewardContainer.m_OnBubblePopEvent = pop;
 			root.m_RewardContainerSizes = new List<float>(new float[] { 128f, 96f, 64f });

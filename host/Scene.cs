@@ -32,6 +32,7 @@ namespace Host
 			camera.transform.position = new Vector3(0f, 0f, -10f);
 
 			Add("FatStoreManager", root).AddComponent<cFatStoreManager>();
+			Add("SoomlaHighway", root).AddComponent<Soomla.Highway.SoomlaHighway>();
 			Add("ScenePrefs", root).AddComponent<cScenePrefs>().m_Context = MAP;
 
 			GameObject controller = Add("GameController", root);

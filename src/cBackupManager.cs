@@ -152,14 +152,15 @@ public class cBackupManager : cBaseManager
 
 	#region STICKERS AND FLASK
 
+	// a sticker is its Soomla good, so it travels with the synced state
 	public void BackupSticker(int petIndex, int stickerID, string why)
 	{
-		PlayerPrefs.SetInt("Sticker_" + petIndex + "_" + stickerID, 1);
+		ElneRex.Store.cFatStoreManager.GetInstance().GiveItemForFree(Main.Get<cStickerManager>().m_StickerList[petIndex].GetSoomlaItemID(stickerID), 1, why, false);
 	}
 
 	public bool RestoreSticker(int petIndex, int stickerID)
 	{
-		return PlayerPrefs.GetInt("Sticker_" + petIndex + "_" + stickerID, 0) == 1;
+		return ElneRex.Store.cFatStoreManager.GetInstance().GetItemBalance(Main.Get<cStickerManager>().m_StickerList[petIndex].GetSoomlaItemID(stickerID)) > 0;
 	}
 
 	public bool RestoreSticker(cRewardStickerBundle bundle, int stickerID)

@@ -585,6 +585,7 @@ public class cPetManager : cBaseListenerManager
 
     protected void ActivateEquippedPetOnInit()
     {
+        cFatStoreManager.OnSoomlaSyncFinished -= ActivateEquippedPetOnInit;
         for (int i = 0, x = GetNumPets(); i < x; i++)
         {
             string id = GetPetSoomlaID(i);

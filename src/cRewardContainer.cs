@@ -7,8 +7,12 @@ public class cRewardContainer : MonoBehaviour
 	public InvokableListenerBehaviour m_OnBubblePopEvent;
 	public int m_OnBubblePopEventFieldIndex;
 
+	// a tapped bubble pops only when the player can pay for it
 	public void BubblePop()
 	{
-		m_OnBubblePopEvent.Invoke(m_OnBubblePopEventFieldIndex);
+		if (ElneRex.Main.Get<cRewardManager>().GetVisualRoot()._StarContainerContextMask.GetActiveObject().GetComponent<cStarsContainerHandler>().CanIAffordToPopABubble())
+		{
+			m_OnBubblePopEvent.Invoke(m_OnBubblePopEventFieldIndex);
+		}
 	}
 }

@@ -74,7 +74,7 @@ namespace Game.Tests
 
 			cRewardManager.eRewardGroup reward = Main.Get<cRewardManager>().m_LastReward;
 			Assert.True(reward < cRewardManager.eRewardGroup.Count);
-			bool sticker = PlayerPrefs.HasKey("Sticker_1_0") || PlayerPrefs.HasKey("Sticker_2_0");
+			bool sticker = Balance(FatStore.STICKER_PET_02_01_ITEM_ID) > 0;
 			bool currency = Balance(FatStore.COINS_CURRENCY_ITEM_ID) > coins || Balance(FatStore.BOOST_REMOVE_ROW_01_ITEM_ID) + Balance(FatStore.BOOST_REMOVE_COLUMN_01_ITEM_ID) + Balance(FatStore.BOOST_REMOVE_COLOUR_01_ITEM_ID) + Balance(FatStore.BOOST_REMOVE_SINGLE_01_ITEM_ID) > 0;
 			Assert.Equal(reward == cRewardManager.eRewardGroup.Currency, currency);
 			Assert.Equal(reward != cRewardManager.eRewardGroup.Currency, sticker);
@@ -194,7 +194,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheEquippedPetsExtraMovesStartTheLevel()
+		public void TheEquippedPetsExtraMovesStartTheLevelAlsoAfterARestart()
 		{
 			m_Shell = TestScene.Start(m_Output);
 			Assert.True(cFatStoreManager.GetInstance().IsEquipped(FatStore.PET_01_ITEM_ID));
@@ -209,6 +209,21 @@ namespace Game.Tests
 			m_Shell.Execute("press ClosePets");
 			m_Shell.Execute("level 1");
 			Assert.Equal("25", TestScene.Label("Moves"));
+			// the start's state sync activates the equipped pet
+			m_Shell = TestScene.Restart(m_Output);
+			m_Shell.Execute("level 1");
+			Assert.Equal("25", TestScene.Label("Moves"));
+		}
+
+		[Fact]
+		public void ABubbleWithNoStarLeftDoesNotPop()
+		{
+			m_Shell = TestScene.Start(m_Output);
+			PopBubbles(1);
+			m_Shell.Execute("press RewardContainer1");
+			m_Shell.Execute("frames 20");
+			Assert.Equal("0", TestScene.Label("Stars"));
+			Assert.Equal("1", TestScene.Label("FlaskLevel"));
 		}
 
 		[Fact]

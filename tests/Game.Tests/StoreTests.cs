@@ -18,6 +18,7 @@ namespace Game.Tests
 		readonly TextWriter m_Console = Console.Out;
 		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "match3-store-tests-" + Environment.ProcessId);
 		Shell m_Shell;
+		string m_RemoteGoods = string.Empty;
 
 		public StoreTests()
 		{
@@ -56,7 +57,7 @@ namespace Game.Tests
 		{
 			string levels = string.Join(",", played.Select((p, i) => "\"" + (i + 1).ToString("00000") + "\": { \"played\": " + p + " }"));
 			string file = Path.Combine(m_Dir, "remote.json");
-			File.WriteAllText(file, "{ \"balances\": { \"currency_coins\": { \"balance\": " + coins + " }, \"starting_value_coins_01\": { \"balance\": 1 }, \"pet_01\": { \"balance\": 1 } }, "
+			File.WriteAllText(file, "{ \"balances\": { \"currency_coins\": { \"balance\": " + coins + " }, \"starting_value_coins_01\": { \"balance\": 1 }, \"pet_01\": { \"balance\": 1 }" + m_RemoteGoods + " }, "
 				+ "\"progression\": { \"levels\": { " + levels + " } } }");
 			m_Shell.Execute("sync " + file);
 			string line = m_Log.ToString().Split('\n').Last(l => l.StartsWith("Soomla sync stand-in: the resolver chose"));
@@ -190,6 +191,22 @@ namespace Game.Tests
 			Assert.Equal(500, Coins());
 			Assert.Equal("current", Sync(500, 2, 1, 1));
 			Assert.Equal(2, Level.Get("00001").TimesPlayed);
+		}
+
+		[Fact]
+		public void AWonStickerIsItsGoodAndTheRemoteStickersShowAfterContinue()
+		{
+			SignIn(true);
+			ElneRex.Main.Get<cStickerManager>().GiveSpecificSticker(ElneRex.Main.Get<cStickerManager>().m_StickerList[1], 0, "Test");
+			Assert.Equal(1, cFatStoreManager.GetInstance().GetItemBalance(FatStore.STICKER_PET_02_01_ITEM_ID));
+			m_RemoteGoods = ", \"sticker_pet_02_02\": { \"balance\": 1 }";
+			Sync(500, 2, 1, 1);
+			m_Shell.Execute("press ContinueButton");
+			m_Shell.Execute("press StickerBookButton");
+			m_Shell.Execute("press NextPage");
+			cRewardStickerBundle book = Shell.FindActive("Stickers_pet_02(Clone)").GetComponent<cRewardStickerBundle>();
+			Assert.False(book.IsStickerVisible(0));
+			Assert.True(book.IsStickerVisible(1));
 		}
 
 		[Fact]

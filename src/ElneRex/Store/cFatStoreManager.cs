@@ -30,6 +30,7 @@ namespace ElneRex.Store
 		string m_LastPurchaseItemName = string.Empty;
 		string m_PendingPurchaseItemId = null;
 		SuccessfulPurchaseCallback m_OnPurchaseSuccess = null;
+		bool m_WaitingForSoomlaSync = false;
 
 		public static cFatStoreManager GetInstance()
 		{
@@ -44,6 +45,7 @@ namespace ElneRex.Store
 				DontDestroyOnLoad(this.gameObject);
 
 				StoreEvents.OnItemPurchased += onItemPurchased;
+				HighwayEvents.OnStateSyncStarted += onStateSyncStarted;
 				HighwayEvents.OnStateSyncFinished += onStateSyncFinished;
 				SoomlaStore.Initialize(new FatStore());
 				GiveStartingCoins();
@@ -68,6 +70,7 @@ namespace ElneRex.Store
 			if (m_Instance == this)
 			{
 				StoreEvents.OnItemPurchased -= onItemPurchased;
+				HighwayEvents.OnStateSyncStarted -= onStateSyncStarted;
 				HighwayEvents.OnStateSyncFinished -= onStateSyncFinished;
 			}
 		}
@@ -82,8 +85,14 @@ namespace ElneRex.Store
 			}
 		}
 
+		void onStateSyncStarted()
+		{
+			m_WaitingForSoomlaSync = true;
+		}
+
 		void onStateSyncFinished(IList<string> changed, IList<string> failed)
 		{
+			m_WaitingForSoomlaSync = false;
 			OnSoomlaSyncFinished();
 		}
 
@@ -103,7 +112,7 @@ namespace ElneRex.Store
 
 		public bool IsWaitingForSoomlaSync()
 		{
-			return false;
+			return m_WaitingForSoomlaSync;
 		}
 
 		public int GetItemBalance(string itemId)
