@@ -1,5 +1,6 @@
 using UnityEngine;
 using ElneRex;
+using ElneRex.Store;
 
 public class cBackupManager : cBaseManager
 {
@@ -155,12 +156,12 @@ public class cBackupManager : cBaseManager
 	// a sticker is its Soomla good, so it travels with the synced state
 	public void BackupSticker(int petIndex, int stickerID, string why)
 	{
-		ElneRex.Store.cFatStoreManager.GetInstance().GiveItemForFree(Main.Get<cStickerManager>().m_StickerList[petIndex].GetSoomlaItemID(stickerID), 1, why, false);
+		cFatStoreManager.GetInstance().GiveItemForFree(Main.Get<cStickerManager>().m_StickerList[petIndex].GetSoomlaItemID(stickerID), 1, why, false);
 	}
 
 	public bool RestoreSticker(int petIndex, int stickerID)
 	{
-		return ElneRex.Store.cFatStoreManager.GetInstance().GetItemBalance(Main.Get<cStickerManager>().m_StickerList[petIndex].GetSoomlaItemID(stickerID)) > 0;
+		return cFatStoreManager.GetInstance().GetItemBalance(Main.Get<cStickerManager>().m_StickerList[petIndex].GetSoomlaItemID(stickerID)) > 0;
 	}
 
 	public bool RestoreSticker(cRewardStickerBundle bundle, int stickerID)
