@@ -682,6 +682,17 @@ public class cTile : MonoBehaviour
 		}
 
 		rootNode.AppendChild(tileNode);
+
+		for (int i = 0; i < m_TreasureChestSetup.Count; ++i)
+		{
+			XmlNode chestNode = xmlData.CreateElement("treasureChest");
+			Write(xmlData, chestNode, "row", m_Row);
+			Write(xmlData, chestNode, "column", m_Column);
+			Write(xmlData, chestNode, "number", m_TreasureChestSetup[i].m_ChestNumber);
+			Write(xmlData, chestNode, "type", (int)m_TreasureChestSetup[i].m_ChestType);
+			Write(xmlData, chestNode, "orientation", (int)m_TreasureChestSetup[i].m_ChestOrientation);
+			rootNode.AppendChild(chestNode);
+		}
 	}
 
 	private static int ReadInt(XmlNode node, string name, int defaultValue)

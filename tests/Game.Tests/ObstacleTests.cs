@@ -266,5 +266,17 @@ namespace Game.Tests
 			Assert.True(chest.m_bOpened);
 			Assert.Equal(0, Main.Get<cLevelObjective>().GetRemainingObjective(eLevelObjective.TreasureChest));
 		}
+
+		[Fact]
+		public void Level4ExportedAndImportedAgainKeepsItsChests()
+		{
+			Level(4);
+			cGameBoard board = Main.Get<cGameBoard>();
+			System.Xml.XmlDocument level = new System.Xml.XmlDocument();
+			board.LevelExport(level, level.AppendChild(level.CreateElement("root")));
+			board.LevelImport(level);
+			string chests = string.Join("|", Enumerable.Range(0, board.m_Rows).SelectMany(r => Enumerable.Range(0, board.m_Columns).SelectMany(c => board.GetTile(r, c).m_TreasureChestSetup.Select(chest => r + "," + c + " " + chest.m_ChestNumber + " " + chest.m_ChestType + " " + chest.m_ChestOrientation))));
+			Assert.Equal("5,0 0 size2x1 HORIZONTAL|5,1 0 size2x1 HORIZONTAL", chests);
+		}
 	}
 }
