@@ -67,11 +67,7 @@ public class cBackupManager : cBaseManager
 
 	public void ResetUncompletedAttempts()
 	{
-		int level = PlayerPrefs.GetInt("AttemptedLevel", 0);
-		if (!RestoreLevelPlayed(level))
-		{
-			PlayerPrefs.DeleteKey("Attempts_" + level);
-		}
+		PlayerPrefs.DeleteKey("AttemptedLevel");
 	}
 
 	public void SetLevelPlayed(int level)
