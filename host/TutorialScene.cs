@@ -78,8 +78,9 @@ namespace Host
 			visual.m_PopupContainer = Scene.Popup(root, "TutorialPopupScreen", POPUP, popup, (1 << Scene.MAP) | (1 << Scene.PUZZLE));
 
 			// Level 1: once the board has spawned and settled, the overlay, the highlighted gems, the hand and the description
-			// show until the taught match is made; then a popup, and the tutorial is saved as done.
-			GameObject tutorials = Scene.Add("Tutorials", tutorial);
+			// show until the taught match is made; then a popup, and the tutorial is saved as done. The level tutorials go with the
+			// puzzle screen: leaving the puzzle switches them off, which stops their steps.
+			GameObject tutorials = Scene.Add("Tutorials", puzzleScreen);
 			List<cEvent> steps = new List<cEvent>();
 			cEvent settled = Scene.Event(eEventType.Tutorial_Delay, 0);
 			settled.m_DeltaTime = 0.75f;
