@@ -6,24 +6,24 @@ using UnityEngine.UI;
 namespace Host
 {
 	// The scene's prompts on the map: the rate-me manager with its rules and popup, and the notification request that the free
-	// gift leads to, with the OS notification stand-in. QueueRateMe, ShowRateMe and FreeGift are the event lists the game fires
-	// (after a won level, on the map, on taking the free gift); the host presses them by name.
+	// gift leads to, with the OS notification stand-in. A won level's events queue the rate-me, the map's on-show events show
+	// it; FreeGift is the event list the game fires on taking the free gift, which the host presses by name.
 	public static class PromptScene
 	{
 		public const int NOTIFICATION_POPUP = 42;
 
-		public static void Build(GameObject root)
+		public static void Build(GameObject root, GameObject map)
 		{
 			// Rate-me: queued, then shown only when the manager's rules pass; Rate opens the store page, Not Now denies.
 			GameObject rateMe = Scene.Add("RateMe", root);
 			rateMe.AddComponent<cRateMeRules_MMU>();
 			rateMe.AddComponent<cRateMeManager>();
 			cRateMeButtonResponder responder = rateMe.AddComponent<cRateMeButtonResponder>();
-			Scene.Button(root, "QueueRateMe", Scene.Event(eEventType.Social_QueueRateMe, 1));
+			Scene.AddEvents(root.transform.Find("OnLevelSuccess"), Scene.Event(eEventType.Social_QueueRateMe, 1));
 			// The popup is a scene object (its buttons' click listeners are the scene's own), shown and hidden by event lists.
 			GameObject popup = Scene.Inactive("RateMePopup", root);
 			Scene.Text(popup, "Text", "Enjoying the game? Please rate it!");
-			Scene.Button(root, "ShowRateMe", Scene.Condition(rateMe.AddComponent<cShowRateMeForkable>(), Scene.Button(rateMe, "OpenRateMe", Scene.SetVisible(popup, true))));
+			Scene.AddEvents(map.transform.Find("OnMapShown"), Scene.Condition(rateMe.AddComponent<cShowRateMeForkable>(), Scene.Button(rateMe, "OpenRateMe", Scene.SetVisible(popup, true))));
 			Click(popup, "RateButton", responder.DoRateMe, Scene.Button(rateMe, "OnRated", Scene.SetVisible(popup, false), Scene.Log(eLogEvent.RateMe, "Rate")));
 			Click(popup, "NotNowButton", responder.DontRateMe, Scene.Button(rateMe, "OnNotNow", Scene.SetVisible(popup, false), Scene.Log(eLogEvent.RateMe, "Not Now")));
 

@@ -50,7 +50,7 @@ namespace Host
 			PuzzleScene.Build(root, puzzle, map);
 			SocialScene.Build(root, map);
 			StoreScene.Build(root, map);
-			PromptScene.Build(root);
+			PromptScene.Build(root, map);
 
 			// A button outside the screens, always shown, that goes home.
 			Button(root, "HomeButton", SetContext(MAP));

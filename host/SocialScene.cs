@@ -75,7 +75,7 @@ namespace Host
 			Scene.Button(map, "SaveLeaderboardPosition", Scene.Event(eEventType.General_SaveLeaderboardPosition, 0));
 			Scene.Button(map, "AchievementsButton", Scene.Event(eEventType.Achievement_ViewAchievements, 0));
 			Scene.Button(map, "CheckPetsAchievement", Scene.Event(eEventType.Achievement_CheckPets, 0));
-			Scene.Add("InviteEncourage", map).AddComponent<cShowInviteFriendsEncouragePopup>();
+			cShowInviteFriendsEncouragePopup encourage = Scene.Add("InviteEncourage", map).AddComponent<cShowInviteFriendsEncouragePopup>();
 
 			// Google Play: a button that logs in or out and is labelled by it; Game Center's status.
 			PressedBy<cGooglePlayLoginOut>(map, "GooglePlayButton", true);
@@ -84,7 +84,8 @@ namespace Host
 
 			SendLives(root);
 			Mailbox(map, Map(root, map));
-			Invite(root);
+			// The map's on-show events open the invite popup when the encouragement's saved rules pass.
+			Scene.AddEvents(map.transform.Find("OnMapShown"), Scene.Condition(encourage, Invite(root)));
 		}
 
 		// A button (with its art, a template, labelled by the game when asked) that runs the component T.
@@ -185,7 +186,7 @@ namespace Host
 			return tile;
 		}
 
-		static void Invite(GameObject root)
+		static ElneRex.EasyUI.cElementContainer Invite(GameObject root)
 		{
 			GameObject screen = Scene.Template("Invite");
 			cInviteFriendsController controller = screen.AddComponent<cInviteFriendsController>();
@@ -208,7 +209,7 @@ namespace Host
 			rotation.m_TextToChange = rotation.gameObject.AddComponent<TextMeshProUGUI>();
 			rotation.m_TextOptions = new string[] { "FRD_INV_FB_HEADING_02", "FRD_INV_FB_TEXT_01" };
 			Scene.Button(screen, "CloseButton", Scene.Show(INVITE_POPUP, false));
-			Scene.Popup(root, "InvitePopup", INVITE_POPUP, screen, 1 << Scene.MAP);
+			return Scene.Popup(root, "InvitePopup", INVITE_POPUP, screen, 1 << Scene.MAP);
 		}
 
 		// On the map's root: friends' avatars, the mail badge.
