@@ -101,17 +101,29 @@ namespace Host
 			return true;
 		}
 
+		// The shown object called NAME that a touch meets first: the one under the scene's child drawn last (a popup over its screen).
 		public static GameObject FindActive(string name)
 		{
+			GameObject top = null;
 			Transform[] all = UnityEngine.Object.FindObjectsOfType<Transform>();
 			for (int i = 0; i < all.Length; ++i)
 			{
-				if (all[i].name == name && all[i].gameObject.activeInHierarchy)
+				if (all[i].name == name && all[i].gameObject.activeInHierarchy && (top == null || Layer(all[i]) > Layer(top.transform)))
 				{
-					return all[i].gameObject;
+					top = all[i].gameObject;
 				}
 			}
-			return null;
+			return top;
+		}
+
+		// The sibling index of the scene's child that holds the object.
+		static int Layer(Transform t)
+		{
+			while (t.parent != null && t.parent.parent != null)
+			{
+				t = t.parent;
+			}
+			return t.GetSiblingIndex();
 		}
 
 		public void Press(string name)
