@@ -14,11 +14,17 @@ namespace Game.Tests
 			return Shell.FindActive(name) != null;
 		}
 
+		// A won level queues the rate-me; back on the map, its on-show events show it if the rules pass.
+		private static void WinAndCollect(Shell shell)
+		{
+			TestScene.WinLevel87(shell);
+			shell.Execute("press CollectButton");
+		}
+
 		private static Shell RateMeShown()
 		{
 			Shell shell = TestScene.Start(new StringWriter());
-			shell.Execute("press QueueRateMe");
-			shell.Execute("press ShowRateMe");
+			WinAndCollect(shell);
 			Assert.True(Shown("RateMePopup"));
 			return shell;
 		}
@@ -33,8 +39,7 @@ namespace Game.Tests
 			Assert.Contains("Analytics: Rate Me Action=Rate", log);
 			Assert.False(Shown("RateMePopup"));
 			Assert.Equal((int)cRateMeManager.eRateMeStatus.RATED, PlayerPrefs.GetInt("RateMeStatus"));
-			shell.Execute("press QueueRateMe");
-			shell.Execute("press ShowRateMe");
+			WinAndCollect(shell);
 			Assert.False(Shown("RateMePopup"));
 		}
 
@@ -46,10 +51,10 @@ namespace Game.Tests
 			Assert.False(Shown("RateMePopup"));
 			Assert.Equal((int)cRateMeManager.eRateMeStatus.DENIED, PlayerPrefs.GetInt("RateMeStatus"));
 			Assert.True(cRateMeManager.GetInstance().HasRatingBeenDenied());
-			shell.Execute("press ShowRateMe");
+			TestScene.Level(shell, 87);
+			shell.Execute("press QuitButton");
 			Assert.False(Shown("RateMePopup"));
-			shell.Execute("press QueueRateMe");
-			shell.Execute("press ShowRateMe");
+			WinAndCollect(shell);
 			Assert.True(Shown("RateMePopup"));
 		}
 
@@ -67,8 +72,7 @@ namespace Game.Tests
 			shell.Execute("frames 1");
 			Assert.True(cRateMeManager.GetInstance().IsWaitingToBeAsked());
 			Assert.Equal((int)cRateMeManager.eRateMeStatus.NOT_ASKED, PlayerPrefs.GetInt("RateMeStatus"));
-			shell.Execute("press QueueRateMe");
-			shell.Execute("press ShowRateMe");
+			WinAndCollect(shell);
 			Assert.True(Shown("RateMePopup"));
 			Assert.Equal(RalsaTro.GetInstance().GetP4Version(), PlayerPrefs.GetInt("RateMeP4Version"));
 		}

@@ -61,19 +61,10 @@ namespace Game.Tests
 			return string.Join(" ", names);
 		}
 
-		// Level 87 (tests/Game.Tests/Resources): one swap lines up the three blue gems it asks for.
-		private void WinLevel87()
-		{
-			TestScene.Level(m_Shell, 87);
-			m_Shell.Execute("swipe 0 2 right");
-			m_Shell.Execute("settle");
-			m_Shell.Execute("frames 200");
-		}
-
 		[Fact]
 		public void AWonLevelLogsItsResultsProgressionAndCollect()
 		{
-			WinLevel87();
+			TestScene.WinLevel87(m_Shell);
 			Assert.NotNull(Shell.FindActive("LevelComplete(Clone)"));
 			string results = Lines("Analytics: Results - 087");
 			Assert.StartsWith("Analytics: Results - 087 Obj Remaining=0 Stars Earned=3 ", results);
@@ -89,9 +80,9 @@ namespace Game.Tests
 		[Fact]
 		public void AWonLevelPlayedAgainLogsItsResultsAsAlreadyPassedWithoutProgression()
 		{
-			WinLevel87();
+			TestScene.WinLevel87(m_Shell);
 			m_Shell.Execute("press CollectButton");
-			WinLevel87();
+			TestScene.WinLevel87(m_Shell);
 			string[] results = Lines("Analytics: Results - 087").Split('|');
 			Assert.Equal(2, results.Length);
 			Assert.DoesNotContain("Attempts=", results[1]);
@@ -116,14 +107,40 @@ namespace Game.Tests
 			Assert.Equal("Puzzle", Scene.ContextNames[Main.Get<cContextManager>().GetContext()]);
 		}
 
-		[Fact]
-		public void ALostLevelGivenUpLogsResultsWithTheObjectivesLeftAndNoStars()
+		// Level 87 lost: its last move matches none of the blue gems it asks for.
+		private void LoseLevel87()
 		{
 			TestScene.Level(m_Shell, 87);
 			Main.Get<cLevelObjective>().m_MovesRemaining = 1;
 			m_Shell.Execute("swipe 2 2 down");
 			m_Shell.Execute("settle");
 			m_Shell.Execute("frames 200");
+		}
+
+		[Fact]
+		public void TheAttemptsAddUpOverQuitsAndLossesUntilTheFirstWin()
+		{
+			TestScene.Level(m_Shell, 87);
+			m_Shell.Execute("press QuitButton");
+			LoseLevel87();
+			m_Shell.Execute("press MapButton");
+			TestScene.WinLevel87(m_Shell);
+			Assert.Contains(" Attempts=3 ", Lines("Analytics: Results - 087 Obj Remaining=0"));
+		}
+
+		[Fact]
+		public void TheOutOfMovesPopupsMapButtonLogsResultsAndGoesToTheMap()
+		{
+			LoseLevel87();
+			m_Shell.Execute("press MapButton");
+			Assert.StartsWith("Analytics: Results - 087 Obj Remaining=3 Stars Earned=0", Lines("Analytics: Results"));
+			Assert.Equal("Map", Scene.ContextNames[Main.Get<cContextManager>().GetContext()]);
+		}
+
+		[Fact]
+		public void ALostLevelGivenUpLogsResultsWithTheObjectivesLeftAndNoStars()
+		{
+			LoseLevel87();
 			Assert.NotNull(Shell.FindActive("OutOfMoves(Clone)"));
 			Assert.Equal(string.Empty, Lines("Analytics: Results"));
 			m_Shell.Execute("press DeclineButton");

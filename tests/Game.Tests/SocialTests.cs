@@ -172,6 +172,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheMapOpensTheInvitePopupOnceTheEncouragementsSavedRulesPass()
+		{
+			Start(SIGNED_IN);
+			Assert.Null(Shell.FindActive("Invite(Clone)"));
+			PlayerPrefs.SetInt("LastLevelPlayed", 10);
+			PlayerPrefs.SetInt("InviteSuggest_timesBooted", 5);
+			PlayerPrefs.SetInt("InviteSuggest_firstBoot", PlayerPrefs.GetInt("InviteSuggest_firstBoot") - 259300);
+			TestScene.Restart(m_Output);
+			Assert.NotNull(Shell.FindActive("Invite(Clone)"));
+		}
+
+		[Fact]
 		public void PetNineTokensAreTakenOncePerFriendAndOpenTheStickerBookAtPetNine()
 		{
 			Shell shell = Start("{'signedIn':true,'friends':[{'id':'201','name':'Bea Smith'},{'id':'202','name':'Cid Jones'}],'received':["

@@ -19,10 +19,10 @@ namespace Game.Tests
 		public static Shell Start(TextWriter output)
 		{
 			Shell shell = StartFirstTime(output);
-			// A player who has been through the first-time tutorials, saved as the game saves them.
-			foreach (int tutorial in Main.Get<cTutorialManager>().m_Tutorials.Keys)
+			// A player who has been through the first-time tutorials (the puzzle screen holds them), saved as the game saves them.
+			foreach (cTutorialContainer tutorial in Shell.FindActive("PuzzleScreen").GetComponent<ElneRex.EasyUI.cElementContainer>().m_ContentTemplate.GetComponentsInChildren<cTutorialContainer>(true))
 			{
-				Main.Get<cBackupManager>().BackupTutorial(tutorial);
+				Main.Get<cBackupManager>().BackupTutorial(tutorial.m_TutorialID);
 			}
 			return shell;
 		}
@@ -50,6 +50,15 @@ namespace Game.Tests
 		{
 			Main.Get<cBackupManager>().BackupHighLevel(level - 1);
 			shell.Execute("level " + level);
+		}
+
+		// Level 87 (tests/Game.Tests/Resources) won: one swap lines up the three blue gems it asks for.
+		public static void WinLevel87(Shell shell)
+		{
+			Level(shell, 87);
+			shell.Execute("swipe 0 2 right");
+			shell.Execute("settle");
+			shell.Execute("frames 200");
 		}
 
 		// The social services' answers from the JSON given (single quotes stand for double ones), until ResetSocialData.

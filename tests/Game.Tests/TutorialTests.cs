@@ -83,6 +83,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LeavingTheLevelMidTutorialShowsNoTutorialPopup()
+		{
+			Shell shell = TestScene.StartFirstTime(new StringWriter());
+			shell.Execute("level 1");
+			Assert.Equal(TutorialScene.LEVEL_1, Active());
+			shell.Execute("press MapButton");
+			shell.Execute("level 1");
+			shell.Execute("press HomeButton");
+			Assert.Equal(0, Active());
+			Assert.Null(Shell.FindActive("TutorialPopup(Clone)"));
+		}
+
+		[Fact]
 		public void TheBroomsTutorialShowsOnItsFirstPressAndEndsOnATap()
 		{
 			Shell shell = TestScene.StartFirstTime(new StringWriter());
