@@ -197,7 +197,7 @@ namespace Game.Tests
 		public void AWonStickerIsItsGoodAndTheRemoteStickersShowAfterContinue()
 		{
 			SignIn(true);
-			ElneRex.Main.Get<cStickerManager>().GiveSpecificSticker(ElneRex.Main.Get<cStickerManager>().m_StickerList[1], 0, "Test");
+			UnityEngine.Object.Destroy(ElneRex.Main.Get<cStickerManager>().GiveSpecificSticker(ElneRex.Main.Get<cStickerManager>().m_StickerList[1], 0, "Test").gameObject);
 			Assert.Equal(1, cFatStoreManager.GetInstance().GetItemBalance(FatStore.STICKER_PET_02_01_ITEM_ID));
 			m_RemoteGoods = ", \"sticker_pet_02_02\": { \"balance\": 1 }";
 			Sync(500, 2, 1, 1);
