@@ -22,6 +22,8 @@ namespace Host
 		public const int METER_CAP = 5;
 		public static readonly string[] Pets = { FatStore.PET_01_ITEM_ID, FatStore.PET_02_ITEM_ID, FatStore.PET_09_ITEM_ID };
 		public static readonly string[] PetNames = { "Phantom", "Lillith", "Lucky" };
+		// the pets' stickers: only pet_02 has sticker goods in the catalogue (FatStore)
+		static readonly int[] s_StickerCounts = { 0, 3, 0 };
 		public static readonly string[] BoosterItems = { FatStore.BOOST_REMOVE_ROW_01_ITEM_ID, FatStore.BOOST_REMOVE_COLUMN_01_ITEM_ID, FatStore.BOOST_REMOVE_COLOUR_01_ITEM_ID, null, FatStore.BOOST_REMOVE_SINGLE_01_ITEM_ID };
 		// the pets' perks, in the order of Pets
 		static readonly eBoosterType[] s_Perks = { eBoosterType.PetFreeGiftTimerReducePercent, eBoosterType.PetExtraMoves, eBoosterType.PetExtraMoveLucky };
@@ -118,8 +120,7 @@ namespace Host
 			bundle.m_BackgroundShape = Child(go, "Background");
 			bundle.m_MagicalNumbers = new List<float>();
 			bundle.m_Stickers = new List<cRewardStickerBundle.cStickerInfo>();
-			// only a pet with sticker goods in the catalogue (FatStore) has stickers
-			for (int i = 0; Pets[pet] == FatStore.PET_02_ITEM_ID && i < 3; ++i)
+			for (int i = 0; i < s_StickerCounts[pet]; ++i)
 			{
 				cRewardStickerBundle.cStickerInfo sticker = new cRewardStickerBundle.cStickerInfo();
 				sticker.m_Rarity = (cStickerManager.Rarity)i;
