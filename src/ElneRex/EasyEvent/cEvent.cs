@@ -83,7 +83,7 @@ namespace ElneRex.EasyEvent
 				if (m_Target[0] != null && !(m_Target[0].gameObject == null))
 				{
 					cBaseManager.VisibilityState visibilityState = (cBaseManager.VisibilityState)m_Switch;
-					bool active = visibilityState == cBaseManager.VisibilityState.Show || (visibilityState == cBaseManager.VisibilityState.Toggle && m_Target[0].gameObject.activeSelf);
+					bool active = visibilityState == cBaseManager.VisibilityState.Show || (visibilityState == cBaseManager.VisibilityState.Toggle && !m_Target[0].gameObject.activeSelf);
 					m_Target[0].gameObject.SetActive(active);
 				}
 				break;
@@ -268,7 +268,7 @@ namespace ElneRex.EasyEvent
 			case eEventType.Tutorial_SetVisibility:
 			{
 				cBaseManager.VisibilityState visibilityState2 = (cBaseManager.VisibilityState)m_Switch;
-				bool active2 = visibilityState2 == cBaseManager.VisibilityState.Show || (visibilityState2 == cBaseManager.VisibilityState.Toggle && m_Target[0].gameObject.activeSelf);
+				bool active2 = visibilityState2 == cBaseManager.VisibilityState.Show || (visibilityState2 == cBaseManager.VisibilityState.Toggle && !m_Target[0].gameObject.activeSelf);
 				m_Target[0].gameObject.SetActive(active2);
 				break;
 			}
