@@ -38,7 +38,12 @@ namespace ElneRex.EasyEvent
 				else
 				{
 					Debug.LogWarning("cEventContainer: invalid index (" + transform.name + ", " + index + ")");
+					NotifyListeners();
 				}
+			}
+			else
+			{
+				NotifyListeners();
 			}
 		}
 
