@@ -50,7 +50,7 @@ namespace ElneRex.EasyEvent
 
 				cBaseManager.VisibilityState visibilityState = (cBaseManager.VisibilityState)m_Switch;
 
-				bool visible = visibilityState == cBaseManager.VisibilityState.Show || ( visibilityState == cBaseManager.VisibilityState.Toggle && m_Target[0].gameObject.activeSelf);
+				bool visible = visibilityState == cBaseManager.VisibilityState.Show || ( visibilityState == cBaseManager.VisibilityState.Toggle && !m_Target[0].gameObject.activeSelf);
 
 				m_Target[0].gameObject.SetActive( visible );
 
