@@ -61,6 +61,10 @@ namespace ElneRex.EasyUI.Effects
 			}
 
 			for( int i = 0; i < m_VFXDynamic[template].Count; i ++ ) {
+				if( m_VFXDynamic[template][i] == null ) {
+					m_VFXDynamic[template].RemoveAt(i --);
+					continue;
+				}
 				if( !m_VFXDynamic[template][i].gameObject.activeSelf ) {
 					m_VFXDynamic[template][i].gameObject.SetActive(true);
 					return m_VFXDynamic[template][i];
@@ -77,6 +81,10 @@ namespace ElneRex.EasyUI.Effects
 		{
 			if( m_VFXInstances.ContainsKey(index) ) {
 				for( int i = 0; i < m_VFXInstances[index].Count; i ++ ) {
+					if( m_VFXInstances[index][i] == null ) {
+						m_VFXInstances[index].RemoveAt(i --);
+						continue;
+					}
 					if( !m_VFXInstances[index][i].gameObject.activeSelf ) {
 						m_VFXInstances[index][i].gameObject.SetActive(true);
 						return m_VFXInstances[index][i];
