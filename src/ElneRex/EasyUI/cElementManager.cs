@@ -26,6 +26,7 @@ namespace ElneRex.EasyUI
         protected override void OnDeinitialise()
         {
             m_ElementContainers = null;
+            m_OnInitialiseCompleted = false;
         }
 
         public void RegisterContainer<T>(int elementIndex, T target)
