@@ -144,16 +144,22 @@ namespace ElneRex.Gifting
             {
                 if (m_PlayerIds[i].m_SocialPlayer == null)
                 {
-                    m_PlayerAvatars[actualPlayers].sprite = null;
-                    m_PlayerAvatars[actualPlayers].gameObject.SetActive(false);
+                    if (m_PlayerAvatars.Count > actualPlayers)
+                    {
+                        m_PlayerAvatars[actualPlayers].sprite = null;
+                        m_PlayerAvatars[actualPlayers].gameObject.SetActive(false);
+                    }
                     continue;
                 }
 
                 string firstName = m_PlayerIds[i].m_SocialPlayer.GetFirstName(eSocialType.SOCIAL_FACEBOOK);
                 if (string.IsNullOrEmpty(firstName))
                 {
-                    m_PlayerAvatars[actualPlayers].sprite = null;
-                    m_PlayerAvatars[actualPlayers].gameObject.SetActive(false);
+                    if (m_PlayerAvatars.Count > actualPlayers)
+                    {
+                        m_PlayerAvatars[actualPlayers].sprite = null;
+                        m_PlayerAvatars[actualPlayers].gameObject.SetActive(false);
+                    }
                     continue;
                 }
 
@@ -290,8 +296,9 @@ namespace ElneRex.Gifting
 
             if (m_UseTranslation)
             {
-                LocalizationManager.TryGetTermTranslation(m_AcceptRequestFBTitle, out giftTitle, false);
-                LocalizationManager.TryGetTermTranslation(m_AcceptRequestFBBody, out giftBody, false);
+                string translated;
+                if (LocalizationManager.TryGetTermTranslation(m_AcceptRequestFBTitle, out translated, false) && !string.IsNullOrEmpty(translated)) giftTitle = translated;
+                if (LocalizationManager.TryGetTermTranslation(m_AcceptRequestFBBody, out translated, false) && !string.IsNullOrEmpty(translated)) giftBody = translated;
             }
 
             cGiftManager.GetInstance().SendGift(giftsToSendTo, m_AcceptRequestSendGiftID, m_AcceptRequestSendGiftAmount, giftTitle, giftBody, cGiftManager.eGiftType.SEND);
