@@ -101,6 +101,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EachGiftKindKeepsItsOwnTilesWhenMoreGiftsArrive()
+		{
+			Shell shell = Start("{'signedIn':true,'friends':[{'id':'201','name':'Bea Smith'}],'received':[" + LIFE + "'1','sender':'201'}," + TOKEN + "'t1','sender':'201'}]}");
+			Assert.Equal("LivesTile(Clone)/Count: 1|TokensTile(Clone)/Count: 1", Run(shell, "press MailButton;show;press CloseMailbox", "LivesTile(Clone)/Count", "TokensTile(Clone)/Count"));
+			// Six lives now: the lives need a second tile, which is a lives tile and not the tokens' one.
+			TestScene.SetSocialData("{'signedIn':true,'friends':[{'id':'201','name':'Bea Smith'}],'received':[" + LIFE + "'2','sender':'201'}," + LIFE + "'3','sender':'201'},"
+				+ LIFE + "'4','sender':'201'}," + LIFE + "'5','sender':'201'}," + LIFE + "'6','sender':'201'}," + LIFE + "'7','sender':'201'}," + TOKEN + "'t1','sender':'201'}]}");
+			cGiftManager.GetInstance().DownloadGifts();
+			Assert.Equal("LivesTile(Clone)/Text: Bea and 4 friends sent you lives!|TokensTile(Clone)/Text: Bea sent you a pet token!|LivesTile(Clone)/Text: Bea sent you a life!",
+				Run(shell, "press MailButton;show", "LivesTile(Clone)/Text", "TokensTile(Clone)/Text"));
+		}
+
+		[Fact]
 		public void SignedOutTheMailboxShowsTheLoginItemAndNothingIsListedOrSent()
 		{
 			Shell shell = Start("{'signedIn':false,'friends':[{'id':'201','name':'Bea Smith','highestLevel':3}],'invitable':[{'id':'tok-301','name':'Eve White'}],"

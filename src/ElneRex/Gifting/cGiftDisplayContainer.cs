@@ -30,6 +30,7 @@ namespace ElneRex.Gifting
 
         List<cGiftDisplay> m_GiftDisplayItems = new List<cGiftDisplay>();
         List<cGiftDisplay> m_GiftDisplayItemsRequest = new List<cGiftDisplay>();
+        Dictionary<string, int> m_OwnedItemCounts = new Dictionary<string, int>();
 
         void OnEnable()
         {
@@ -127,14 +128,17 @@ namespace ElneRex.Gifting
             int iItems = (int)Math.Ceiling((float)iNumReceivedGifts / (float)m_MaxGiftsPerItem);
 
             // make sure they are instantiated
-            int itemListCount = giftDisplayList.Count - itemsOffsetIndex;
+            string ownedKey = giftType.ToString() + ":" + giftTypeId;
+            int itemListCount;
+            m_OwnedItemCounts.TryGetValue(ownedKey, out itemListCount);
             for (; itemListCount < iItems; ++itemListCount)
             {
                 GameObject newDisplay = (GameObject)GameObject.Instantiate(displayTemplate);
                 newDisplay.GetComponent<RectTransform>().SetParent(m_Container.transform, false);
-                giftDisplayList.Add(newDisplay.GetComponent<cGiftDisplay>());
-                giftDisplayList[giftDisplayList.Count - 1].SetupGiftType(giftType);
+                giftDisplayList.Insert(itemsOffsetIndex + itemListCount, newDisplay.GetComponent<cGiftDisplay>());
+                giftDisplayList[itemsOffsetIndex + itemListCount].SetupGiftType(giftType);
             }
+            m_OwnedItemCounts[ownedKey] = itemListCount;
 
             // set them all to inactive if we need to
             if (itemListCount > iItems)
@@ -173,7 +177,7 @@ namespace ElneRex.Gifting
                 }
             }
 
-            itemsOffsetIndex = itemsOffsetIndex + iItems;
+            itemsOffsetIndex = itemsOffsetIndex + itemListCount;
         }
     }
 }
