@@ -47,7 +47,7 @@ namespace ElneRex.Gifting
 
 				if (m_TranslateText)
 				{
-					LocalizationManager.TryGetTermTranslation(m_DisplayText, out textToDisplay, false);
+					if (!LocalizationManager.TryGetTermTranslation(m_DisplayText, out textToDisplay, false) || textToDisplay == null) textToDisplay = m_DisplayText;
 				}
 
 				if (m_SocialPlayer == cSocialPlayerManager.GetInstance().GetMe() && !System.String.IsNullOrEmpty(m_MyName))
