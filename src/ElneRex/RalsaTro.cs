@@ -144,6 +144,7 @@ namespace ElneRex
 		//----------------------------------------------------------------------
 		void Update()
 		{
+			UnityReachabilityCheck();
 		}
 
 		//----------------------------------------------------------------------
@@ -290,7 +291,7 @@ namespace ElneRex
 
 			verString = verString.Replace("iPhone OS ", string.Empty);
 
-			float.TryParse(verString.Substring(0, 1 ), out number); 			
+			float.TryParse(verString.Split('.')[0], out number); 			
 
 			return number;
 		}
@@ -344,6 +345,14 @@ namespace ElneRex
 		}
 
 		//----------------------------------------------------------------------
+		private static void TryTranslate(string term, ref string text)
+		{
+			string translation;
+			if (I2.Loc.LocalizationManager.TryGetTermTranslation(term, out translation) && !string.IsNullOrEmpty(translation))
+				text = translation;
+		}
+
+		//----------------------------------------------------------------------
 		public void ShowVersionUpdate()
 		{
 			string title 		= "New Version";
@@ -353,10 +362,10 @@ namespace ElneRex
 
 			if (m_UseI2Transalation)
 			{
-				I2.Loc.LocalizationManager.TryGetTermTranslation("SYS_NEW_VERSION_01", out title);
-				I2.Loc.LocalizationManager.TryGetTermTranslation("SYS_NEW_VERSION_03", out message);
-				I2.Loc.LocalizationManager.TryGetTermTranslation("SYS_NOTNOW_01", out cancel);
-				I2.Loc.LocalizationManager.TryGetTermTranslation("SYS_OK_01", out other);
+				TryTranslate("SYS_NEW_VERSION_01", ref title);
+				TryTranslate("SYS_NEW_VERSION_03", ref message);
+				TryTranslate("SYS_NOTNOW_01", ref cancel);
+				TryTranslate("SYS_OK_01", ref other);
 			}
 
 			GetInstance().ShowNativeAlert(eNativeMessageType.NATIVE_MESSAGE_SUGGEST_UPDATE_VERSION,
@@ -375,9 +384,9 @@ namespace ElneRex
 
 			if (m_UseI2Transalation)
 			{
-				I2.Loc.LocalizationManager.TryGetTermTranslation("SYS_NEW_VERSION_01", out title);
-				I2.Loc.LocalizationManager.TryGetTermTranslation("SYS_NEW_VERSION_02", out message);
-				I2.Loc.LocalizationManager.TryGetTermTranslation("SYS_OK_01", out other);
+				TryTranslate("SYS_NEW_VERSION_01", ref title);
+				TryTranslate("SYS_NEW_VERSION_02", ref message);
+				TryTranslate("SYS_OK_01", ref other);
 			}
 
 			ShowNativeAlert(eNativeMessageType.NATIVE_MESSAGE_FORCE_UPDATE_VERSION,
@@ -539,8 +548,8 @@ namespace ElneRex
 			string title = "ReplayKit";
 			string message = "An error occured with ReplayKit.";
 			string button = "OK";
-			I2.Loc.LocalizationManager.TryGetTermTranslation( "RK_ERR_02", out message );
-			I2.Loc.LocalizationManager.TryGetTermTranslation( "UPDATE_BUTTON_02", out button );
+			TryTranslate( "RK_ERR_02", ref message );
+			TryTranslate( "UPDATE_BUTTON_02", ref button );
 
 			ShowNativeAlert( eNativeMessageType.NATIVE_MESSAGE_STANDARD, title, message, button );
 		}
@@ -550,8 +559,8 @@ namespace ElneRex
 			string title = "ReplayKit";
 			string message = "ReplayKit is currently unavailable.";
 			string button = "OK";
-			I2.Loc.LocalizationManager.TryGetTermTranslation( "RK_ERR_01", out message );
-			I2.Loc.LocalizationManager.TryGetTermTranslation( "UPDATE_BUTTON_02", out button );
+			TryTranslate( "RK_ERR_01", ref message );
+			TryTranslate( "UPDATE_BUTTON_02", ref button );
 
 			ShowNativeAlert( eNativeMessageType.NATIVE_MESSAGE_STANDARD, title, message, button );
 		}
