@@ -8,7 +8,7 @@ public class cDisableOnDevice : MonoBehaviour {
 
 	void Awake () {
 
-		if(m_DisableOnAndroid) 
+		if((m_DisableOnAndroid && Application.platform == RuntimePlatform.Android) || (m_DisableOniOS && Application.platform == RuntimePlatform.IPhonePlayer)) 
 			gameObject.SetActive(false);
 
 	}
