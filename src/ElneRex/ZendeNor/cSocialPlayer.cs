@@ -826,7 +826,7 @@ namespace ElneRex.ZendeNor
                             }
                         case cSocialPlayerManager.eEqualResult.ME_LAST:
                             {
-                                if (y == cSocialPlayerManager.GetInstance().GetMe())
+                                if (x == cSocialPlayerManager.GetInstance().GetMe())
                                 {
                                     return 1;
                                 }
@@ -893,7 +893,7 @@ namespace ElneRex.ZendeNor
                             }
                         case cSocialPlayerManager.eEqualResult.ME_LAST:
                             {
-                                if (y == cSocialPlayerManager.GetInstance().GetMe())
+                                if (x == cSocialPlayerManager.GetInstance().GetMe())
                                 {
                                     return 1;
                                 }
