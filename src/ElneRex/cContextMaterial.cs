@@ -22,7 +22,7 @@ namespace ElneRex
 
 		void Awake()
 		{
-
+			Main.Get<cContextManager>().RegisterListener( OnContextChanged, cBaseListenerManager.ePriority.NORMAL );
 		}
 
 		// Call this after instantiating the container object and it's children.
