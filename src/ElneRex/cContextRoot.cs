@@ -12,7 +12,7 @@ namespace ElneRex
 
 		void Awake()
 		{
-			
+			Main.Get<cContextManager>().RegisterListener( OnContextChanged, cBaseListenerManager.ePriority.NORMAL );
 		}
 
 		public void Refresh()
