@@ -4,5 +4,13 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position;
+		public InputButton button;
+
+		public enum InputButton
+		{
+			Left,
+			Right,
+			Middle,
+		}
 	}
 }
