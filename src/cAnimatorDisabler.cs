@@ -46,9 +46,12 @@ public class cAnimatorDisabler : cBaseManager
 		{
 			m_AnimatorList[i].m_Timer -= Time.deltaTime;
 
-			if(m_AnimatorList[i].m_Timer <= 0f)
+			if(m_AnimatorList[i].m_Animator == null || m_AnimatorList[i].m_Timer <= 0f)
 			{
-				m_AnimatorList[i].m_Animator.enabled = false;
+				if(m_AnimatorList[i].m_Animator != null)
+				{
+					m_AnimatorList[i].m_Animator.enabled = false;
+				}
 				m_ToRemove.Add(m_AnimatorList[i]);
 			}
 		}
