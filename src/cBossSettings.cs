@@ -60,7 +60,7 @@ public class cBossSettings : MonoBehaviour
 		if (settingNode.Attributes["blockertypes"] != null)
 		{
 			m_BlockerType.Clear();
-			string[] blockers = settingNode.Attributes["blockertypes"].InnerText.Split(',');
+			string[] blockers = settingNode.Attributes["blockertypes"].InnerText.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 			for (int i = 0; i < blockers.Length; ++i)
 			{
 				m_BlockerType.Add((eBossBlockers)int.Parse(blockers[i]));
