@@ -24,6 +24,7 @@ public class cCharacterParticleSupport : MonoBehaviour
 	public List<cEnableInContext> m_TriggerParticlesInstances = new List<cEnableInContext>();
 	[HideInInspector]
 	public List<Transform> m_Effects = new List<Transform>();
+	List<Transform> m_EffectBones = new List<Transform>();
 	public int m_PetIndex = -1;
 
 	public void Initialise(Transform parentTransform, List<int> contextsList, int petIndex)
@@ -66,7 +67,7 @@ public class cCharacterParticleSupport : MonoBehaviour
 				if(m_CanTriggerParticles[i])
 				{
 					m_TriggerParticlesInstances.Add(childHitEffectEnableInContext);
-					m_ListReferences.Add(m_ParticlesList[i].name , (m_TriggerParticlesInstances.Count - 1));
+					m_ListReferences[m_ParticlesList[i].name] = (m_TriggerParticlesInstances.Count - 1);
 				}
 				else
 				{
@@ -77,6 +78,7 @@ public class cCharacterParticleSupport : MonoBehaviour
 
 				childHitEffectEnableInContext.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 				m_Effects.Add(childHitEffectEnableInContext.transform);
+				m_EffectBones.Add(m_BonesList[i]);
 				childHitEffectEnableInContext.gameObject.SetActive(false);
 			}
 		}
@@ -126,10 +128,10 @@ public class cCharacterParticleSupport : MonoBehaviour
 	{
 		for(int i = 0; i < m_EffectsCount; ++i)
 		{
-			if(m_Effects[i] != null && m_BonesList[i] != null)
+			if(m_Effects[i] != null && m_EffectBones[i] != null)
 			{
-				m_Effects[i].position =  m_BonesList[i].position;
-				m_Effects[i].rotation =  m_BonesList[i].rotation;
+				m_Effects[i].position =  m_EffectBones[i].position;
+				m_Effects[i].rotation =  m_EffectBones[i].rotation;
 			}
 		}
 	}
