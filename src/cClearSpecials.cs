@@ -46,6 +46,7 @@ public class cClearSpecials : cPuzzleBehaviour
 			cGem gem = m_Gems[m_CurrentGem];
 			if (!gem)
 			{
+				m_Gems.RemoveAt(m_CurrentGem);
 				NextGem();
 				continue;
 			}
@@ -71,7 +72,7 @@ public class cClearSpecials : cPuzzleBehaviour
 		m_CurrentGem++;
 		m_NextGemTimer = m_NextGemDelay;
 
-		if (m_CurrentGem >= m_Gems.Count)
+		if (m_Gems.Count <= 0)
 		{
 			Finished();
 			return;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ElneRex;
@@ -198,6 +199,26 @@ namespace Game.Tests
 			Assert.True(stars > 0);
 			Assert.Equal(stars, Object.FindObjectOfType<cStarContainer>().m_CurrentStarsCount);
 			Assert.Equal(1, Main.Get<cBackupManager>().RestoreHighLevel());
+		}
+
+		[Fact]
+		public void TheWinsBonusFiresEachSpecialItMakesOfTheMovesLeft()
+		{
+			// level 87 is won with 2 moves left: the bonus turns them into specials, then fires them one by one
+			Level(87);
+			m_Shell.Execute("swipe 0 2 right");
+			cMatchManager matches = Main.Get<cPuzzleManager>().MatchManager;
+			List<cGem> specials = null;
+			for (int i = 0; i < 600 && (specials == null || Object.FindObjectOfType<cClearSpecials>() != null); ++i)
+			{
+				m_Shell.Execute("frames 1");
+				if (specials == null && Object.FindObjectOfType<cClearSpecials>() != null)
+				{
+					specials = Object.FindObjectsOfType<cGem>().Where(g => g.gameObject.activeSelf && g.m_Type != cGem.eGemTypes.Standard).ToList();
+				}
+			}
+			Assert.Equal(2, specials.Count);
+			Assert.All(specials, g => Assert.True(!g.gameObject.activeSelf || g.m_Type == cGem.eGemTypes.Standard || matches.IsGemInAnyMatch(g)));
 		}
 
 		[Fact]
