@@ -109,6 +109,10 @@ public class cColumnClearBoost : MonoBehaviour
 				}
 
 			}
+			else
+			{
+				m_Gems.Add(null);
+			}
 		}
 	}
 
@@ -130,7 +134,10 @@ public class cColumnClearBoost : MonoBehaviour
 
 			if (m_Gems[0] == null)
 			{
-				tile.MatchedOn();
+				if (tile)
+				{
+					tile.MatchedOn();
+				}
 			}
 			else
 			{
