@@ -1478,7 +1478,7 @@ public class cGemManager : cPuzzleBehaviour
         for (int i = 0; i < count; ++i)
         {
             cGem gem = m_MainGemPool[i];
-            if (gem && gem.m_GemColour == colour)
+            if (gem && gem.gameObject.activeSelf && gem.m_GemColour == colour)
             {
                 activeGems++;
             }
