@@ -72,8 +72,6 @@ public class cLevelMusicSetter : MonoBehaviour
         }
         musicPlayer.clip = levelMusic;
         musicPlayer.Play();
-
-        ElneRex.Main.Get<cPuzzleManager>().UnregisterListener(OnLevelStart, ElneRex.cBaseListenerManager.ePriority.NORMAL);
     }
 
     private AudioClip GetLevelMusic()
