@@ -45,9 +45,9 @@ public class cLivesIncreasedEvent : InvokableListenerBehaviour
             return;
         }
 
-        if (int.TryParse(m_TextMesh.text, out m_CurrentLives) && m_CurrentLives > m_PreviousLives)
+        if (int.TryParse(m_TextMesh.text, out m_CurrentLives))
         {
-            if (m_PreviousLives < 0)
+            if (m_PreviousLives < 0 || m_CurrentLives <= m_PreviousLives)
             {
                 m_PreviousLives = m_CurrentLives;
             }
