@@ -162,6 +162,7 @@ public class cMatchManager : cPuzzleBehaviour
 		}
 		if (match.m_Gems.Count > 0)
 		{
+			match.m_MatchMidPos = Vector3.zero;
 			for (int k = 0; k < match.m_Gems.Count; k++)
 			{
 				match.m_MatchMidPos += match.m_Gems[k].transform.position;
