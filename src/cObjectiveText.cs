@@ -22,7 +22,7 @@ public class cObjectiveText : MonoBehaviour
     {
         UpdateObjective();
 
-        if (m_Text == null)
+        if (m_Text == null || m_LevelObjective == null)
             return;
 
         if(m_LevelObjective.IsBossLevel())
