@@ -108,6 +108,10 @@ public class cRowClearBoost : MonoBehaviour
 				}
 
 			}
+			else
+			{
+				m_Gems.Add(null);
+			}
 		}
 	}
 
@@ -129,7 +133,10 @@ public class cRowClearBoost : MonoBehaviour
 
 			if (m_Gems[0] == null)
 			{
-				tile.MatchedOn();
+				if (tile)
+				{
+					tile.MatchedOn();
+				}
 			}
 			else
 			{
