@@ -416,7 +416,6 @@ public class cStickerManager : cBaseListenerManager
 		
 		if (!already) {
 			//so we need to find a sticker we havent got
-			stickerID = 0;
 			while (visualRoot.GotSticker(template.m_PetIndex, stickerID))
 			{
 				stickerID ++;
@@ -456,6 +455,8 @@ public class cStickerManager : cBaseListenerManager
 		
 		//now we pick a weighted random sticker for the highest level reached and hand it out
 		cRewardStickerBundle bundle = GetWeightedRandomSticker(Main.Get<cBackupManager>().RestoreHighLevel(),out stickerIndex_);
+		if (bundle == null)
+			return null;
 		bundle.SetStickerPackNameVisibility(stickerPackNameVisible);
 
 		return GiveSticker(bundle ,stickerIndex_, why);

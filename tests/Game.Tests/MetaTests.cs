@@ -216,6 +216,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AChosenStickerIsGivenWhileAnEarlierOneIsMissing()
+		{
+			m_Shell = TestScene.Start(m_Output);
+			cStickerManager stickers = Main.Get<cStickerManager>();
+			Object.Destroy(stickers.GiveSpecificSticker(stickers.m_StickerList[1], 1, "Bubble Screen").gameObject);
+			Assert.Equal(1, Balance(FatStore.STICKER_PET_02_02_ITEM_ID));
+			Assert.Equal(0, Balance(FatStore.STICKER_PET_02_01_ITEM_ID));
+		}
+
+		[Fact]
 		public void ABubbleWithNoStarLeftDoesNotPop()
 		{
 			m_Shell = TestScene.Start(m_Output);
