@@ -36,7 +36,7 @@ public class cTouchController : cBaseListener
 		//Check for active touches.
 		for(int i = 0; i < Input.touches.Length; i++)
 		{
-			ManageTouch(i, Input.touches[i].phase, Input.touches[i].position);
+			ManageTouch(Input.touches[i].fingerId, Input.touches[i].phase, Input.touches[i].position);
 		}
 	}
 	
