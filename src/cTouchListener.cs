@@ -22,7 +22,7 @@ public class cTouchListener : cBaseListener, ITouchListener
 	public void SetInteractable(bool state)
 	{
 		if(m_Interactable != state)
-			SetTrigger(m_DisabledTrigger);
+			SetTrigger(state ? m_NormalTrigger : m_DisabledTrigger);
 		
 		m_Interactable = state;
 	}
