@@ -65,7 +65,7 @@ public class cTreasureChestManager : MonoBehaviour
 
 						if( currentChestType <= tempChestType )
 						{
-							PossibleChests.Insert( Mathf.Max( 0, k-1 ), thisTilesChests[j] );
+							PossibleChests.Insert( k, thisTilesChests[j] );
 							chestInserted = true;
 							break;
 						}
