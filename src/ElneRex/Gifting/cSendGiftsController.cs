@@ -149,8 +149,8 @@ namespace ElneRex.Gifting
 
 				if (m_UseTranslation)
 				{
-					LocalizationManager.TryGetTermTranslation(m_SendMessageTitle, out sendMessageTitle, false);
-					LocalizationManager.TryGetTermTranslation(m_SendMessageBody, out sendMessageBody, false);
+					if (!LocalizationManager.TryGetTermTranslation(m_SendMessageTitle, out sendMessageTitle, false)) sendMessageTitle = m_SendMessageTitle;
+					if (!LocalizationManager.TryGetTermTranslation(m_SendMessageBody, out sendMessageBody, false)) sendMessageBody = m_SendMessageBody;
 				}
 
 				if (cGiftManager.GetInstance() != null)
