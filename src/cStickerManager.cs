@@ -300,16 +300,16 @@ public class cStickerManager : cBaseListenerManager
 	public float GetCurveValue( int relativeLevel )
 	{
 			AnimationCurve curve = Main.Get<cStickerManager>().m_LevelRatioCurve;
-			int pvpLevel = Main.Get<cStickerManager>().m_LevelRatioLenght;
-			float buttonValue = curve.keys[0].time;
-			float imperialCurveLenght = curve.keys[curve.keys.Length-1].time;
+			int ratioLength = Main.Get<cStickerManager>().m_LevelRatioLenght;
+			float curveStart = curve.keys[0].time;
+			float curveEnd = curve.keys[curve.keys.Length-1].time;
 			
 			if ( relativeLevel < 0 )
 				return 0f;
-			if ( relativeLevel >= pvpLevel )
-				return curve.Evaluate(imperialCurveLenght);
+			if ( relativeLevel >= ratioLength )
+				return curve.Evaluate(curveEnd);
 			
-			return curve.Evaluate( ( ((float)imperialCurveLenght - (float)buttonValue) * ((float)relativeLevel/(float)pvpLevel) ) + buttonValue );
+			return curve.Evaluate( ( (curveEnd - curveStart) * ((float)relativeLevel/(float)ratioLength) ) + curveStart );
 	}
 	
 	float GetWeightedTotal( int level, bool allowDupes = false )
