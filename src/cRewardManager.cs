@@ -433,9 +433,9 @@ public class cRewardManager : cBaseManager
 			switch (rewardType)
 			{
 				case eRewardGroup.Currency:
-					cRewardBase temporaryUmbrella = GetRandomCurrency(m_ProbabilityGroups[rewardGroup].m_CurrencyGroups, preDefinedIndex);
-					if (temporaryUmbrella != null)
-						workingList.Add(temporaryUmbrella);
+					cRewardBase currencyReward = GetRandomCurrency(m_ProbabilityGroups[rewardGroup].m_CurrencyGroups, preDefinedIndex);
+					if (currencyReward != null)
+						workingList.Add(currencyReward);
 					break;
 				case eRewardGroup.StickerDouble:
 					workingList.Add (ElneRex.Main.Get<cStickerManager>().GiveSpecificSticker(bundleTemplates_[0], bundleStickersIndex_[0], "Bubble Screen", true));
