@@ -175,7 +175,7 @@ public class cGemMachineState_MovingOnSpellSlide : cGemMachineStateBase
 
 	static void PhysicsStep( cGem gem )
 	{
-		Vector3 positionSteam = gem.m_SourceTile.transform.position + new Vector3(0.0f, 0.0f, -3.0f);
+		Vector3 positionIn = gem.m_SourceTile.transform.position + new Vector3(0.0f, 0.0f, -3.0f);
 		Vector3 positionOut = new Vector3();
 		if ( !gem.m_bExitSpellSlide )
 		{
@@ -187,17 +187,17 @@ public class cGemMachineState_MovingOnSpellSlide : cGemMachineStateBase
 			
 			cGem newGem = gem.m_SpellSlideGemCopy;
 			
-			Vector3 newPositionSteam = newGem.m_SpellSlideOutsideBoardPosition + new Vector3(0.0f, 0.0f, -3.0f);
+			Vector3 newPositionIn = newGem.m_SpellSlideOutsideBoardPosition + new Vector3(0.0f, 0.0f, -3.0f);
 			Vector3 newPositionOut = gem.m_TargetTile.transform.position + new Vector3(0.0f, 0.0f, -3.0f);
 			
 			newGem.m_fSpellSlideTimer = Mathf.Min( newGem.m_fSpellSlideTimer + ( Time.deltaTime * 2.0f ), 1.0f );
 			
-			newGem.transform.position = Vector3.Lerp( newPositionSteam, newPositionOut, newGem.m_fSpellSlideTimer );
+			newGem.transform.position = Vector3.Lerp( newPositionIn, newPositionOut, newGem.m_fSpellSlideTimer );
 		}
 	
 	
 		gem.m_fSpellSlideTimer = Mathf.Min( gem.m_fSpellSlideTimer + ( Time.deltaTime * 2.0f ), 1.0f );
-		gem.transform.position = Vector3.Lerp( positionSteam, positionOut, gem.m_fSpellSlideTimer );
+		gem.transform.position = Vector3.Lerp( positionIn, positionOut, gem.m_fSpellSlideTimer );
 	
 		if ( gem.m_fSpellSlideTimer == 1.0f  )
 		{
