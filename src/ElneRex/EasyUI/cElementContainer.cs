@@ -103,18 +103,18 @@ namespace ElneRex.EasyUI
             }
 
             cContextManager cm = Main.Get<cContextManager>();
-            cContextManager.eState state1 = cm.m_State;
+            cContextManager.eState contextState = cm.m_State;
 
-            bool valid11 = ((1 << cm.GetNewContext()) & m_ContextMask) != 0;
+            bool validInNewContext = ((1 << cm.GetNewContext()) & m_ContextMask) != 0;
 
-            if (m_ContentInstance == null && !valid11 || (m_ContentInstance != null && m_ContentInstance.activeSelf == (state && valid11)))
+            if (m_ContentInstance == null && !validInNewContext || (m_ContentInstance != null && m_ContentInstance.activeSelf == (state && validInNewContext)))
             {
                 return m_ContentInstance != null ? m_ContentInstance.activeSelf : false;
             }
             
-            if (valid11 && m_ContentInstance == null)
+            if (validInNewContext && m_ContentInstance == null)
             {
-                if (state1 == cContextManager.eState.ContextChanged)
+                if (contextState == cContextManager.eState.ContextChanged)
                 {
                     for (int i = 0; i < transform.childCount; ++i)
                     {
@@ -135,7 +135,7 @@ namespace ElneRex.EasyUI
                 }
             }
 
-            if (m_ContentInstance != null && m_ContentInstance.activeInHierarchy && !(state && valid11) && m_OnDisableEvent != null)
+            if (m_ContentInstance != null && m_ContentInstance.activeInHierarchy && !(state && validInNewContext) && m_OnDisableEvent != null)
             {
                 if (!m_DisableEventInProgress)
                 {
@@ -152,7 +152,7 @@ namespace ElneRex.EasyUI
                         if (complete)
                         {
                             m_DisableEventInProgress = false;
-                            SetVisiblityLocal(state && valid11);
+                            SetVisiblityLocal(state && validInNewContext);
                         }
                     }
                 }
@@ -160,8 +160,8 @@ namespace ElneRex.EasyUI
                 return true;
             }
 
-            SetVisiblityLocal(state && valid11);
-            if ((state && valid11))
+            SetVisiblityLocal(state && validInNewContext);
+            if ((state && validInNewContext))
             {
                 m_DisableEventInProgress = false;
                 if (m_OnEnableEvent != null)
