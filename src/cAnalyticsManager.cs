@@ -425,10 +425,10 @@ public class cAnalyticsManager : cBaseManager
     public void QuitLevel()
     {
 		int level = Main.Get<cLevelManager>().m_LevelToLoad;
-		int level2 = Main.Get<cLevelObjective>().m_MovesRemaining;
+		int movesRemaining = Main.Get<cLevelObjective>().m_MovesRemaining;
         LogEvent("Quit Level", new string[]{
             "Level", level.ToString(),
-			"Moves Remaining", level2.ToString(),
+			"Moves Remaining", movesRemaining.ToString(),
             "Time", GetTimePlayedCategory()
         });
     }
@@ -604,15 +604,15 @@ public class cAnalyticsManager : cBaseManager
 
 	public void NotEnoughCurrency()
 	{
-		string purchaseAmount = "Coins - Purchased";
+		string purchasedType = "Coins - Purchased";
 		if(m_NotEnoughCurrencyStartingCash >= Main.Get<cCurrencyManager>().GetValue(2))
 		{
-			purchaseAmount = "Coins - Cancelled";
+			purchasedType = "Coins - Cancelled";
 		}
 
 		LogEvent("Not Enough Currency", new string[]{
 			"Type", "Coins",
-			purchaseAmount, m_NotEnoughCurrencyPurchaseType,
+			purchasedType, m_NotEnoughCurrencyPurchaseType,
 			"Time", GetTimePlayedCategory()
 		});
 
