@@ -16,7 +16,7 @@ public class cPreChallengeCheckWhenMoreHighlightedStickers : MonoBehaviour , IIn
 	{
 		int tNewStickerCount = ElneRex.Main.Get<cStickerManager>().GetStickerHighlightedCount();
 
-		bool tGotStickerInPreviousLevel = m_LastNewStickerCount == -1 || tNewStickerCount == m_LastNewStickerCount ||  tNewStickerCount == 0;
+		bool tNoNewStickerInPreviousLevel = m_LastNewStickerCount == -1 || tNewStickerCount == m_LastNewStickerCount ||  tNewStickerCount == 0;
 
 		m_LastNewStickerCount = tNewStickerCount;
 
@@ -36,7 +36,7 @@ public class cPreChallengeCheckWhenMoreHighlightedStickers : MonoBehaviour , IIn
 		if( !ElneRex.Main.Get<ElneRex.cLevelManager>().IsLevelValid(tHighestCompletedLevel) )
 			return false;
 		
-		return tGotStickerInPreviousLevel;
+		return tNoNewStickerInPreviousLevel;
 	}
 
 	public void GetInvokeDescriptions( System.Collections.Generic.List< string > reference )
