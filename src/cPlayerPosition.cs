@@ -104,14 +104,14 @@ public class cPlayerPosition : cBaseListener, IInvokableTimed, IInvokable, IFork
 		}
 		else
 		{
-			bool toDisable = m_Target == mapNode;
+			bool isSameTarget = m_Target == mapNode;
 
 			m_Target = mapNode;
 			m_AnimationRunning = false;
 
 			if (m_Target != null)
 			{
-				m_Target.SetInteractable(toDisable);
+				m_Target.SetInteractable(isSameTarget);
 			}
 		}
 	}
