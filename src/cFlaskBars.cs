@@ -76,7 +76,7 @@ public class cFlaskBars : InvokableListenerBehaviour, IInvokableTimed, IForkable
             m_BarAnimation.transform.GetChild(iChild).gameObject.SetActive(iChild == Main.Get<cRewardManager>().GetVisualRoot().m_CurrentFlaskIndex);
         }
         var container = m_BarAnimation.transform.GetChild(m_CurrentFlaskIndex).GetComponent<cElementContainer>().GetInstance();
-        Transform m_CurrentContainerSticker = container.GetComponent<cDynamicObject>()._TargetObject;
+        Transform containerSticker = container.GetComponent<cDynamicObject>()._TargetObject;
 
         CheckStickerProbability();
         SetFlaskImageDirty(m_CurrentFlaskIndex);
@@ -96,9 +96,9 @@ public class cFlaskBars : InvokableListenerBehaviour, IInvokableTimed, IForkable
         }
 
         // Reset local positions/rotations to zero, etc
-        if (m_CurrentFlaskThumbnail.parent != m_CurrentContainerSticker)
+        if (m_CurrentFlaskThumbnail.parent != containerSticker)
         {
-            m_CurrentFlaskThumbnail.transform.SetParent(m_CurrentContainerSticker);
+            m_CurrentFlaskThumbnail.transform.SetParent(containerSticker);
             cBaseVisualRoot.SyncRectTransform(m_CurrentFlaskThumbnail, m_GroupThumbnails[iThumbnailIndex]);
         }
     }
