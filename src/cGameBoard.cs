@@ -1301,7 +1301,7 @@ public class cGameBoard: cBaseManager
 	
 	public int GetRemainingCobwebs()
 	{
-		int chestCount = 0;
+		int cobwebCount = 0;
 		
 		for(int row=0; row<m_Rows; ++row)
 		{
@@ -1310,12 +1310,12 @@ public class cGameBoard: cBaseManager
 				cTile tile = GetTile(row, column);
 				if(tile && tile.HasCobweb())
 				{
-					chestCount++;
+					cobwebCount++;
 				}
 			}
 		}
 
-		return chestCount;
+		return cobwebCount;
 	}
 	
 	public int GetRemainingTreasureChests()
