@@ -108,7 +108,7 @@ public class cMagicMirror : cSpecialTileBase
 		TriggerMirrorSpawnEffect();
 
 		for( int i = 0; i < m_GemsToSpawn; ++i ) {
-			bool failed = false;
+			bool done = false;
 			int fails = 10;
 			do {
 				int pool = ElneRex.Main.Get<cPuzzleManager>().GemManager.m_MainGemPool.Count;
@@ -126,10 +126,10 @@ public class cMagicMirror : cSpecialTileBase
 					else {
 						Debug.Log( "Ran Out of gems to spawn" );
 					}
-					failed = true;
+					done = true;
 				}
 				--fails;
-			} while( failed == false && fails >= 0 );
+			} while( done == false && fails >= 0 );
 		}
 
 		TileReset();
