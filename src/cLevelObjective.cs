@@ -1386,14 +1386,14 @@ public class cLevelObjective : cBaseListenerManager
         }
         m_BossSettings = null;
 
-        XmlNode bossImpSpawn = xmlData.DocumentElement.SelectSingleNode("/root/levelsettings/bosssettings/bosssetting");
-        if (bossImpSpawn != null)
+        XmlNode xmlBossSpawn = xmlData.DocumentElement.SelectSingleNode("/root/levelsettings/bosssettings/bosssetting");
+        if (xmlBossSpawn != null)
         {
             cBossSettings bossSettings = gameObject.AddComponent<cBossSettings>();
             if (bossSettings)
             {
                 m_BossSettings = bossSettings;
-                bossSettings.LevelImport(bossImpSpawn);
+                bossSettings.LevelImport(xmlBossSpawn);
             }
         }
     }
