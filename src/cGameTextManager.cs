@@ -53,19 +53,19 @@ public class cGameTextManager : cBaseListenerManager
   {
     if (Main.Get<cLevelObjective>().HasLevelAlmostFinished())
       return;
-    int num1 = -1;
-    int num2 = 0;
+    int bestComboIndex = -1;
+    int bestComboLimit = 0;
     for (int index = 0; index < this.m_ComboLimits.Count; ++index)
     {
-      if (combo >= this.m_ComboLimits[index].m_Limit && this.m_ComboLimits[index].m_Limit > num2)
+      if (combo >= this.m_ComboLimits[index].m_Limit && this.m_ComboLimits[index].m_Limit > bestComboLimit)
       {
-        num1 = index;
-        num2 = this.m_ComboLimits[index].m_Limit;
+        bestComboIndex = index;
+        bestComboLimit = this.m_ComboLimits[index].m_Limit;
       }
     }
-    if (num1 == -1)
+    if (bestComboIndex == -1)
       return;
-    this.TriggerMagical(num1);
+    this.TriggerMagical(bestComboIndex);
   }
 
   public void ResetProgress()
