@@ -147,9 +147,9 @@ public class cGemMachineState_Falling : cGemMachineStateBase
         {
             if (gem.IsAnOrb())
             {
-                Vector3 target2 = gem.transform.position;
+                Vector3 currentPosition = gem.transform.position;
                 Vector3 teleporterPos = gem.m_TeleporterPosition;
-                float yDiff = target2.y - teleporterPos.y;
+                float yDiff = currentPosition.y - teleporterPos.y;
                 if (yDiff < 0.25f)
                 {
                     gem.ToggleOrbEffects(true);
