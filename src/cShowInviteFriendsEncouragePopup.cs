@@ -18,7 +18,7 @@ public class cShowInviteFriendsEncouragePopup : MonoBehaviour, IForkable
 	public int m_TimeBetweenSuggest = 259200; //72 hours
 	const string m_FirstBoot_Key = "InviteSuggest_firstBoot";
 	const string m_NumTimesBooted_Key = "InviteSuggest_timesBooted";
-	const string m_TimeLastShown = "InviteSuggest_lastShown";
+	const string m_TimeLastShown_Key = "InviteSuggest_lastShown";
 	
 	public string GetForkDescription()
 	{
@@ -36,7 +36,7 @@ public class cShowInviteFriendsEncouragePopup : MonoBehaviour, IForkable
 			
 			PlayerPrefs.SetInt(m_FirstBoot_Key, curTimeSeconds);
 			PlayerPrefs.SetInt(m_NumTimesBooted_Key, 1);
-			PlayerPrefs.SetInt(m_TimeLastShown, 0); //default to last time shows as never
+			PlayerPrefs.SetInt(m_TimeLastShown_Key, 0); //default to last time shows as never
 		}
 		else
 		{
@@ -68,7 +68,7 @@ public class cShowInviteFriendsEncouragePopup : MonoBehaviour, IForkable
 			return false;
 		}
 		
-		int timeLastSeen = PlayerPrefs.GetInt(m_TimeLastShown, 0);
+		int timeLastSeen = PlayerPrefs.GetInt(m_TimeLastShown_Key, 0);
 		DateTime epochOrigin = (new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
 		int curTimeSeconds = (int)(DateTime.UtcNow - epochOrigin).TotalSeconds;
 		if(timeLastSeen == 0)
@@ -88,7 +88,7 @@ public class cShowInviteFriendsEncouragePopup : MonoBehaviour, IForkable
 		
 		if(bTimeReachedToShow)
 		{
-			PlayerPrefs.SetInt (m_TimeLastShown, curTimeSeconds);
+			PlayerPrefs.SetInt (m_TimeLastShown_Key, curTimeSeconds);
 			return true;
 		}
 		
