@@ -230,13 +230,13 @@ public class cCurrencyManager : cBaseListenerManager
         return m_CurrencyData[index].m_MinRewardSpanSecs;
     }
 
-    private void SetValue(int index, int award)
+    private void SetValue(int index, int newValue)
     {
         if (m_CurrencyData[index].m_ManagedBySoomla)
             return;
         else
         {
-            ElneRex.Main.Get<cBackupManager>().BackupCurrencyValue(m_DataManager.m_Currencies[index], award);
+            ElneRex.Main.Get<cBackupManager>().BackupCurrencyValue(m_DataManager.m_Currencies[index], newValue);
 
             NotifyListeners();
         }
