@@ -703,11 +703,11 @@ public class cGemManager : cPuzzleBehaviour
             }
         }
 
-        int tileIndex = 0;
+        int shuffleAttempts = 0;
         int matchCount = 0;
         do
         {
-            tileIndex++;
+            shuffleAttempts++;
             List<cTile> tileAccessCopy = new List<cTile>(tileAccess);
             for (int i = 0; i < count; ++i)
             {
@@ -732,7 +732,7 @@ public class cGemManager : cPuzzleBehaviour
                 }
             }
         }
-        while (matchCount > 0 && tileIndex < 1000);
+        while (matchCount > 0 && shuffleAttempts < 1000);
 
 
         Main.Get<cFxManager>().TriggerEffect(eEffects.Shuffle, Main.Get<cGameBoard>().transform);
