@@ -79,8 +79,7 @@ public class cGemMachineState_Replacing : cGemMachineStateBase
 			}
 		}
 		
-		ElneRex.EasyUI.Effects.cFxManager fxManager0 = ElneRex.Main.Get<ElneRex.EasyUI.Effects.cFxManager>();
-		fxManager0.ReleaseAllParticlesOnObject( gem.gameObject );
+		ElneRex.Main.Get<ElneRex.EasyUI.Effects.cFxManager>().ReleaseAllParticlesOnObject( gem.gameObject );
 		
 		gem.Tile = gem.m_TempTile;
 		gem.SetState( eGemStates.Idle );
