@@ -28,7 +28,7 @@ public class cAIManager : cBaseManager
 
         m_StartTime = System.DateTime.Now;
 
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < (int)eLevelObjective.Count; i++)
         {
             minObjectivesRemaining[i] = 10000;
         }
@@ -114,7 +114,7 @@ public class cAIManager : cBaseManager
             else
             {
                 int thisGameObjectivesRemaining = 0;
-                for (int i = 0; i < 20; ++i)
+                for (int i = 0; i < (int)eLevelObjective.Count; ++i)
                 {
                     int remainingObjective = Main.Get<cLevelObjective>().GetRemainingObjective( (eLevelObjective)i );
                     objectivesRemaining[i] += remainingObjective;
@@ -189,7 +189,7 @@ public class cAIManager : cBaseManager
                     UnityEngine.Debug.Log("Min objectives remaining: " + minTotalObjectivesRemaining.ToString());
                 }
 
-                for (int i = 0; i < 20; ++i)
+                for (int i = 0; i < (int)eLevelObjective.Count; ++i)
                 {
                     if (objectivesRemaining[i] > 0)
                     {
@@ -223,8 +223,8 @@ public class cAIManager : cBaseManager
 
     int totalObjectivesRemaining;
 
-    int[] objectivesRemaining = new int[20];
-    int[] minObjectivesRemaining = new int[20];
+    int[] objectivesRemaining = new int[(int)eLevelObjective.Count];
+    int[] minObjectivesRemaining = new int[(int)eLevelObjective.Count];
     int minTotalObjectivesRemaining = 10000;
 
     //export AI settings

@@ -1025,7 +1025,7 @@ public class cLevelObjective : cBaseListenerManager
     {
         int objectivesRemaining = 0;
         
-        for (int i = 0; i < 20; ++i)
+        for (int i = 0; i < (int)eLevelObjective.Count; ++i)
         {
             objectivesRemaining += GetRemainingObjective((eLevelObjective)i);
         }

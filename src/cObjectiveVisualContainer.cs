@@ -55,7 +55,7 @@ public class cObjectiveVisualContainer : MonoBehaviour
 
         m_ActiveObjectives.Clear();
 
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < (int)eLevelObjective.Count; i++)
         {
             if (Main.Get<cLevelObjective>().AreWeCollectingThisObjective((eLevelObjective)i))
             {
