@@ -7,7 +7,7 @@ using UnityEngine;
 public class cGameTextManager : cBaseListenerManager
 {
   [HideInInspector]
-  public List<RectTransform> m_PopupTextTemplates = new List<RectTransform>(6);
+  public List<RectTransform> m_PopupTextTemplates = new List<RectTransform>((int)eTextTypes.Count);
   public List<ComboSetting> m_ComboLimits = new List<ComboSetting>();
   private List<RectTransform> m_PopupTextInstances;
 

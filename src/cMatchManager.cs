@@ -543,7 +543,7 @@ public class cMatchManager : cPuzzleBehaviour
 		}
 		cMatch squareMatch = null;
 		cGameBoard board = ElneRex.Main.GetIfExists<cGameBoard>();
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < (int)cMatchManager.eSquareCheckDirection.Count; i++)
 		{
 			cMatchManager.eSquareCheckDirection direction = (cMatchManager.eSquareCheckDirection)i;
 			int row = tile.m_Row;
@@ -2438,7 +2438,7 @@ public class cMatchManager : cPuzzleBehaviour
 	private List<eLevelObjective> GetObjectives()
 	{
 		List<eLevelObjective> objectives = new List<eLevelObjective>();
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < (int)eLevelObjective.Count; i++)
 		{
 			if (ElneRex.Main.Get<cLevelObjective>().GetRemainingObjective((eLevelObjective)i) > 0)
 			{

@@ -198,7 +198,7 @@ public class cRewardVisualRoot : cBaseVisualRoot, IInvokable
                     m_CurrentFlaskIndex = 0;
                     GenerateNewFlask();
                 }
-                else if (m_CurrentFlaskGroup == -1 || m_CurrentFlaskGroup >= 4) //end level
+                else if (m_CurrentFlaskGroup == -1 || m_CurrentFlaskGroup >= (int)cRewardManager.eRewardGroup.Count) //end level
                 {
                     //I can't fathom why but to remain in the right condition we must invoke this. Take a look at cRewardContainer.RewardsAreFinished.
                     Invoke(2);

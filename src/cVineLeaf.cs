@@ -51,7 +51,7 @@ public class cVineLeaf : MonoBehaviour {
         if( m_LeafObject != null )
             Destroy(m_LeafObject);
 
-        cVineManager.eVineLeaves leafType = (cVineManager.eVineLeaves)Random.Range(0, 2);
+        cVineManager.eVineLeaves leafType = (cVineManager.eVineLeaves)Random.Range(0, (int)cVineManager.eVineLeaves.Count);
         m_LeafObject = (GameObject)Instantiate(ElneRex.Main.Get<cPuzzleManager>().VineManager.GetVineLeafMesh(leafType));
         float scale = ElneRex.Main.Get<cPuzzleManager>().VineManager.GetVineLeafScale(leafType);
 
