@@ -1275,8 +1275,7 @@ public class cGemManager : cPuzzleBehaviour
         {
             if (!m_CollectedPool.GetChild(i).gameObject.activeSelf)
             {
-                cCollectedGem collectedGem = (cCollectedGem)m_CollectedPool.GetChild(i).GetComponent<cCollectedGem>(); ;
-                return collectedGem;
+                return m_CollectedPool.GetChild(i).GetComponent<cCollectedGem>();
             }
         }
 
@@ -1291,7 +1290,7 @@ public class cGemManager : cPuzzleBehaviour
         {
             if (!m_CollectedIcePool.GetChild(i).gameObject.activeSelf)
             {
-                return (cCollectedIce)m_CollectedIcePool.GetChild(i).GetComponent<cCollectedIce>();
+                return m_CollectedIcePool.GetChild(i).GetComponent<cCollectedIce>();
             }
         }
 
@@ -1306,7 +1305,7 @@ public class cGemManager : cPuzzleBehaviour
         {
             if (!m_ThrownBlockerPool.GetChild(i).gameObject.activeSelf)
             {
-                return (cThrownBlocker)m_ThrownBlockerPool.GetChild(i).GetComponent<cThrownBlocker>();
+                return m_ThrownBlockerPool.GetChild(i).GetComponent<cThrownBlocker>();
             }
         }
 
@@ -1331,7 +1330,6 @@ public class cGemManager : cPuzzleBehaviour
         if (gemMaterial != null && gemMaterial.m_CollectedTemplate != null)
         {
             GameObject newObject = (GameObject)GameObject.Instantiate(gemMaterial.m_CollectedTemplate.gameObject);
-            newObject.name = newObject.name;
             newObject.transform.parent = transform;
             freeGem = newObject.GetComponent<cCollectedCrackedGem>();
 
