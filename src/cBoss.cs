@@ -296,8 +296,7 @@ public class cBoss : MonoBehaviour
 
     public int GetObjectiveEffect(eLevelObjective objective)
     {
-        int effectID = m_HitEffect;
-        return effectID;
+        return m_HitEffect;
     }
 
     public void BreatheFire()

@@ -127,7 +127,7 @@ public class cBossManager : cBaseManager
 
             for(int i = 0; i < scripts.Length; ++i)
             {
-                var bossPlayer = scripts[i] as cBoss;
+                var bossPlayer = scripts[i];
 
                 bossPlayer.Init();
             }

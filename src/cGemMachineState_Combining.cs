@@ -43,10 +43,9 @@ public class cGemMachineState_Combining : cGemMachineStateBase
         float progress = gem.m_MoveStyle.Evaluate(gem.m_CombiningMoveTimer);
 	    if(gem.m_MainCombinePiece)
 	    {
-            float curAnimBlend = progress;
-            float tX = gem.m_CombiningStartPos.x + (gem.m_CombiningEndPos.x - gem.m_CombiningStartPos.x) * curAnimBlend;
-            float tY = gem.m_CombiningStartPos.y + (gem.m_CombiningEndPos.y - gem.m_CombiningStartPos.y) * curAnimBlend;
-            float tZ = gem.m_CombiningStartPos.z + (gem.m_CombiningEndPos.z - gem.m_CombiningStartPos.z) * curAnimBlend;
+            float tX = gem.m_CombiningStartPos.x + (gem.m_CombiningEndPos.x - gem.m_CombiningStartPos.x) * progress;
+            float tY = gem.m_CombiningStartPos.y + (gem.m_CombiningEndPos.y - gem.m_CombiningStartPos.y) * progress;
+            float tZ = gem.m_CombiningStartPos.z + (gem.m_CombiningEndPos.z - gem.m_CombiningStartPos.z) * progress;
             gem.transform.position = new Vector3(tX, tY, tZ);
 	    }
 

@@ -511,8 +511,7 @@ public class cMatchManager : cPuzzleBehaviour
 			}
 			else
 			{
-				int count = match.m_Gems.Count;
-				return count;
+				return match.m_Gems.Count;
 			}
 		}
 		return 0;

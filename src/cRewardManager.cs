@@ -416,7 +416,7 @@ public class cRewardManager : cBaseManager
 						if (rewardType == eRewardGroup.StickerDouble && amountOfRewards < 2)
 							rewardType = eRewardGroup.StickerSingle;
 						
-						if ((int)rewardType == (int)eRewardGroup.StickerSingle && amountOfRewards < 1)
+						if (rewardType == eRewardGroup.StickerSingle && amountOfRewards < 1)
 						{
 							rewardType = eRewardGroup.Count;
 							workingList.Add (GetRandomStickerDupeCurrencyOverride(m_ProbabilityGroups[rewardGroup].m_CurrencyGroups));
