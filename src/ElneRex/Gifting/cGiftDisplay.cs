@@ -296,9 +296,8 @@ namespace ElneRex.Gifting
 
             if (m_UseTranslation)
             {
-                string translated;
-                if (LocalizationManager.TryGetTermTranslation(m_AcceptRequestFBTitle, out translated, false) && !string.IsNullOrEmpty(translated)) giftTitle = translated;
-                if (LocalizationManager.TryGetTermTranslation(m_AcceptRequestFBBody, out translated, false) && !string.IsNullOrEmpty(translated)) giftBody = translated;
+                giftTitle = cGiftManager.Translate(m_AcceptRequestFBTitle, true);
+                giftBody = cGiftManager.Translate(m_AcceptRequestFBBody, true);
             }
 
             cGiftManager.GetInstance().SendGift(giftsToSendTo, m_AcceptRequestSendGiftID, m_AcceptRequestSendGiftAmount, giftTitle, giftBody, cGiftManager.eGiftType.SEND);

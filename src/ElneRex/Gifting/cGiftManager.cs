@@ -199,7 +199,7 @@ namespace ElneRex.Gifting
 			cFacebookManager.GetInstance().SendAppRequest(inviteTokens, Translate(title, translate), Translate(body, translate), "invite");
 		}
 
-		static string Translate(string term, bool translate)
+		public static string Translate(string term, bool translate)
 		{
 			string translation;
 			return translate && LocalizationManager.TryGetTermTranslation(term, out translation, false) ? translation : term;

@@ -149,8 +149,8 @@ namespace ElneRex.Gifting
 
 				if (m_UseTranslation)
 				{
-					if (!LocalizationManager.TryGetTermTranslation(m_SendMessageTitle, out sendMessageTitle, false)) sendMessageTitle = m_SendMessageTitle;
-					if (!LocalizationManager.TryGetTermTranslation(m_SendMessageBody, out sendMessageBody, false)) sendMessageBody = m_SendMessageBody;
+					sendMessageTitle = cGiftManager.Translate(m_SendMessageTitle, true);
+					sendMessageBody = cGiftManager.Translate(m_SendMessageBody, true);
 				}
 
 				if (cGiftManager.GetInstance() != null)

@@ -47,7 +47,7 @@ namespace ElneRex.Gifting
 
 				if (m_TranslateText)
 				{
-					if (!LocalizationManager.TryGetTermTranslation(m_DisplayText, out textToDisplay, false) || textToDisplay == null) textToDisplay = m_DisplayText;
+					textToDisplay = cGiftManager.Translate(m_DisplayText, true);
 				}
 
 				if (m_SocialPlayer == cSocialPlayerManager.GetInstance().GetMe() && !System.String.IsNullOrEmpty(m_MyName))
