@@ -415,12 +415,6 @@ public class cStickerManager : cBaseListenerManager
 		bool already = visualRoot.GotSticker(template.m_PetIndex, stickerID);
 		
 		if (!already) {
-			//so we need to find a sticker we havent got
-			while (visualRoot.GotSticker(template.m_PetIndex, stickerID))
-			{
-				stickerID ++;
-			}
-			
 			//now that we have found it, we check for any last alloc - back off for those who have received the gift elsewhere
 			bool stickerFound = Main.Get<cBackupManager>().RestoreSticker(template.m_PetIndex, stickerID);
 			bool stickerHighlighted = Main.Get<cBackupManager>().RestoreStickerHighlighted(template, stickerID);
