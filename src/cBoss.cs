@@ -272,7 +272,7 @@ public class cBoss : MonoBehaviour
                 case eBossBlockers.DoubleRuneStone:
                 count += gemManager.GetActiveGemsOfType(cGem.eGemTypes.RuneStone_Two);
                 count += gemManager.GetActiveGemsOfType(cGem.eGemTypes.RuneStone_Two_Light_1);
-                count += gemManager.GetActiveGemsOfType(cGem.eGemTypes.RuneStone_Two_Light_1);
+                count += gemManager.GetActiveGemsOfType(cGem.eGemTypes.RuneStone_Two_Light_2);
                 break;
                 
             }

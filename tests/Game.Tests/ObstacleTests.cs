@@ -254,6 +254,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EveryStageOfADoubleRuneStoneCountsOnceTowardsTheBossesBlockerLimit()
+		{
+			Level(10);
+			cBoss boss = Object.FindObjectOfType<cBoss>();
+			cGemManager gems = Main.Get<cPuzzleManager>().GemManager;
+			cBossSettings settings = Main.Get<cLevelObjective>().GetBossSettings();
+			settings.m_BlockerType = new System.Collections.Generic.List<eBossBlockers>() { eBossBlockers.DoubleRuneStone };
+			settings.m_MaxBlockers = 1;
+			gems.GetGem(cGem.eGemColour.Blue, cGem.eGemTypes.RuneStone_Two_Light_2, true);
+			boss.SpawnBlocker();
+			Assert.False(gems.AreAnyBlockersBeingThrown());
+		}
+
+		[Fact]
 		public void AChestOpensOnlyWhenEveryPartIsUncovered()
 		{
 			Level(4);
