@@ -128,8 +128,8 @@ public class cPetManager : cBaseListenerManager
         {
             if (cFatStoreManager.GetInstance().IsEquipped(m_PetList[index].m_SoomlaItemID))
             {
-                m_ActivePetIndex = index;
                 ActivatePet(index);
+                m_ActivePetIndex = index;
                 RefreshPet(index);
                 found = true;
                 break;

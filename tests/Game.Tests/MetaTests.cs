@@ -245,6 +245,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APetEquippedInTheStoreIsActivatedWithItsPerksWhenTheActivePetIsAskedFor()
+		{
+			m_Shell = TestScene.Start(m_Output);
+			cFatStoreManager.GetInstance().GiveItemForFree(FatStore.PET_02_ITEM_ID, 1, "Test", true);
+			cFatStoreManager.GetInstance().EquipItem(FatStore.PET_02_ITEM_ID, false);
+			Assert.Equal(1, Main.Get<cPetManager>().GetActivePetIndex());
+			Assert.Equal(0f, Main.Get<cCurrencyManager>().m_CurrencyData[1].m_BonusMultiplier);
+		}
+
+		[Fact]
 		public void AnUnownedPetIsNotEquipped()
 		{
 			m_Shell = TestScene.Start(m_Output);
