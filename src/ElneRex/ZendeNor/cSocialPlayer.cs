@@ -192,7 +192,7 @@ namespace ElneRex.ZendeNor
         {
             foreach (KeyValuePair<eSocialType, cSocialPlayerData> pair in m_PlayerData)
             {
-                if (String.Compare(pair.Value.ID, socialId) != 0)
+                if (String.Compare(pair.Value.ID, socialId) == 0)
                 {
                     pair.Value.AddSoomlaUID(soomlaUID);
                 }
