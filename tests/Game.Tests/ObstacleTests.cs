@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ElneRex;
@@ -260,7 +261,7 @@ namespace Game.Tests
 			cBoss boss = Object.FindObjectOfType<cBoss>();
 			cGemManager gems = Main.Get<cPuzzleManager>().GemManager;
 			cBossSettings settings = Main.Get<cLevelObjective>().GetBossSettings();
-			settings.m_BlockerType = new System.Collections.Generic.List<eBossBlockers>() { eBossBlockers.DoubleRuneStone };
+			settings.m_BlockerType = new List<eBossBlockers>() { eBossBlockers.DoubleRuneStone };
 			settings.m_MaxBlockers = 1;
 			gems.GetGem(cGem.eGemColour.Blue, cGem.eGemTypes.RuneStone_Two_Light_2, true);
 			boss.SpawnBlocker();
